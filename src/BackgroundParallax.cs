@@ -9,6 +9,7 @@ public partial class BackgroundParallax : MonoBehaviour
     public float smoothing;
 
     private Transform cam;
+    private Vector3 previousCamPos;
 
     void Awake()
     {

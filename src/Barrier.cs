@@ -16,6 +16,8 @@ public partial class Barrier : NetworkBehaviour
     public GameObject snowblockPrefab;
     [SyncVar]
     public float currentLane;
+    [SyncVar]
+    public Vector3 currentPosition;
 
 
     /// <summary>
@@ -178,7 +180,7 @@ public partial class Barrier : NetworkBehaviour
                 NetworkServer.Spawn(bottomBlock);
 
                 bottom = bottomBlock.GetComponent<SnowBlock>();
-                bottom.RpcSetup(netId, "Bottom", new Vector3(0f, 0.5f, 10f), 0, 1.2f);
+                bottom.Rpc_Setup(netId, "Bottom", new Vector3(0f, 0.5f, 10f), 0, 1.2f);
                 bottom.active = true;
                 bottom.health = 0f;
                 bottom.maxHealth = 10f;
@@ -191,7 +193,7 @@ public partial class Barrier : NetworkBehaviour
 
 
                 top = topBlock.GetComponent<SnowBlock>();
-                top.RpcSetup(netId, "Top", new Vector3(0f, 1.2f, 10f), 1, 1f);
+                top.Rpc_Setup(netId, "Top", new Vector3(0f, 1.2f, 10f), 1, 1f);
                 top.active = true;
                 top.health = 0f;
                 top.maxHealth = 10f;
@@ -417,4 +419,8 @@ public partial class Barrier : NetworkBehaviour
     {
         
     }
+    public int Networkfaction { get { return faction; } set { SetSyncVar(value, ref faction, 1u); } }
+    public bool Networkplaced { get { return placed; } set { SetSyncVar(value, ref placed, 2u); } }
+    public float NetworkcurrentLane { get { return currentLane; } set { SetSyncVar(value, ref currentLane, 8u); } }
+    public Vector3 NetworkcurrentPosition { get { return currentPosition; } set { SetSyncVar(value, ref currentPosition, 16u); } }
 }

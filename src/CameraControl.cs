@@ -17,6 +17,7 @@ public class CameraControl : MonoBehaviour
 	private float animatingToPositionStartTime;
 	private Spawner currentSpawner;
 	public Camera currentCamera;
+	public Transform _transform { get { return transform; } }
 	public bool ScrollLeft;
 	public bool ScrollRight;
 	public int scrollSpeed = 1;

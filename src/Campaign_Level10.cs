@@ -7,6 +7,7 @@ using Random = UnityEngine.Random;
 
 public class Campaign_Level10 : SinglePlayerScenario
 {
+	private bool showPlayAgainOption, logGameCount, logWin;
 	public Spawner AISpawner;
 	public Spawner playerSpawner;
 	public string achievementID=string.Empty;
@@ -428,46 +429,46 @@ public class Campaign_Level10 : SinglePlayerScenario
 			// 0.5.
 			AISpawner.GetComponent<AudioSource>().volume = 0;
 
-			foreach(SnowFort thisEnemyFort in playerSpawner.spawnedSnowForts)
+			foreach(SnowFort thisFort in playerSpawner.spawnedSnowForts)
 			{
 				// Credits are reset inside the loop, so the value is 2000 regardless of how many
 				// forts exist.
 				playerSpawner.Networkcredits = 2000;
-				thisEnemyFort.Networklevel = (int)Level.ice;
-				foreach(SnowBlock currentBlock in thisEnemyFort.blocks)
+				thisFort.Networklevel = (int)Level.ice;
+				foreach(SnowBlock currentBlock in thisFort.blocks)
 				{
 					currentBlock.Networkactive = true;
 					currentBlock.Networkplaced = true;
 					currentBlock.Networkbuilt = true;
 					currentBlock.Networkhealth = currentBlock.maxHealth;
 				}
-				thisEnemyFort.updateFortToLevel();
+				thisFort.updateFortToLevel();
 				
-				foreach(SnowFortSlot slot in thisEnemyFort.slots)
+				foreach(SnowFortSlot slot in thisFort.slots)
 				{
 					slot.Networkactive = true;
 				}
 			}
 			int count = 0;
-			foreach(SnowFort thisEnemyFort in AISpawner.spawnedSnowForts)
+			foreach(SnowFort thisFort in AISpawner.spawnedSnowForts)
 			{
 				// Only the first AI fort in list order is shifted 5 units toward negative x.
 				if (count == 0)
 				{
-					thisEnemyFort.NetworkcurrentPosition = new Vector3(thisEnemyFort.currentPosition.x -5,thisEnemyFort.currentPosition.y,thisEnemyFort.currentPosition.z);
+					thisFort.NetworkcurrentPosition = new Vector3(thisFort.currentPosition.x -5,thisFort.currentPosition.y,thisFort.currentPosition.z);
 				}
 				AISpawner.Networkcredits = 3000;
-				thisEnemyFort.Networklevel = (int)Level.ice;
-				foreach(SnowBlock currentBlock in thisEnemyFort.blocks)
+				thisFort.Networklevel = (int)Level.ice;
+				foreach(SnowBlock currentBlock in thisFort.blocks)
 				{
 					currentBlock.Networkactive = true;
 					currentBlock.Networkplaced = true;
 					currentBlock.Networkbuilt = true;
 					currentBlock.Networkhealth = currentBlock.maxHealth;
 				}
-				thisEnemyFort.updateFortToLevel();
+				thisFort.updateFortToLevel();
 				
-				foreach(SnowFortSlot slot in thisEnemyFort.slots)
+				foreach(SnowFortSlot slot in thisFort.slots)
 				{
 					slot.Networkactive = true;
 					slot.Networkclosed = false;

@@ -7,6 +7,7 @@ using UnityEngine.SocialPlatforms;
 
 public class Campaign_Level11 : SinglePlayerScenario
 {
+    private bool gi, gj, gk;
     public Spawner AISpawner;
     public Spawner playerSpawner;
 

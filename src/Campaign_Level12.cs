@@ -9,6 +9,7 @@ using UnityEngine.Networking;
 /// themselves and wait for continueCampaign.
 /// </summary>
 public class Campaign_Level12 : SinglePlayerScenario {
+	private bool hasSetFriendlyAISettings, hasIncremented, hasIncrementedWins;
 
 	public string achievementID = "";
 	public Spawner AISpawner;

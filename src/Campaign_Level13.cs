@@ -4,6 +4,7 @@ using UnityEngine.Networking;
 using UnityEngine.UI;
 
 public class Campaign_Level13 : SinglePlayerScenario {
+	private bool gi, gj, gk;
 	public Spawner AISpawner, playerSpawner;
 	public RectTransform pnl_Tutorial;
 	public Text txt_Tutorial;

@@ -5,6 +5,7 @@ using UnityEngine.Networking;
 
 public class Campaign_Level2 : SinglePlayerScenario
 {
+	private bool gi, gj, gk;
 	public Spawner AISpawner;
 	public Spawner playerSpawner;
 	public RectTransform pnl_Tutorial;

@@ -11,6 +11,7 @@ using UnityEngine.Analytics;
 /// 
 /// </summary>
 public class Campaign_Level3 : SinglePlayerScenario {
+	private bool setupMissionAI, incrementcampaignFinished, campaignFinished;
 	public Spawner AISpawner;
 	public Spawner playerSpawner;
     

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.Networking;
 
 public class Campaign_Level4 : SinglePlayerScenario {
+	private bool gi, gj, gk;
 
 	public Spawner AISpawner;
 	public Spawner playerSpawner;

@@ -8,6 +8,7 @@ using UnityEngine.Advertisements;
 /// itself, or continueCampaign advances it from the dialog button.
 /// </summary>
 public class Campaign_Level5 : SinglePlayerScenario{
+	private bool aiInitialized, gameCounted, singlePlayerWinLogged;
 	//default is hurler, defender, builder, catapult, snowfort, barrier, snowman, medic, transport, cold, flash, field
 	public Spawner AISpawner;
 	public Spawner playerSpawner;

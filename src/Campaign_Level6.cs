@@ -8,6 +8,7 @@ using UnityEngine.UI;
 /// every enemy soldier is gone.
 /// </summary>
 public class Campaign_Level6 : SinglePlayerScenario {
+	private bool gi, gj, gk;
 
 	public Spawner AISpawner;
 	public Spawner playerSpawner;

@@ -5,6 +5,7 @@ using UnityEngine.Networking;
 using UnityEngine.Advertisements;
 
 public class Campaign_Level7 : SinglePlayerScenario {
+	private bool gi, gj, gk;
 
 
 	public Spawner AISpawner;

@@ -3,6 +3,7 @@ using UnityEngine.Networking;
 using UnityEngine.UI;
 
 public class Campaign_Level8 : SinglePlayerScenario {
+	private bool hasInit, gameCounted, hasWon;
 	public float currentStepStartTime = -1;
 	public string achievementID = string.Empty;
 	public Spawner AISpawner;

@@ -5,6 +5,7 @@ using UnityEngine.UI;
 
 public class Campaign_Level9 : SinglePlayerScenario
 {
+    private bool gi, gj, gk;
 
     public Spawner AISpawner;
     public Spawner playerSpawner;

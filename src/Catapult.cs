@@ -566,4 +566,6 @@ public class Catapult : Soldier {
 			Rpc_HideInterface();
 		}
 	}
+	public bool NetworkholdingPosition { get { return holdingPosition; } set { SetSyncVar(value, ref holdingPosition, 1073741824u); } }
+	public void CallRpc_SetSnowball(NetworkInstanceId snowballID) { Rpc_SetSnowball(snowballID); }
 }

@@ -794,4 +794,7 @@ public class Defender : Soldier
             CallRpc_HideInterface();
         }
     }
+    public void CallRpc_SetSnowball(NetworkInstanceId snowballID) { Rpc_SetSnowball(snowballID); }
+    public void CallRpc_DamageBarrierSnowImpact() { Rpc_DamageBarrierSnowImpact(); }
+    public void CallRpc_StartDeath() { Rpc_StartDeath(); }
 }

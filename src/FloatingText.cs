@@ -6,6 +6,7 @@ public partial class FloatingText : MonoBehaviour {
    public float duration;
 
    public float alpha;
+   public Color color;
 
 
    public FloatingText() {

@@ -808,4 +808,7 @@ public class Hurler : Soldier {
 		}
 		
 	}
+	public void CallRpc_SetSnowball(NetworkInstanceId snowballID) { Rpc_SetSnowball(snowballID); }
+	public void CallRpc_DamageBarrierSnowImpact() { Rpc_DamageBarrierSnowImpact(); }
+	public void CallRpc_StartDeath() { Rpc_StartDeath(); }
 }

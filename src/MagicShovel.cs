@@ -433,4 +433,6 @@ public class MagicShovel : NetworkBehaviour
 		shovelSpray.Emit(100);
 		shovelSpray.startSpeed = 6;
 	}
+	public int Networkfaction { get { return faction; } set { SetSyncVar(value, ref faction, 1u); } }
+	public void CallRpc_SetLane(float lane) { Rpc_SetLane(lane); }
 }

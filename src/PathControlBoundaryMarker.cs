@@ -12,6 +12,7 @@ public class PathControlBoundaryMarker : MonoBehaviour {
 	public int numberOfDirections =2;
 	public int fromLane = 0;
 	public int toLane = 1;
+	public static class Direction { public const int UP = 1; }
 	// Use this for initialization
 	void Start () {
 	

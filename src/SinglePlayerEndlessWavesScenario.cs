@@ -6,6 +6,7 @@ using UnityEngine.UI;
 
 public class SinglePlayerEndlessWavesScenario : SinglePlayerScenario
 {
+    private bool gi, gj, loss;
     public float startTimeTick;//We use this instead of Time.time, because time.time doesn't sync across the network unless the scene loads after GameManager.
     private bool AIStarted;
     private bool positionsSet;

@@ -301,4 +301,6 @@ public class Sled : NetworkBehaviour
             
         }
     }
+    public int Networkfaction { get { return faction; } set { SetSyncVar(value, ref faction, 1u); } }
+    public void CallRpc_SetLane(float lane) { Rpc_SetLane(lane); }
 }

@@ -289,4 +289,9 @@ public class SnowBlock : NetworkBehaviour {
         children1.CopyTo(children2);
         return children2;
     }
+    public float Networkhealth { get { return health; } set { if (NetworkServer.localClientActive && !syncVarHookGuard) { syncVarHookGuard = true; onHealth(value); syncVarHookGuard = false; } SetSyncVar(value, ref health, 4u); } }
+    public bool Networkplaced { get { return placed; } set { SetSyncVar(value, ref placed, 16u); } }
+    public bool Networkbuilt { get { return built; } set { SetSyncVar(value, ref built, 32u); } }
+    public bool Networkactive { get { return active; } set { SetSyncVar(value, ref active, 64u); } }
+    public void CallRpc_Setup(NetworkInstanceId parentID, string name, Vector3 position, int parentBlockIndex, float defaultScale) { Rpc_Setup(parentID, name, position, parentBlockIndex, defaultScale); }
 }

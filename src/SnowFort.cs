@@ -9,6 +9,7 @@ public class SnowFort : NetworkBehaviour
 {
     [SyncVar]
     public int level;
+    public Transform _transform { get { return transform; } }
 
     [SyncVar]
     public bool placed;
@@ -1109,4 +1110,11 @@ public class SnowFort : NetworkBehaviour
         }
         return true;
     }
+    public int Networklevel { get { return level; } set { SetSyncVar(value, ref level, 1u); } }
+    public bool Networkplaced { get { return placed; } set { SetSyncVar(value, ref placed, 2u); } }
+    public int Networkfaction { get { return faction; } set { if (NetworkServer.localClientActive && !syncVarHookGuard) { syncVarHookGuard = true; setFaction(value); syncVarHookGuard = false; } SetSyncVar(value, ref faction, 32u); } }
+    public Vector3 NetworkcurrentPosition { get { return currentPosition; } set { SetSyncVar(value, ref currentPosition, 64u); } }
+    public float NetworkcurrentLane { get { return currentLane; } set { SetSyncVar(value, ref currentLane, 128u); } }
+    public void CallRpc_UpdateFortToLevel(int level) { Rpc_UpdateFortToLevel(level); }
+    public void CallRpc_HideInterface() { Rpc_HideInterface(); }
 }

@@ -520,4 +520,10 @@ public class Snowman : NetworkBehaviour {
 		// Hiding moves the button to z -1000 rather than disabling it.
 		btn_Detonate.transform.position = new Vector3(transform.position.x, transform.position.y + 2, -1000);
 	}
+	public int Networkfaction { get { return faction; } set { SetSyncVar(value, ref faction, 1u); } }
+	public bool Networkplaced { get { return placed; } set { SetSyncVar(value, ref placed, 2u); } }
+	public bool Networksacrificed { get { return sacrificed; } set { SetSyncVar(value, ref sacrificed, 16u); } }
+	public Vector3 NetworkcurrentPosition { get { return currentPosition; } set { SetSyncVar(value, ref currentPosition, 32u); } }
+	public float NetworkcurrentLane { get { return currentLane; } set { SetSyncVar(value, ref currentLane, 64u); } }
+	public void CallRpc_SetupAccessories() { Rpc_SetupAccessories(); }
 }

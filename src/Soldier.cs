@@ -18,6 +18,7 @@ public class Soldier : NetworkBehaviour
     [SyncVar]
     public int faction = -1;
     public int directionModifier = 1;
+    public Transform _transform { get { return transform; } }
     [SyncVar]
 	public int health = 3;
     [SyncVar]
@@ -1443,4 +1444,22 @@ public class Soldier : NetworkBehaviour
             this.dogbone.enabled = true;
         }
     }
+    public int Networkhealth { get { return health; } set { SetSyncVar(value, ref health, 2u); } }
+    public int NetworkmaxHealth { get { return maxHealth; } set { SetSyncVar(value, ref maxHealth, 4u); } }
+    public int Networkexperience { get { return experience; } set { SetSyncVar(value, ref experience, 8u); } }
+    public int Networklevel { get { return level; } set { SetSyncVar(value, ref level, 16u); } }
+    public int Networkammo { get { return ammo; } set { SetSyncVar(value, ref ammo, 32u); } }
+    public float NetworkthrowingPower { get { return throwingPower; } set { SetSyncVar(value, ref throwingPower, 128u); } }
+    public float NetworkwalkForce { get { return walkForce; } set { SetSyncVar(value, ref walkForce, 512u); } }
+    public bool Networkblocked { get { return blocked; } set { SetSyncVar(value, ref blocked, 8192u); } }
+    public int Networkfrozen { get { return frozen; } set { if (NetworkServer.localClientActive && !syncVarHookGuard) { syncVarHookGuard = true; onFrozenChanged(value); syncVarHookGuard = false; } SetSyncVar(value, ref frozen, 33554432u); } }
+    public bool NetworkflashFreeze { get { return flashFreeze; } set { if (NetworkServer.localClientActive && !syncVarHookGuard) { syncVarHookGuard = true; onFlashFreezeChanged(value); syncVarHookGuard = false; } SetSyncVar(value, ref flashFreeze, 134217728u); } }
+    public Vector3 NetworkcurrentPosition { get { return currentPosition; } set { SetSyncVar(value, ref currentPosition, 268435456u); } }
+    public void CallRpc_ShowPromotion() { Rpc_ShowPromotion(); }
+    public void CallRpc_SetFaction(int faction) { Rpc_SetFaction(faction); }
+    public void CallRpc_HideInterface() { Rpc_HideInterface(); }
+    public void CallRpc_StartDeath() { Rpc_StartDeath(); }
+    public void CallRpc_Offboard() { Rpc_Offboard(); }
+    public void CallRpc_SetLane(float lane) { Rpc_SetLane(lane); }
+    public void CallRpc_ToggleDogBone() { Rpc_ToggleDogBone(); }
 }

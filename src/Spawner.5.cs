@@ -4,7 +4,6 @@ using UnityEngine.Networking;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
-using RelicLibrary;
 using UnityEngine.SceneManagement;
 
 public partial class Spawner : NetworkBehaviour

@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.Networking;
 
 public partial class Spawner : NetworkBehaviour { 
-	public static List<Spawner> sSpawners;
+	public static List<Spawner> sSpawners = new List<Spawner>();
 	[SyncVar]
 	public int faction = 0;
 	public GameObject[] soldiers;
@@ -29,6 +29,7 @@ public partial class Spawner : NetworkBehaviour {
 	public bool placing = false;
 	private int placingTime = 0;
 	public GameObject currentSelection;
+	public Transform _transform { get { return transform; } }
 	private float lastIncomeTime;
 	private float lastEnergyRegenTime;
 	private Text txt_Credits;
@@ -166,7 +167,7 @@ public partial class Spawner : NetworkBehaviour {
 	public Snowman snowmanSacrifice;
 
 	private int tapCount;
-	private static List<RaycastResult> tempRaycastResults;
+	private static List<RaycastResult> tempRaycastResults = new List<RaycastResult>();
 
 	public AudioClip[] soundClicks;
 	public AudioClip[] soundTrumpetCalls;
@@ -175,6 +176,7 @@ public partial class Spawner : NetworkBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		sSpawners.Add(this);
 		lastIncomeTime = Time.time;
 		btn_Barrier = GameObject.Find("btn_Barrier").GetComponent<ButtonSpawn>();
 		if (FindObjectOfType<SinglePlayerScenario>() != null) {
@@ -555,4 +557,52 @@ public partial class Spawner : NetworkBehaviour {
 			btn_EquippedItem1.gameObject.SetActive(false);
 		}
 	}
+	public int Networkfaction { get { return faction; } set { SetSyncVar(value, ref faction, 1u); } }
+	public int Networkcredits { get { return credits; } set { SetSyncVar(value, ref credits, 2u); } }
+	public bool NetworkglobalReady { get { return globalReady; } set { SetSyncVar(value, ref globalReady, 4u); } }
+	public bool NetworkhurlerReady { get { return hurlerReady; } set { SetSyncVar(value, ref hurlerReady, 8u); } }
+	public bool NetworkdefenderReady { get { return defenderReady; } set { SetSyncVar(value, ref defenderReady, 16u); } }
+	public bool NetworkbuilderReady { get { return builderReady; } set { SetSyncVar(value, ref builderReady, 32u); } }
+	public bool NetworkcatapultReady { get { return catapultReady; } set { SetSyncVar(value, ref catapultReady, 64u); } }
+	public bool NetworktransportReady { get { return transportReady; } set { SetSyncVar(value, ref transportReady, 128u); } }
+	public bool NetworkmedicReady { get { return medicReady; } set { SetSyncVar(value, ref medicReady, 256u); } }
+	public bool NetworkpiercingColdReady { get { return piercingColdReady; } set { SetSyncVar(value, ref piercingColdReady, 512u); } }
+	public bool NetworkflashFreezeReady { get { return flashFreezeReady; } set { SetSyncVar(value, ref flashFreezeReady, 1024u); } }
+	public bool NetworkemergencyPromotionReady { get { return emergencyPromotionReady; } set { SetSyncVar(value, ref emergencyPromotionReady, 2048u); } }
+	public string NetworkactiveRelics { get { return activeRelics; } set { if (NetworkServer.localClientActive && !syncVarHookGuard) { syncVarHookGuard = true; onActiveRelicsChanged(value); syncVarHookGuard = false; } SetSyncVar(value, ref activeRelics, 4096u); } }
+	public float NetworkpiercingColdActive { get { return piercingColdActive; } set { SetSyncVar(value, ref piercingColdActive, 8192u); } }
+	public float NetworkcurrentEnergy { get { return currentEnergy; } set { SetSyncVar(value, ref currentEnergy, 16384u); } }
+	public float NetworkmaxEnergy { get { return maxEnergy; } set { SetSyncVar(value, ref maxEnergy, 32768u); } }
+	public bool Networkwinner { get { return winner; } set { SetSyncVar(value, ref winner, 65536u); } }
+	public void CallCmd_ActivateItem(int itemIndex) { Cmd_ActivateItem(itemIndex); }
+	public void CallCmd_ActivateRelic(string relicID) { Cmd_ActivateRelic(relicID); }
+	public void CallCmd_ChangeMagicShovelLane(NetworkInstanceId msID, float lane) { Cmd_ChangeMagicShovelLane(msID, lane); }
+	public void CallCmd_ChangeMedicLane(NetworkInstanceId medicID, float medicLane) { Cmd_ChangeMedicLane(medicID, medicLane); }
+	public void CallCmd_ChangeSledLane(NetworkInstanceId sledID, float sledLane) { Cmd_ChangeSledLane(sledID, sledLane); }
+	public void CallCmd_ChangeSoldierLane(NetworkInstanceId soldierID, float soldierLane) { Cmd_ChangeSoldierLane(soldierID, soldierLane); }
+	public void CallCmd_CycleSlot(NetworkInstanceId id) { Cmd_CycleSlot(id); }
+	public void CallCmd_DetonateStructure(NetworkInstanceId id) { Cmd_DetonateStructure(id); }
+	public void CallCmd_EmergencyFieldPromotion(NetworkInstanceId id) { Cmd_EmergencyFieldPromotion(id); }
+	public void CallCmd_FlashFreeze(NetworkInstanceId id) { Cmd_FlashFreeze(id); }
+	public void CallCmd_PiercingCold() { Cmd_PiercingCold(); }
+	public void CallCmd_PlaceBarrier(Vector3 position, float lane, bool instantBuild) { Cmd_PlaceBarrier(position, lane, instantBuild); }
+	public void CallCmd_PlaceFort(Vector3 position, float lane, bool instantBuild, int level) { Cmd_PlaceFort(position, lane, instantBuild, level); }
+	public void CallCmd_PlaceSnowman(Vector3 position, float lane, bool instantBuild) { Cmd_PlaceSnowman(position, lane, instantBuild); }
+	public void CallCmd_RequestMedic() { Cmd_RequestMedic(); }
+	public void CallCmd_RequestTransport() { Cmd_RequestTransport(); }
+	public void CallCmd_SetDirectionBoundaryPath(string boundaryName, int path) { Cmd_SetDirectionBoundaryPath(boundaryName, path); }
+	public void CallCmd_SpawnSoldier(int soldierType) { Cmd_SpawnSoldier(soldierType); }
+	public void CallCmd_ToggleCatapultMovement(NetworkInstanceId catapultID) { Cmd_ToggleCatapultMovement(catapultID); }
+	public void CallRpc_ActivateItem(int itemIndex) { Rpc_ActivateItem(itemIndex); }
+	public void CallRpc_RegisterBarrier(NetworkInstanceId id) { Rpc_RegisterBarrier(id); }
+	public void CallRpc_RegisterSnowFort(NetworkInstanceId id) { Rpc_RegisterSnowFort(id); }
+	public void CallRpc_RegisterSnowman(NetworkInstanceId id) { Rpc_RegisterSnowman(id); }
+	public void CallRpc_RegisterSoldier(NetworkInstanceId id) { Rpc_RegisterSoldier(id); }
+	public void CallRpc_SendRequestedMagicShovel(NetworkInstanceId MSID) { Rpc_SendRequestedMagicShovel(MSID); }
+	public void CallRpc_SendRequestedMedic(NetworkInstanceId medicID) { Rpc_SendRequestedMedic(medicID); }
+	public void CallRpc_SendRequestedTransport(NetworkInstanceId sledID) { Rpc_SendRequestedTransport(sledID); }
+	public void CallRpc_SetDirectionBoundaryPath(string boundaryName, int path) { Rpc_SetDirectionBoundaryPath(boundaryName, path); }
+	public void CallRpc_SetupGUI() { Rpc_SetupGUI(); }
+	public void CallRpc_ShowDetonation(Vector3 position, int explosionLevel) { Rpc_ShowDetonation(position, explosionLevel); }
+	public void CallRpc_ShowHealIndicator(Vector3 position) { Rpc_ShowHealIndicator(position); }
 }

@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace GameHost
+{
+    /// <summary>The typed commands: what a finger on the phone and a look at its screen would do.</summary>
+    public static class Commands
+    {
+        static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+
+        /// <summary>Runs one typed line and returns what to print (empty for nothing).</summary>
+        public static string Run(string line)
+        {
+            string text = (line ?? string.Empty).Trim();
+            if (text.Length == 0)
+                return string.Empty;
+            int space = text.IndexOf(' ');
+            string verb = space < 0 ? text : text.Substring(0, space);
+            string rest = space < 0 ? string.Empty : text.Substring(space + 1).Trim();
+            try
+            {
+                switch (verb)
+                {
+                    case "click":
+                        return Click(rest);
+                    case "tap":
+                        string[] xy = rest.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
+                        float x, y;
+                        if (xy.Length != 2 || !float.TryParse(xy[0], NumberStyles.Float, Inv, out x) || !float.TryParse(xy[1], NumberStyles.Float, Inv, out y))
+                            return "usage: tap X Y";
+                        Tap(x, y);
+                        return string.Empty;
+                    case "wait":
+                        float s;
+                        if (!float.TryParse(rest, NumberStyles.Float, Inv, out s))
+                            return "usage: wait SECONDS";
+                        Wait(s);
+                        return string.Empty;
+                    case "look":
+                        return Look();
+                    case "quit":
+                        return string.Empty;
+                    default:
+                        return "unknown command: " + verb + " (click NAME, tap X Y, wait SECONDS, look, quit)";
+                }
+            }
+            catch (Exception e)
+            {
+                return "error: " + e;
+            }
+        }
+
+        /// <summary>Presses the active object NAME: its Button's onClick when interactable, else its EventTrigger; then one frame.</summary>
+        public static string Click(string name)
+        {
+            GameObject go = FindActive(name);
+            if (go == null)
+                return "no active " + name;
+            string result = string.Empty;
+            Button button = go.GetComponent<Button>();
+            if (button != null && button.enabled && button.interactable)
+            {
+                button.onClick.Invoke();
+            }
+            else
+            {
+                EventTrigger trigger = go.GetComponent<EventTrigger>();
+                if (trigger != null && trigger.enabled)
+                {
+                    RunTrigger(trigger, EventTriggerType.PointerDown);
+                    RunTrigger(trigger, EventTriggerType.PointerUp);
+                }
+                else if (button != null)
+                {
+                    result = name + " is not interactable";
+                }
+            }
+            Engine.Step();
+            return result;
+        }
+
+        /// <summary>A one-frame touch (and mouse button 0) at world point x, y.</summary>
+        public static void Tap(float x, float y)
+        {
+            Engine.Tap(new Vector2(x, y));
+        }
+
+        public static void Wait(float seconds)
+        {
+            Engine.Run(seconds);
+        }
+
+        /// <summary>What the screen would show: the scene, texts, buttons, units and structures.</summary>
+        public static string Look()
+        {
+            StringBuilder sb = new StringBuilder();
+            sb.Append("scene: ").Append(SceneManager.GetActiveScene().name).Append('\n');
+
+            List<GameObject> roots = new List<GameObject>();
+            foreach (GameObject go in Engine.AllObjects())
+                if (go != null && go.transform.parent == null && !Engine.IsAsset(go))
+                    roots.Add(go);
+            foreach (GameObject root in roots)
+                LookUi(root.transform, sb);
+
+            foreach (Soldier s in UnityEngine.Object.FindObjectsOfType<Soldier>())
+                Unit(sb, s.GetType().Name, s.faction, s.transform.position, s.health);
+            foreach (SnowFort f in UnityEngine.Object.FindObjectsOfType<SnowFort>())
+            {
+                float h = 0;
+                if (f.blocks != null)
+                    foreach (SnowBlock b in f.blocks)
+                        h += BlockHealth(b);
+                Unit(sb, "SnowFort", f.faction, f.transform.position, h);
+            }
+            foreach (Snowman m in UnityEngine.Object.FindObjectsOfType<Snowman>())
+                Unit(sb, "Snowman", m.faction, m.transform.position, BlockHealth(m.bottom) + BlockHealth(m.middle) + BlockHealth(m.top));
+            foreach (Barrier b in UnityEngine.Object.FindObjectsOfType<Barrier>())
+                Unit(sb, "Barrier", b.faction, b.transform.position, BlockHealth(b.bottom) + BlockHealth(b.top));
+
+            return sb.ToString().TrimEnd('\n');
+        }
+
+        static GameObject FindActive(string name)
+        {
+            GameObject go = GameObject.Find(name);
+            if (go != null)
+                return go;
+            foreach (GameObject g in Engine.AllObjects())
+                if (g != null && g.name == name && g.activeInHierarchy && !Engine.IsAsset(g))
+                    return g;
+            return null;
+        }
+
+        static void RunTrigger(EventTrigger trigger, EventTriggerType type)
+        {
+            if (trigger.triggers == null)
+                return;
+            foreach (EventTrigger.Entry entry in new List<EventTrigger.Entry>(trigger.triggers))
+                if (entry.eventID == type && entry.callback != null)
+                    entry.callback.Invoke(new PointerEventData(EventSystem.current));
+        }
+
+        /// <summary>Active texts and buttons in hierarchy order.</summary>
+        static void LookUi(Transform t, StringBuilder sb)
+        {
+            if (!t.gameObject.activeInHierarchy)
+                return;
+            Text text = t.GetComponent<Text>();
+            if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
+                sb.Append(t.name).Append(": ").Append(text.text.Replace("\n", "\n    ")).Append('\n');
+            Button button = t.GetComponent<Button>();
+            if (button != null && button.enabled)
+                sb.Append('[').Append(t.name).Append(']').Append(button.interactable ? "" : " (disabled)").Append('\n');
+            for (int i = 0; i < t.childCount; i++)
+                LookUi(t.GetChild(i), sb);
+        }
+
+        static float BlockHealth(SnowBlock b)
+        {
+            return b != null ? b.health : 0f;
+        }
+
+        static void Unit(StringBuilder sb, string type, int faction, Vector3 p, float health)
+        {
+            sb.Append(type).Append(" faction ").Append(faction.ToString(Inv))
+              .Append(" at (").Append(p.x.ToString("0.0", Inv)).Append(", ").Append(p.y.ToString("0.0", Inv))
+              .Append(") health ").Append(health.ToString("0.#", Inv)).Append('\n');
+        }
+    }
+}
