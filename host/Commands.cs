@@ -13,6 +13,7 @@ namespace GameHost
     public static class Commands
     {
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+        const float OffScreen = 5000f;
 
         /// <summary>Runs one typed line and returns what to print (empty for nothing).</summary>
         public static string Run(string line)
@@ -59,6 +60,7 @@ namespace GameHost
         /// <summary>Presses the active object NAME: its Button's onClick when interactable, else its EventTrigger; then one frame.</summary>
         public static string Click(string name)
         {
+            Mark mark = new Mark();
             GameObject go = FindActive(name);
             if (go == null)
                 return "no active " + name;
@@ -76,24 +78,56 @@ namespace GameHost
                     RunTrigger(trigger, EventTriggerType.PointerDown);
                     RunTrigger(trigger, EventTriggerType.PointerUp);
                 }
-                else if (button != null)
+                else
                 {
-                    result = name + " is not interactable";
+                    result = button != null ? name + " is not interactable" : name + " has no button";
                 }
             }
             Engine.Step();
+            mark.Settle();
             return result;
         }
 
         /// <summary>A one-frame touch (and mouse button 0) at world point x, y.</summary>
         public static void Tap(float x, float y)
         {
+            Mark mark = new Mark();
             Engine.Tap(new Vector2(x, y));
+            mark.Settle();
         }
 
         public static void Wait(float seconds)
         {
+            Mark mark = new Mark();
             Engine.Run(seconds);
+            mark.Settle();
+        }
+
+        /// <summary>
+        /// Notes the scene before a command; a scene loaded at the end of the command's last frame is
+        /// then drawn by one more frame (its Start runs), as the player sees it before touching it.
+        /// </summary>
+        struct Mark
+        {
+            readonly string scene;
+            readonly float loadedAt;
+            readonly bool set;
+
+            public Mark()
+            {
+                scene = Engine.SceneName;
+                loadedAt = Time.time - Time.timeSinceLevelLoad;
+                set = true;
+            }
+
+            public void Settle()
+            {
+                if (!set)
+                    return;
+                bool loaded = Engine.SceneName != scene || Time.time - Time.timeSinceLevelLoad != loadedAt;
+                if (loaded && Time.timeSinceLevelLoad == 0f)
+                    Engine.Step();
+            }
         }
 
         /// <summary>What the screen would show: the scene, texts, buttons, units and structures.</summary>
@@ -152,9 +186,12 @@ namespace GameHost
         {
             if (!t.gameObject.activeInHierarchy)
                 return;
+            // The menu hides panels by moving them 10000 units away: off the screen.
+            if (Mathf.Abs(t.position.x) >= OffScreen || Mathf.Abs(t.position.y) >= OffScreen)
+                return;
             Text text = t.GetComponent<Text>();
             if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
-                sb.Append(t.name).Append(": ").Append(text.text.Replace("\n", "\n    ")).Append('\n');
+                sb.Append(t.name).Append(": ").Append(text.text.TrimEnd().Replace("\n", "\n    ")).Append('\n');
             Button button = t.GetComponent<Button>();
             if (button != null && button.enabled)
                 sb.Append('[').Append(t.name).Append(']').Append(button.interactable ? "" : " (disabled)").Append('\n');

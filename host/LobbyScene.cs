@@ -7,14 +7,15 @@ namespace GameHost
 {
     /// <summary>
     /// The NetworkLobby scene (build index 1): the lobby manager (kept between scenes, made only when
-    /// none exists) with its info and countdown panels, the address field, the host/join buttons that
-    /// NetworkManager_Custom wires, and a way back to the menu.
+    /// none exists) with its info and countdown panels, the address field, the host and join buttons
+    /// that NetworkManager_Custom wires, and a way back to the menu.
     /// </summary>
     public static class LobbyScene
     {
-        /// <summary>The lobby's player entry (asset, rebuilt on each Boot).</summary>
+        /// <summary>The lobby's player entry (an asset, rebuilt on each Boot).</summary>
         public static GameObject LobbyPlayerPrefab;
 
+        /// <summary>The multiplayer game scene the lobby loads once every player is ready.</summary>
         public const string PlayScene = "ASFTF_MP_WideOpen";
 
         public static void Register()
@@ -37,9 +38,9 @@ namespace GameHost
             // Makes the EventSystem when the scene has none.
             Build.Obj("EventSystemChecker").AddComponent<EventSystemChecker>();
 
-            // Made before NetworkManager_Custom, so it wakes first and is NetworkManager.singleton.
+            // Made before NetworkManager_Custom so that it wakes first and is NetworkManager.singleton.
             if (Object.FindObjectOfType<LobbyManager>() == null)
-                LobbyManagerObject();
+                BuildLobbyManager();
 
             GameObject canvasGO = Build.Obj("Canvas");
             canvasGO.AddComponent<RectTransform>();
@@ -47,9 +48,52 @@ namespace GameHost
             Transform canvas = canvasGO.transform;
 
             // The address field: what is typed shows in its "Text" child.
-            Build.Image("txt_IPAddress", canvas);
-            Build.Text("Text", GameObject.Find("txt_IPAddress") != null ? null : null);
-            EOF_PLACEHOLDER
+            Image address = Build.Image("txt_IPAddress", canvas);
+            Build.Text("Text", address.transform);
+
+            // NetworkManager_Custom wires these two itself (StartupHost, JoinGame) in its Start.
+            Build.Button("btn_StartHost", canvas);
+            Build.Button("btn_JoinGame", canvas);
+
+            GameObject netGO = Build.Obj("NetworkManager");
+            NetworkManager_Custom net = netGO.AddComponent<NetworkManager_Custom>();
+            net.playerPrefab = Prefabs.Player;
+
+            // Back to the menu.
+            Build.Button("btn_LoadMenu", canvas, () => net.LoadMenu());
+        }
+
+        /// <summary>
+        /// The LobbyManager object: the manager with its lobby and game player prefabs and scenes, the
+        /// LobbyHook, and its own info and countdown panels (children, so they stay with it).
+        /// </summary>
+        static void BuildLobbyManager()
+        {
+            GameObject go = Build.Obj("LobbyManager");
+            go.AddComponent<RectTransform>();
+            go.AddComponent<Canvas>();
+            LobbyManager manager = go.AddComponent<LobbyManager>();
+            go.AddComponent<ASFTFLobbyHook>();
+            manager.lobbyPlayerPrefab = LobbyPlayerPrefab.GetComponent<LobbyPlayer>();
+            manager.gamePlayerPrefab = Prefabs.Player;
+            manager.lobbyScene = "NetworkLobby";
+            manager.playScene = PlayScene;
+            manager.maxPlayers = 2;
+            manager.minPlayers = 2;
+
+            Image info = Build.Image("LobbyInfoPanel", go.transform);
+            LobbyInfoPanel infoPanel = info.gameObject.AddComponent<LobbyInfoPanel>();
+            infoPanel.infoText = Build.Text("txt_Info", info.transform);
+            infoPanel.singleButton = Build.Button("btn_Info", info.transform);
+            infoPanel.buttonText = infoPanel.singleButton.transform.Find("Text").GetComponent<Text>();
+            info.gameObject.SetActive(false);
+            manager.infoPanel = infoPanel;
+
+            Image countdown = Build.Image("LobbyCountdownPanel", go.transform);
+            LobbyCountdownPanel countdownPanel = countdown.gameObject.AddComponent<LobbyCountdownPanel>();
+            countdownPanel.UIText = Build.Text("txt_Countdown", countdown.transform);
+            countdown.gameObject.SetActive(false);
+            manager.countdownPanel = countdownPanel;
         }
     }
 }

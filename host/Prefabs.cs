@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
+using B = GameHost.Build;
 
 namespace GameHost
 {
@@ -46,14 +47,15 @@ namespace GameHost
 
             SnowBlock = Engine.Prefab("SnowBlock");
             SnowBlock.AddComponent<NetworkIdentity>();
-            SnowBlock.AddComponent<global::SnowBlock>();
-            GameObject block = Build.Obj("Snowblock", SnowBlock.transform);
-            block.AddComponent<SpriteRenderer>();
-            block.AddComponent<BoxCollider2D>().size = new Vector2(0.9f, 0.5f);
-            block.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
-            GameObject holder = Build.Obj("Snowblock_Placeholder", SnowBlock.transform);
-            holder.AddComponent<SpriteRenderer>();
-            holder.AddComponent<SnowBlockPlaceholder>();
+            global::SnowBlock sb = SnowBlock.AddComponent<global::SnowBlock>();
+            sb.block = B.Obj("Snowblock", SnowBlock.transform);
+            sb.blockRenderer = sb.block.AddComponent<SpriteRenderer>();
+            sb.blockCollider = sb.block.AddComponent<BoxCollider2D>();
+            sb.blockCollider.size = new Vector2(0.9f, 0.5f);
+            sb.block.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
+            sb.blockPlaceholder = B.Obj("Snowblock_Placeholder", SnowBlock.transform);
+            sb.blockPlaceholderRenderer = sb.blockPlaceholder.AddComponent<SpriteRenderer>();
+            sb.blockPlaceholder.AddComponent<SnowBlockPlaceholder>();
 
             SnowFortSlot = Engine.Prefab("SnowFortSlot");
             SnowFortSlot.AddComponent<NetworkIdentity>();
@@ -89,8 +91,8 @@ namespace GameHost
             Sled.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
             Box(Sled, 2.5f, 0.6f, false);
             global::Sled sled = Sled.AddComponent<global::Sled>();
-            Build.Obj("Particles", Sled.transform).AddComponent<ParticleSystem>();
-            GameObject catcher = Build.Obj("Catcher", Sled.transform);
+            B.Obj("Particles", Sled.transform).AddComponent<ParticleSystem>();
+            GameObject catcher = B.Obj("Catcher", Sled.transform);
             Box(catcher, 2.5f, 2f, true);
             catcher.AddComponent<SledCatcher>().parent = sled;
 
@@ -100,7 +102,7 @@ namespace GameHost
             Medic.AddComponent<AudioSource>();
             Medic.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
             Box(Medic, 1.5f, 1.5f, false);
-            Build.Obj("Particles", Medic.transform).AddComponent<ParticleSystem>();
+            B.Obj("Particles", Medic.transform).AddComponent<ParticleSystem>();
             Medic.AddComponent<global::Medic>();
 
             MagicShovel = Engine.Prefab("MagicShovel");
@@ -110,8 +112,8 @@ namespace GameHost
             Box(MagicShovel, 1f, 1.5f, false);
             global::MagicShovel shovel = MagicShovel.AddComponent<global::MagicShovel>();
             GameObject blade = Sprite(MagicShovel.transform, "Shovel").gameObject;
-            shovel.shovelSpray = Build.Obj("ParticleSystem", blade.transform).AddComponent<ParticleSystem>();
-            shovel.obstacleDestroyingContact = Build.Obj("shovelContact", MagicShovel.transform, 0.8f, 0.2f);
+            shovel.shovelSpray = B.Obj("ParticleSystem", blade.transform).AddComponent<ParticleSystem>();
+            shovel.obstacleDestroyingContact = B.Obj("shovelContact", MagicShovel.transform, 0.8f, 0.2f);
             shovel.audio = MagicShovel.GetComponent<AudioSource>();
             shovel.anim = MagicShovel.AddComponent<Animator>();
             shovel.anim.AddEvent("Shoveling", true, 0.5f, "repairBlocks");
@@ -143,6 +145,8 @@ namespace GameHost
             sp.soundClicks = Clips(3);
             sp.soundTrumpetCalls = Clips(5);
             sp.spawnerAudio = Player.GetComponent<AudioSource>();
+            // A serialized array is never null in the editor.
+            sp.noConstructionZoneGOs = new GameObject[0];
         }
 
         /// <summary>
@@ -164,30 +168,30 @@ namespace GameHost
             Transform t = go.transform;
             bool catapult = typeof(T) == typeof(global::Catapult);
 
-            Build.Obj("groundCheck_fg", t, 0.2f, 0);
-            Build.Obj("groundCheck_bg", t, -0.2f, 0);
+            B.Obj("groundCheck_fg", t, 0.2f, 0);
+            B.Obj("groundCheck_bg", t, -0.2f, 0);
             Sprite(t, "Hotspot", 0, 0.33f).enabled = false;
-            Build.Obj("blockCheck1", t, catapult ? 2f : 0.8f, 0.5f);
-            Build.Obj("blockCheck2", t, catapult ? 2.5f : 1.2f, 0.5f);
+            B.Obj("blockCheck1", t, catapult ? 2f : 0.8f, 0.5f);
+            B.Obj("blockCheck2", t, catapult ? 2.5f : 1.2f, 0.5f);
             SpriteRenderer rank = Sprite(t, "Rank", 0, 2.4f);
             rank.enabled = false;
-            GameObject health = Build.Obj("Health", t, 0, 2.1f);
+            GameObject health = B.Obj("Health", t, 0, 2.1f);
             for (int i = 0; i < 5; i++)
                 Sprite(health.transform, "pip" + i, i * 0.25f, 0).enabled = false;
-            Transform body0 = catapult ? Build.Obj("Operator", t, -1f, 0).transform : t;
+            Transform body0 = catapult ? B.Obj("Operator", t, -1f, 0).transform : t;
             Transform torso = Sprite(body0, "torso", 0, 1.2f).transform;
             Sprite(torso, "scarf").gameObject.tag = "FactionColour";
-            Build.Obj("ChargedParticles", torso).AddComponent<ParticleSystem>();
+            B.Obj("ChargedParticles", torso).AddComponent<ParticleSystem>();
             if (thrower)
             {
-                Transform arm = Build.Obj("upperArmF", torso, 0.3f, 0.2f).transform;
-                Transform fore = Build.Obj("forearmF", arm, 0.2f, 0.2f).transform;
-                Transform glove = Build.Obj("gloveF", fore, 0.1f, 0.3f).transform;
-                Build.Obj("ChargedParticles", glove).AddComponent<ParticleSystem>();
+                Transform arm = B.Obj("upperArmF", torso, 0.3f, 0.2f).transform;
+                Transform fore = B.Obj("forearmF", arm, 0.2f, 0.2f).transform;
+                Transform glove = B.Obj("gloveF", fore, 0.1f, 0.3f).transform;
+                B.Obj("ChargedParticles", glove).AddComponent<ParticleSystem>();
             }
             if (catapult)
-                Build.Obj("Ammo", t, -0.5f, 2f);
-            GameObject contact = Build.Obj(typeof(T) == typeof(global::Builder) ? "shovelContact" : "bootContact", t, 0.7f, 0.3f);
+                B.Obj("Ammo", t, -0.5f, 2f);
+            GameObject contact = B.Obj(typeof(T) == typeof(global::Builder) ? "shovelContact" : "bootContact", t, 0.7f, 0.3f);
             Sprite(t, "Wings", 0, 1.3f).enabled = false;
             SpriteRenderer bone = Sprite(t, "DogBone", 0, 2.7f);
             bone.enabled = false;
@@ -212,7 +216,7 @@ namespace GameHost
                 b.snowImpactPrefab = SnowImpact;
                 b.snowImpactLargePrefab = SnowExplosion;
                 b.obstacleDestroyingContact = contact;
-                b.shovelSpray = Build.Obj("ShovelSpray", contact.transform).AddComponent<ParticleSystem>();
+                b.shovelSpray = B.Obj("ShovelSpray", contact.transform).AddComponent<ParticleSystem>();
             }
 
             Animator anim = go.AddComponent<Animator>();
@@ -242,7 +246,7 @@ namespace GameHost
             GameObject go = Engine.Prefab(name);
             go.AddComponent<NetworkIdentity>();
             Box(go, w, h, true);
-            Build.Obj("Blocks", go.transform);
+            B.Obj("Blocks", go.transform);
             return go;
         }
 
@@ -272,7 +276,7 @@ namespace GameHost
 
         static SpriteRenderer Sprite(Transform parent, string name, float x = 0, float y = 0)
         {
-            return Build.Obj(name, parent, x, y).AddComponent<SpriteRenderer>();
+            return B.Obj(name, parent, x, y).AddComponent<SpriteRenderer>();
         }
 
         /// <summary>Blank sound clips (no sound art): the scripts index their clip arrays.</summary>

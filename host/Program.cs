@@ -18,6 +18,8 @@ namespace GameHost
                 string result = Commands.Run(line);
                 if (!string.IsNullOrEmpty(result))
                     Console.WriteLine(result);
+                if (Engine.QuitRequested)
+                    break;
             }
         }
     }

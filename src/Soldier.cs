@@ -636,7 +636,7 @@ public class Soldier : NetworkBehaviour
 					foreach(Spawner spawner in this.spawners){
 						// List.Remove drops at most one matching entry per call, so several null
 						// forts take several passes to clear.
-						spawner.spawnedSnowForts.Remove(null);
+						spawner.spawnedSnowForts.Remove(Spawner.destroyedEntry(spawner.spawnedSnowForts));
 						if(spawner.faction != this.faction){
 							foreach( SnowFort snowFort in spawner.spawnedSnowForts){
 								// An enemy fort on this soldier's lane within 2 units is captured

@@ -19,12 +19,12 @@ public partial class Spawner : NetworkBehaviour {
 		}
 
 		// remove null game objects from the lists so sum aggrigates will not fail
-		spawnedSoldiers.Remove (null);
+		spawnedSoldiers.Remove (destroyedEntry (spawnedSoldiers));
 		// List.Remove drops only the first null it finds, so a list holding several destroyed
 		// entries is emptied of them one per frame.
-		spawnedSnowForts.Remove (null);
-		spawnedSnowmen.Remove (null);
-		spawnedBarriers.Remove (null);
+		spawnedSnowForts.Remove (destroyedEntry (spawnedSnowForts));
+		spawnedSnowmen.Remove (destroyedEntry (spawnedSnowmen));
+		spawnedBarriers.Remove (destroyedEntry (spawnedBarriers));
 
 		gameObject.transform.position = currentPosition;
 
@@ -412,5 +412,15 @@ public partial class Spawner : NetworkBehaviour {
 				}
 			}
 		}
+	}
+
+	// The first destroyed entry of a list (or null): Unity's runtime matched a destroyed object
+	// to null in ArrayList.Remove(null); .NET compares references only, so callers pass it here.
+	public static object destroyedEntry (System.Collections.ArrayList list) {
+		foreach (object entry in list) {
+			if (entry as Object == null)
+				return entry;
+		}
+		return null;
 	}
 }

@@ -14,12 +14,6 @@ public partial class Spawner : NetworkBehaviour
 	[SyncVar]
 	public Vector3 currentPosition;
 
-	static Spawner()
-	{
-		sSpawners = new List<Spawner>();
-		tempRaycastResults = new List<RaycastResult>();
-	}
-
 	public Vector3 NetworkcurrentPosition
 	{
 		get { return currentPosition; }

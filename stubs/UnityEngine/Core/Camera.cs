@@ -29,11 +29,16 @@ namespace UnityEngine
         {
             get
             {
+                if (IsMain(cachedMain)) return cachedMain;
+                cachedMain = null;
                 foreach (Camera c in Engine.Live<Camera>())
-                    if (c.enabledFlag && c.gameObjectRef.activeInHierarchy && c.gameObjectRef.tag == "MainCamera") return c;
+                    if (IsMain(c)) return cachedMain = c;
                 return null;
             }
         }
+        static Camera cachedMain;
+        static bool IsMain(Camera c) => !ReferenceEquals(c, null) && !c.destroyed && c.enabledFlag && !c.gameObjectRef.destroyed
+            && c.gameObjectRef.activeInHierarchy && c.gameObjectRef.tag == "MainCamera" && !Engine.IsAsset(c.gameObjectRef);
         public static Camera current => main;
         public static Camera[] allCameras
         {

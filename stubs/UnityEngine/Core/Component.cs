@@ -67,7 +67,7 @@ namespace UnityEngine
     {
         // Engine bookkeeping (not copied by Instantiate: it stops at the game's own fields and Behaviour.enabled).
         internal bool awoken, started, enabledNotified;
-        internal int order;
+        internal Action[] frameCalls;
 
         public bool useGUILayout { get; set; } = true;
 

@@ -22,10 +22,11 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit.</summary>
         public static bool QuitRequested { get; internal set; }
 
-        internal static void Register(GameObject g) => objects.Add(g);
+        internal static void Register(GameObject g) { objects.Add(g); structureVersion++; }
         internal static void RegisterComponent(Component c)
         {
             components.Add(c);
+            structureVersion++;
             if (c is MonoBehaviour mb) behaviours.Add(mb);
         }
         internal static void Rename(GameObject g, string oldName, string newName)
@@ -34,9 +35,11 @@ namespace UnityEngine
             if (!byName.TryGetValue(newName, out l)) byName[newName] = l = new List<GameObject>();
             l.Add(g);
         }
+        static readonly List<GameObject> noObjects = new List<GameObject>();
+        /// <summary>The registry's own list (read only; callers must not change names while iterating).</summary>
         internal static List<GameObject> ByName(string n)
         {
-            return byName.TryGetValue(n, out List<GameObject> l) ? new List<GameObject>(l) : new List<GameObject>();
+            return byName.TryGetValue(n, out List<GameObject> l) ? l : noObjects;
         }
 
         /// <summary>True for an object made by Engine.Prefab and everything parented under it.</summary>
@@ -51,6 +54,7 @@ namespace UnityEngine
         {
             GameObject g = new GameObject(name);
             g.assetRoot = true;
+            structureVersion++;
             return g;
         }
 
@@ -72,7 +76,24 @@ namespace UnityEngine
             return list;
         }
 
-        internal static IEnumerable<Object> FindLive(Type type)
+        // Bumped on every change that can alter what FindObjectsOfType sees (objects, components, activity, parents).
+        internal static int structureVersion;
+        static readonly Dictionary<Type, KeyValuePair<int, Object[]>> findCache = new Dictionary<Type, KeyValuePair<int, Object[]>>();
+
+        /// <summary>Live components (or GameObjects) of a type on active scene objects, typed array, cached per structure version.</summary>
+        internal static Object[] FindLiveArray(Type type)
+        {
+            if (findCache.TryGetValue(type, out KeyValuePair<int, Object[]> hit) && hit.Key == structureVersion)
+                return (Object[])hit.Value.Clone();
+            List<Object> found = FindLive(type);
+            Type elem = typeof(Object).IsAssignableFrom(type) ? type : typeof(Object);
+            Array arr = Array.CreateInstance(elem, found.Count);
+            for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
+            findCache[type] = new KeyValuePair<int, Object[]>(structureVersion, (Object[])arr);
+            return (Object[])arr.Clone();
+        }
+
+        internal static List<Object> FindLive(Type type)
         {
             List<Object> list = new List<Object>();
             if (type == typeof(GameObject) || type == typeof(Object))
@@ -81,7 +102,8 @@ namespace UnityEngine
                     if (!g.destroyed && g.activeInHierarchy && !IsAsset(g)) list.Add(g);
                 if (type == typeof(GameObject)) return list;
             }
-            foreach (Component c in components)
+            IEnumerable<Component> pool = typeof(MonoBehaviour).IsAssignableFrom(type) ? behaviours : (IEnumerable<Component>)components;
+            foreach (Component c in pool)
                 if (!c.destroyed && type.IsInstanceOfType(c) && c.gameObjectRef.activeInHierarchy && !IsAsset(c.gameObjectRef)) list.Add(c);
             return list;
         }
@@ -146,6 +168,7 @@ namespace UnityEngine
 
         internal static void RefreshHierarchy(GameObject g)
         {
+            structureVersion++;
             foreach (Transform t in Subtree(g.transformRef))
                 foreach (Component c in t.gameObjectRef.components.ToArray())
                     if (c is MonoBehaviour mb) Refresh(mb);
@@ -176,10 +199,32 @@ namespace UnityEngine
             return ms;
         }
 
+        static readonly Dictionary<(Type, string), MethodInfo> noArgCache = new Dictionary<(Type, string), MethodInfo>();
+
         static MethodInfo NoArg(Type type, string name)
         {
-            foreach (MethodInfo m in Methods(type, name)) if (m.GetParameters().Length == 0) return m;
-            return null;
+            if (noArgCache.TryGetValue((type, name), out MethodInfo hit)) return hit;
+            MethodInfo found = null;
+            foreach (MethodInfo m in Methods(type, name)) if (m.GetParameters().Length == 0) { found = m; break; }
+            noArgCache[(type, name)] = found;
+            return found;
+        }
+
+        static readonly string[] frameMessages = { "FixedUpdate", "Update", "LateUpdate" };
+
+        /// <summary>Per behaviour, bound once: FixedUpdate, Update, LateUpdate as direct delegates (null when absent).</summary>
+        static Action[] FrameCalls(MonoBehaviour b)
+        {
+            if (b.frameCalls != null) return b.frameCalls;
+            Action[] calls = new Action[frameMessages.Length];
+            for (int i = 0; i < calls.Length; i++)
+            {
+                MethodInfo m = NoArg(b.GetType(), frameMessages[i]);
+                if (m == null) continue;
+                if (m.ReturnType == typeof(void)) calls[i] = (Action)Delegate.CreateDelegate(typeof(Action), b, m);
+                else calls[i] = () => Invoke(b, m, null);
+            }
+            return b.frameCalls = calls;
         }
 
         /// <summary>Calls a message on one behaviour: with the argument if a one-parameter overload takes it, else
@@ -260,13 +305,15 @@ namespace UnityEngine
 
         static bool IsDead(Object o) => Object.IsDead(o);
 
-        static void Dispatch(string msg)
+        static void Dispatch(int which)
         {
             foreach (MonoBehaviour b in behaviours.ToArray())
             {
                 if (b.destroyed || !b.enabledNotified || !b.started) continue;
-                MethodInfo m = NoArg(b.GetType(), msg);
-                if (m != null) Invoke(b, m, null);
+                Action a = FrameCalls(b)[which];
+                if (a == null) continue;
+                try { a(); }
+                catch (Exception e) { ReportException(b.GetType().Name + "." + frameMessages[which], e); }
             }
         }
 
@@ -424,13 +471,14 @@ namespace UnityEngine
                 case GameObject g: DestroyGameObject(g); break;
                 case Transform _: Debug.LogError("Can't destroy Transform component of '" + obj.name + "'. Destroy the GameObject instead."); break;
                 case Component c: DestroyComponent(c); break;
-                default: obj.destroyed = true; break;
+                default: obj.destroyed = true; structureVersion++; break;
             }
         }
 
         static void DestroyGameObject(GameObject g)
         {
             if (g.pendingDestroy) return;
+            structureVersion++;
             List<Transform> nodes = Subtree(g.transformRef);
             foreach (Transform t in nodes) t.gameObjectRef.pendingDestroy = true;
             foreach (Transform t in nodes)
@@ -453,6 +501,7 @@ namespace UnityEngine
                 foreach (Component c in go.components)
                     if (!c.destroyed) { c.destroyed = true; c.OnDetached(); }
                 go.destroyed = true;
+                structureVersion++;
                 if (byName.TryGetValue(go.name, out List<GameObject> l)) l.Remove(go);
             }
         }
@@ -466,6 +515,7 @@ namespace UnityEngine
             }
             if (c.destroyed) return;
             c.destroyed = true;
+            structureVersion++;
             c.gameObjectRef?.components.Remove(c);
             c.OnDetached();
         }
@@ -488,7 +538,7 @@ namespace UnityEngine
             for (Type t = type; t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour)
                  && t != typeof(MonoBehaviour) && t != typeof(Transform) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(AllInstance))
-                    if ((f.Attributes & FieldAttributes.NotSerialized) == 0 && !f.IsLiteral) list.Add(f);
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsLiteral) list.Add(f);
             fs = list.ToArray();
             fieldCache[type] = fs;
             return fs;
@@ -637,7 +687,7 @@ namespace UnityEngine
             List<FieldInfo> list = new List<FieldInfo>();
             for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(AllInstance))
-                    if ((f.Attributes & FieldAttributes.NotSerialized) == 0 && !f.IsLiteral) list.Add(f);
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsLiteral) list.Add(f);
             fs = list.ToArray();
             fieldCache[type] = fs;
             return fs;
@@ -716,15 +766,15 @@ namespace UnityEngine
                 RunStarts();
                 if (dt > 0)
                 {
-                    Dispatch("FixedUpdate");
+                    Dispatch(0);
                     RaiseFloat(OnFixedStep, dt, "Engine.OnFixedStep");
                 }
                 RunStarts();
-                Dispatch("Update");
+                Dispatch(1);
                 RunInvokes();
                 RunCoroutines();
                 RaiseFloat(OnUpdate, dt, "Engine.OnUpdate");
-                Dispatch("LateUpdate");
+                Dispatch(2);
                 ProcessDestroys();
                 Input.EndFrame();
                 if (pendingScene != null) LoadSceneNow(pendingScene);
@@ -768,6 +818,8 @@ namespace UnityEngine
             }
             objects.Clear();
             byName.Clear();
+            findCache.Clear();
+            structureVersion++;
             components.Clear();
             behaviours.Clear();
             invokes.Clear();

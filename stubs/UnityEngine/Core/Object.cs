@@ -73,19 +73,12 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            foreach (Object o in Engine.FindLive(type)) return o;
-            return null;
+            Object[] all = Engine.FindLiveArray(type);
+            return all.Length > 0 ? all[0] : null;
         }
 
         /// <summary>The array's element type is the asked type, so `as Spawner[]` works as in Unity.</summary>
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> found = new List<Object>(Engine.FindLive(type));
-            Type elem = typeof(Object).IsAssignableFrom(type) ? type : typeof(Object);
-            Array arr = Array.CreateInstance(elem, found.Count);
-            for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
-            return (Object[])arr;
-        }
+        public static Object[] FindObjectsOfType(Type type) => Engine.FindLiveArray(type);
     }
 
     internal struct PosRot

@@ -167,8 +167,10 @@ namespace UnityEngine
         internal override void OnAttached() { s_All.Add(this); }
         internal override void OnDetached() { s_All.Remove(this); }
 
+#pragma warning disable CA2255 // a module initializer hooks the stand-in into Engine's events
         [ModuleInitializer]
         internal static void Init()
+#pragma warning restore CA2255
         {
             Engine.OnUpdate += TickAll;
             Engine.OnReset += () => s_All.Clear();

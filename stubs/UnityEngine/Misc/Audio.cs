@@ -55,8 +55,10 @@ namespace UnityEngine
         public static float volume { get { return s_Volume; } set { s_Volume = value; } }
         public static bool pause { get; set; }
 
+#pragma warning disable CA2255 // a module initializer hooks the stand-in into Engine's events
         [ModuleInitializer]
         internal static void Init()
+#pragma warning restore CA2255
         {
             Engine.OnReset += () => { s_Volume = 1f; pause = false; };
         }

@@ -8,6 +8,7 @@ namespace UnityEngine.Networking
         uint m_NetId;
         int m_SpawnedFor;
         bool m_IsLocalPlayer;
+        bool m_SceneObject;
         short m_PlayerControllerId = -1;
         NetworkConnection m_Connection;
 
@@ -28,9 +29,12 @@ namespace UnityEngine.Networking
         public NetworkConnection connectionToClient => IsSpawned ? m_Connection : null;
         public NetworkConnection connectionToServer => IsSpawned && NetworkServer.localClientActive ? m_Connection : null;
 
-        internal void MarkSpawned(uint id)
+        internal bool IsSceneObject => IsMine && m_SceneObject;
+
+        internal void MarkSpawned(uint id, bool sceneObject)
         {
             m_NetId = id;
+            m_SceneObject = sceneObject;
             m_SpawnedFor = GetInstanceID();
             m_IsLocalPlayer = false;
             m_PlayerControllerId = -1;

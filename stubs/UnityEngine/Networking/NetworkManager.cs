@@ -75,11 +75,9 @@ namespace UnityEngine.Networking
         // singleton is then found lazily or set by the Start* calls.
         void Awake()
         {
+            // A second manager does not take over (nor destroy itself); a Start* call on it does take over.
             if (s_Singleton != null && s_Singleton != this)
-            {
-                Debug.Log("NetworkManager: " + s_Singleton.name + " is already the singleton; " + name + " is not");
                 return;
-            }
             InitializeSingleton();
         }
 
@@ -170,7 +168,8 @@ namespace UnityEngine.Networking
 
         // ---- stopping ----
 
-        /// <summary>OnStopHost, then StopServer and StopClient.</summary>
+        /// <summary>OnStopHost, then StopServer (OnStopServer; the server stops) and StopClient (OnStopClient; the local
+        /// client stops and the spawned objects that were not scene objects are destroyed).</summary>
         public void StopHost()
         {
             OnStopHost();
@@ -199,8 +198,10 @@ namespace UnityEngine.Networking
             OnStopClient();
             if (client != null)
             {
+                bool local = client.isLocalClient;
                 client.Shutdown();
                 client = null;
+                if (local) NetworkServer.DestroyClientObjects();
             }
             else if (!NetworkServer.active)
             {

@@ -6,8 +6,10 @@ namespace UnityEngine.Networking
 {
     internal static class NetworkReset
     {
+#pragma warning disable CA2255 // a module initializer hooks the stand-in into Engine's events
         [ModuleInitializer]
         internal static void Init()
+#pragma warning restore CA2255
         {
             Engine.OnReset += ResetAll;
         }

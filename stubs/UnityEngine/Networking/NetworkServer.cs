@@ -6,6 +6,8 @@ namespace UnityEngine.Networking
     public static class NetworkServer
     {
         static readonly Dictionary<uint, NetworkIdentity> s_Objects = new Dictionary<uint, NetworkIdentity>();
+        // What the host's local client has seen spawned (ClientScene's objects): StopClient destroys the non-scene ones.
+        static readonly List<NetworkIdentity> s_ClientObjects = new List<NetworkIdentity>();
         static uint s_NextNetId = 1;
         static NetworkConnection s_LocalConnection;
 
@@ -56,6 +58,18 @@ namespace UnityEngine.Networking
         {
             localClientActive = true;
             localConnection.isReady = true;
+            foreach (NetworkIdentity identity in s_Objects.Values)
+                if (!s_ClientObjects.Contains(identity)) s_ClientObjects.Add(identity);
+        }
+
+        /// <summary>The local client stopped (NetworkManager.StopClient): the spawned objects it saw that were
+        /// not scene objects are destroyed, as ClientScene does in Unity.</summary>
+        internal static void DestroyClientObjects()
+        {
+            foreach (NetworkIdentity identity in s_ClientObjects.ToArray())
+                if (identity != null && identity.IsMine && !identity.IsSceneObject)
+                    Object.Destroy(identity.gameObject);
+            s_ClientObjects.Clear();
         }
 
         internal static void StopLocalClient()
@@ -80,6 +94,7 @@ namespace UnityEngine.Networking
         public static void Reset()
         {
             Shutdown();
+            s_ClientObjects.Clear();
             s_NextNetId = 1;
             s_LocalConnection = null;
         }
@@ -88,7 +103,9 @@ namespace UnityEngine.Networking
 
         /// <summary>Gives the object a fresh NetworkInstanceId (adding a NetworkIdentity if missing) and
         /// starts its NetworkBehaviours as server, and as client while the local client runs.</summary>
-        public static void Spawn(GameObject obj)
+        public static void Spawn(GameObject obj) => Spawn(obj, false);
+
+        static void Spawn(GameObject obj, bool sceneObject)
         {
             if (obj == null)
             {
@@ -107,8 +124,9 @@ namespace UnityEngine.Networking
                 return;
 
             uint id = s_NextNetId++;
-            identity.MarkSpawned(id);
+            identity.MarkSpawned(id, sceneObject);
             s_Objects[id] = identity;
+            if (localClientActive) s_ClientObjects.Add(identity);
 
             foreach (NetworkBehaviour nb in identity.Behaviours())
                 nb.OnStartServer();
@@ -130,7 +148,7 @@ namespace UnityEngine.Networking
             }
             foreach (NetworkIdentity identity in found)
                 if (identity != null && !identity.IsSpawned)
-                    Spawn(identity.gameObject);
+                    Spawn(identity.gameObject, true);
             return true;
         }
 

@@ -9,9 +9,9 @@ namespace UnityEngine
     {
         // Every collider and body ever made that is not yet destroyed; filtered for liveness at use.
         static readonly List<Collider2D> colliders = new List<Collider2D>();
-        static readonly HashSet<Collider2D> colliderSet = new HashSet<Collider2D>();
+        static readonly HashSet<Collider2D> colliderSet = new HashSet<Collider2D>(ReferenceEqualityComparer.Instance);
         static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
-        static readonly HashSet<Rigidbody2D> bodySet = new HashSet<Rigidbody2D>();
+        static readonly HashSet<Rigidbody2D> bodySet = new HashSet<Rigidbody2D>(ReferenceEqualityComparer.Instance);
 
         // Pairs of colliders (by instance id) touching at the end of the last step.
         static HashSet<long> touching = new HashSet<long>();
@@ -20,8 +20,10 @@ namespace UnityEngine
         const float GroundStep = 0.3f;
         const float BodyStep = 0.1f;
 
+#pragma warning disable CA2255 // the engine hooks its per-frame work in when the assembly loads
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void Init()
+#pragma warning restore CA2255
         {
             Engine.OnFixedStep += Simulate;
             Engine.OnReset += Reset;
@@ -47,7 +49,7 @@ namespace UnityEngine
             Prune(true);
         }
 
-        // Drops destroyed entries (and, on reset, everything but assets), then adds any collider or body a copy made without a constructor.
+        // Drops destroyed entries (and, on reset, everything but assets).
         static void Prune(bool resetting)
         {
             colliders.RemoveAll(c => c == null || (resetting && !IsAssetObject(c.gameObject)));
@@ -58,6 +60,7 @@ namespace UnityEngine
             foreach (Rigidbody2D b in bodies) bodySet.Add(b);
         }
 
+        // Prunes, then adds any collider or body that was made without going through its constructor.
         static void Sync()
         {
             Prune(false);
@@ -93,10 +96,13 @@ namespace UnityEngine
             for (int i = 0; i < colliders.Count; i++)
             {
                 Collider2D c = colliders[i];
-                if (!Live(c)) continue;
-                if (c.isTrigger && !Physics2D.queriesHitTriggers) continue;
-                int layer = c.gameObject.layer;
+                if (c == null) continue;
+                GameObject go = c.gameObject;
+                if (go == null) continue;
+                int layer = go.layer;
                 if (layer < 0 || layer > 31 || (layerMask & (1 << layer)) == 0) continue;
+                if (c.isTrigger && !Physics2D.queriesHitTriggers) continue;
+                if (!c.enabled || !go.activeInHierarchy || Engine.IsAsset(go)) continue;
                 found.Add(c);
             }
             return found;
@@ -107,9 +113,17 @@ namespace UnityEngine
             public Collider2D collider;
             public Rigidbody2D body;
             public Shape shape;
+            public float minX, maxX;
             public int layer;
-            public bool trigger;
+            public bool trigger, hasBody, dynamic;
             public int id;
+
+            public void SetShape(Shape value)
+            {
+                shape = value;
+                minX = value.MinX;
+                maxX = value.MaxX;
+            }
         }
 
         static bool LayersCollide(int a, int b)
@@ -117,14 +131,16 @@ namespace UnityEngine
             return !Physics2D.GetIgnoreLayerCollision(a, b);
         }
 
+        static int steps;
+
         static void Simulate(float dt)
         {
             if (dt > 0f)
             {
-                Sync();
+                if (++steps % 25 == 1) Sync();
                 List<Item> items = Gather();
                 Move(items, dt);
-                foreach (Item it in items) if (it.collider != null) it.shape = it.collider.GetShape();
+                foreach (Item it in items) if (it.collider != null) it.SetShape(it.collider.GetShape());
                 Contacts(items);
             }
             if (tapPending) DispatchTap();
@@ -140,7 +156,9 @@ namespace UnityEngine
                 Item it = new Item();
                 it.collider = c;
                 it.body = c.attachedRigidbody;
-                it.shape = c.GetShape();
+                it.hasBody = it.body != null;
+                it.dynamic = it.hasBody && it.body.bodyType == RigidbodyType2D.Dynamic;
+                it.SetShape(c.GetShape());
                 it.layer = c.gameObject.layer;
                 it.trigger = c.isTrigger;
                 it.id = c.GetInstanceID();
@@ -154,7 +172,7 @@ namespace UnityEngine
             List<Rigidbody2D> live = new List<Rigidbody2D>();
             foreach (Rigidbody2D b in bodies) if (InScene(b)) live.Add(b);
 
-            Dictionary<Rigidbody2D, List<Item>> own = new Dictionary<Rigidbody2D, List<Item>>();
+            Dictionary<Rigidbody2D, List<Item>> own = new Dictionary<Rigidbody2D, List<Item>>(ReferenceEqualityComparer.Instance);
             foreach (Item it in items)
             {
                 if (it.body == null) continue;
@@ -174,7 +192,7 @@ namespace UnityEngine
 
             // Dynamic bodies, lowest first so that what they rest on has settled.
             List<Rigidbody2D> dynamic = live.FindAll(b => b.bodyType == RigidbodyType2D.Dynamic);
-            Dictionary<Rigidbody2D, float> bottom = new Dictionary<Rigidbody2D, float>();
+            Dictionary<Rigidbody2D, float> bottom = new Dictionary<Rigidbody2D, float>(ReferenceEqualityComparer.Instance);
             foreach (Rigidbody2D b in dynamic) bottom[b] = Bottom(b, own);
             dynamic.Sort((a, c) => bottom[a].CompareTo(bottom[c]));
 
@@ -194,22 +212,30 @@ namespace UnityEngine
                 own.TryGetValue(b, out mine);
                 if (!freezeY && mine != null)
                 {
+                    float spanMin = float.PositiveInfinity, spanMax = float.NegativeInfinity;
+                    foreach (Item m in mine)
+                    {
+                        if (m.trigger) continue;
+                        spanMin = Math.Min(spanMin, m.minX + d.x);
+                        spanMax = Math.Max(spanMax, m.maxX + d.x);
+                    }
                     float best = float.NegativeInfinity;
                     foreach (Item s in items)
                     {
-                        if (s.trigger || s.body == b || s.collider == null) continue;
+                        if (s.trigger || s.maxX <= spanMin || s.minX >= spanMax) continue;
+                        if (ReferenceEquals(s.body, b)) continue;
                         float oldBottom = float.PositiveInfinity, minX = float.PositiveInfinity, maxX = float.NegativeInfinity;
                         foreach (Item m in mine)
                         {
                             if (m.trigger || !LayersCollide(m.layer, s.layer)) continue;
                             oldBottom = Math.Min(oldBottom, m.shape.MinY);
-                            minX = Math.Min(minX, m.shape.MinX + d.x);
-                            maxX = Math.Max(maxX, m.shape.MaxX + d.x);
+                            minX = Math.Min(minX, m.minX + d.x);
+                            maxX = Math.Max(maxX, m.maxX + d.x);
                         }
                         if (float.IsInfinity(oldBottom)) continue;
                         float top = s.shape.TopOver(minX, maxX);
                         if (float.IsNaN(top)) continue;
-                        float step = (s.body == null || s.body.bodyType != RigidbodyType2D.Dynamic) ? GroundStep : BodyStep;
+                        float step = s.dynamic ? BodyStep : GroundStep;
                         if (oldBottom + d.y < top && oldBottom >= top - step && top > best)
                         {
                             best = top;
@@ -242,7 +268,7 @@ namespace UnityEngine
             t.position = new Vector3(p.x + d.x, p.y + d.y, p.z);
             List<Item> mine;
             if (own.TryGetValue(b, out mine))
-                foreach (Item m in mine) m.shape = m.shape.Moved(d);
+                foreach (Item m in mine) m.SetShape(m.shape.Moved(d));
         }
 
         struct Contact
@@ -254,21 +280,29 @@ namespace UnityEngine
         {
             HashSet<long> now = new HashSet<long>();
             List<Contact> started = new List<Contact>();
-            for (int i = 0; i < items.Count; i++)
+            // Sweep along x: only pairs whose x spans meet are tested.
+            Item[] sorted = items.ToArray();
+            float[] minX = new float[sorted.Length];
+            for (int i = 0; i < sorted.Length; i++) minX[i] = sorted[i].minX;
+            Array.Sort(minX, sorted);
+            for (int i = 0; i < sorted.Length; i++)
             {
-                Item a = items[i];
-                for (int j = i + 1; j < items.Count; j++)
+                Item a = sorted[i];
+                float maxX = a.maxX + ContactSkin;
+                bool aBody = a.hasBody;
+                for (int j = i + 1; j < sorted.Length && minX[j] <= maxX; j++)
                 {
-                    Item b = items[j];
-                    if (a.body == null && b.body == null) continue;
-                    if (a.body != null && a.body == b.body) continue;
+                    Item b = sorted[j];
+                    bool bBody = b.hasBody;
+                    if (!aBody && !bBody) continue;
+                    if (aBody && ReferenceEquals(a.body, b.body)) continue;
+                    if (!a.shape.Overlaps(b.shape, ContactSkin)) continue;
                     if (!LayersCollide(a.layer, b.layer)) continue;
                     bool trigger = a.trigger || b.trigger;
-                    if (!trigger && !IsDynamic(a.body) && !IsDynamic(b.body)) continue;
-                    if (!a.shape.Overlaps(b.shape, ContactSkin)) continue;
+                    if (!trigger && !a.dynamic && !b.dynamic) continue;
                     long key = a.id < b.id ? ((long)a.id << 32) ^ (uint)b.id : ((long)b.id << 32) ^ (uint)a.id;
                     now.Add(key);
-                    if (!touching.Contains(key)) started.Add(new Contact { a = a, b = b });
+                    if (!touching.Contains(key)) started.Add(new Contact { a = a.id < b.id ? a : b, b = a.id < b.id ? b : a });
                 }
             }
             touching = now;
@@ -289,11 +323,6 @@ namespace UnityEngine
                     Send(c.b.collider, c.b.body, "OnCollisionEnter2D", MakeCollision(c.b, c.a));
                 }
             }
-        }
-
-        static bool IsDynamic(Rigidbody2D b)
-        {
-            return b != null && b.bodyType == RigidbodyType2D.Dynamic;
         }
 
         static Collision2D MakeCollision(Item self, Item other)

@@ -22,8 +22,10 @@ namespace UnityEngine.EventSystems
         // Not Unity API: the UI object RaycastAll reports while PointerOverUI holds (else this EventSystem's object).
         public static GameObject PointerOverObject { get; set; }
 
+#pragma warning disable CA2255 // the engine hooks its per-frame work in when the assembly loads
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void Init()
+#pragma warning restore CA2255
         {
             Engine.OnReset += () =>
             {

@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using GameHost;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The engine is one static world: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>Each test gets its own prefs file and boots the host's scenes as the program does.</summary>
+    public abstract class GameTest : IDisposable
+    {
+        readonly string prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+
+        protected GameTest()
+        {
+            Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
+            PlayerPrefs.Reload();
+        }
+
+        public void Dispose()
+        {
+            File.Delete(prefsFile);
+        }
+
+        /// <summary>Boots the host into a scene and draws its first frame.</summary>
+        protected static void Start(string scene = "Main")
+        {
+            Boot.Start(scene);
+            Engine.Step();
+        }
+
+        protected static string Click(string name) => Commands.Click(name);
+
+        protected static void Wait(float seconds) => Commands.Wait(seconds);
+
+        protected static void Tap(float x, float y) => Commands.Tap(x, y);
+
+        protected static string Look() => Commands.Look();
+
+        protected static string TextOf(string name) => GameObject.Find(name).GetComponent<Text>().text;
+
+        /// <summary>Restarts the program on the same prefs file, as closing and opening the app does.</summary>
+        protected static void Restart(string scene = "Main")
+        {
+            PlayerPrefs.Reload();
+            Start(scene);
+        }
+    }
+}
