@@ -136,6 +136,7 @@ namespace GameHost
             sc.currentNetworkManager = net;
             game.SetActive(true);
             netGO.SetActive(true);
+            LobbyScene.ChallengePrompt(named["Canvas"].transform);
         }
 
         /// <summary>The HUD the Spawner, the buttons and the scenarios look up by name.</summary>

@@ -61,6 +61,30 @@ namespace GameHost
 
             // Back to the menu.
             Build.Button("btn_LoadMenu", canvas, () => net.LoadMenu());
+
+            // Every scene but the menu holds btn_LeaveGame (NetworkManager_Custom); in multiplayer it stops
+            // the host through the singleton, as SetupLeaveGameButton wires it on OnLevelWasLoaded, which
+            // the stand-in sends only to kept objects.
+            Build.Button("btn_LeaveGame", canvas, () => NetworkManager.singleton.StopHost());
+        }
+
+        /// <summary>
+        /// The challenge prompt of a single-player game scene: the ChallengeManager (it polls for
+        /// "Challenge" matches while the player plays, then stops that scene's host and goes through Main
+        /// to the lobby) with its text and its Accept and Decline buttons, hidden until a match is found.
+        /// </summary>
+        public static void ChallengePrompt(Transform canvas)
+        {
+            System.Type type = typeof(MainMenu).Assembly.GetType("ChallengeManager");
+            Component challenge = Build.Obj("ChallengeManager").AddComponent(type);
+            Text text = Build.Text("txt_Challenge", canvas, "You have been challenged!");
+            Button accept = Build.Button("btn_Accept", canvas, () => type.GetMethod("AcceptChallenge").Invoke(challenge, null), "Accept");
+            Button decline = Build.Button("btn_Decline", canvas, () => type.GetMethod("DeclineChallenge").Invoke(challenge, null), "Decline");
+            type.GetField("txt_Challenge").SetValue(challenge, text);
+            type.GetField("btn_Accept").SetValue(challenge, accept);
+            type.GetField("btn_Decline").SetValue(challenge, decline);
+            foreach (Component c in new Component[] { text, accept, decline })
+                c.gameObject.SetActive(false);
         }
 
         /// <summary>

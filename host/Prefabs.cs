@@ -39,7 +39,9 @@ namespace GameHost
             Snowball = Engine.Prefab("Snowball");
             Snowball.AddComponent<NetworkIdentity>();
             Snowball.AddComponent<SpriteRenderer>();
-            Snowball.AddComponent<Rigidbody2D>();
+            // A light ball: at a soldier's throwing power it reaches the range the throwers search
+            // (about 1.1 x power, aimed 1.5 to 4 units above the target).
+            Snowball.AddComponent<Rigidbody2D>().gravityScale = 0.5f;
             CircleCollider2D ball = Snowball.AddComponent<CircleCollider2D>();
             ball.radius = 0.15f;
             ball.isTrigger = true;
@@ -64,6 +66,7 @@ namespace GameHost
             SnowFortSlot.AddComponent<global::SnowFortSlot>();
 
             SnowFort = Structure("SnowFort", 4f, 2f);
+            B.Obj("Blocks", SnowFort.transform);
             Sprite(SnowFort.transform, "flag", 0, 2.5f).gameObject.AddComponent<Animator>();
             global::SnowFort fort = SnowFort.AddComponent<global::SnowFort>();
             fort.SnowblockPrefab = SnowBlock;
@@ -240,13 +243,13 @@ namespace GameHost
             return go;
         }
 
-        /// <summary>A networked structure with a "Blocks" holder and a trigger collider for the pointer.</summary>
+        /// <summary>A networked structure with a trigger collider for the pointer. Only the fort holds its
+        /// blocks under "Blocks": SnowBlock.Rpc_Setup reads a snowman or barrier from the block's parent.</summary>
         static GameObject Structure(string name, float w, float h)
         {
             GameObject go = Engine.Prefab(name);
             go.AddComponent<NetworkIdentity>();
             Box(go, w, h, true);
-            B.Obj("Blocks", go.transform);
             return go;
         }
 

@@ -120,12 +120,12 @@ public class MainMenu : MonoBehaviour
 		// the menu starts with no host or client running. Calls that fail because nothing was
 		// running are only logged, so the rest of Start still runs.
 		try{
+			NetworkManager networkManager = NetworkManager.singleton;
 			Network.Disconnect();
 			NetworkManager.Shutdown();
 			
 			
 			NetworkManager.Shutdown();  
-			NetworkManager networkManager = NetworkManager.singleton;
 			networkManager.StopHost ();
 			
 			Destroy ( NetworkManager.singleton .gameObject );
@@ -1579,14 +1579,12 @@ public class MainMenu : MonoBehaviour
 	
 	public void toggleChallengeMode(){
 		if( PlayerPrefs.GetInt("ChallengeModeOn",1) == 1){
-			PlayerPrefs.SetInt("Sound",0);
 			PlayerPrefs.SetInt("ChallengeModeOn",0);
 			
 			btn_ToggleChallengeMode.transform.GetChild(0).GetComponent<Text>().color = Color.red;
 			
 			
 		} else{
-			PlayerPrefs.SetInt("Sound",1);
 			btn_ToggleChallengeMode.transform.GetChild(0).GetComponent<Text>().color = Color.black;
 			
 			PlayerPrefs.SetInt("ChallengeModeOn",1);

@@ -60,6 +60,7 @@ namespace Prototype.NetworkLobby
         public override void OnStopHost()
         {
             base.OnStopHost();
+            infoPanel.gameObject.SetActive(false);
             if (inGame)
             {
                 inGame = false;

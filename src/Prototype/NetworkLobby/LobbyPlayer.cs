@@ -9,5 +9,14 @@ namespace Prototype.NetworkLobby
     /// </summary>
     public class LobbyPlayer : NetworkLobbyPlayer
     {
+        /// <summary>
+        /// The lobby has no ready button: a player is ready once it enters, so the countdown starts
+        /// when the manager has its minimum of players.
+        /// </summary>
+        public override void OnClientEnterLobby()
+        {
+            base.OnClientEnterLobby();
+            SendReadyToBeginMessage();
+        }
     }
 }
