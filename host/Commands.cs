@@ -57,7 +57,7 @@ namespace GameHost
             }
         }
 
-        /// <summary>Presses the active object NAME: its Button's onClick when interactable, else its EventTrigger; then one frame.</summary>
+        /// <summary>Presses the active object NAME: its Button's onClick when interactable, else its EventTrigger (down, one frame, up); then one frame.</summary>
         public static string Click(string name)
         {
             Mark mark = new Mark();
@@ -75,7 +75,10 @@ namespace GameHost
                 EventTrigger trigger = go.GetComponent<EventTrigger>();
                 if (trigger != null && trigger.enabled)
                 {
+                    // Held for one frame before it is lifted: what a press does (a scroll
+                    // trigger scrolls while pressed) shows in that frame.
                     RunTrigger(trigger, EventTriggerType.PointerDown);
+                    Engine.Step();
                     RunTrigger(trigger, EventTriggerType.PointerUp);
                 }
                 else

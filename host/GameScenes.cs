@@ -148,6 +148,9 @@ namespace GameHost
             foreach (string t in new[] { "txt_Credits", "txt_SoldierCount", "txt_TT", "txt_Victory", "txt_Timer", "txt_Warning" })
                 named[t] = Build.Text(t, canvas).gameObject;
             named["txt_Victory"].AddComponent<Outline>();
+            // The tutorials blink these two by their Outline.
+            named["txt_Credits"].AddComponent<Outline>();
+            named["txt_SoldierCount"].AddComponent<Outline>();
             named["txt_Victory"].GetComponent<Text>().enabled = false;
             O("AudioSource_2D", canvas).AddComponent<AudioSource>();
 
@@ -188,6 +191,8 @@ namespace GameHost
                 slot.hurlerIconGO = Img("hurlerIcon", slot.transform).gameObject;
                 slot.builderIconGO = Img("builderIcon", slot.transform).gameObject;
                 slot.defenderIconGO = Img("defenderIcon", slot.transform).gameObject;
+                // Shown over its slot in the field, where a tap reaches it (its OnMouseDown).
+                slot.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
             }
             // Equipped relic items: a bevel, a charge bar and one icon per relic, shown by the Spawner.
             for (int e = 0; e <= 1; e++)

@@ -58,6 +58,9 @@ namespace GameHost
             sb.blockPlaceholder = B.Obj("Snowblock_Placeholder", SnowBlock.transform);
             sb.blockPlaceholderRenderer = sb.blockPlaceholder.AddComponent<SpriteRenderer>();
             sb.blockPlaceholder.AddComponent<SnowBlockPlaceholder>();
+            // Set in the prefab: no script marks the blocks of a structure placed without instant
+            // build, yet builders and the magic shovel only build placed blocks.
+            sb.placed = true;
 
             SnowFortSlot = Engine.Prefab("SnowFortSlot");
             SnowFortSlot.AddComponent<NetworkIdentity>();
@@ -70,6 +73,8 @@ namespace GameHost
             Sprite(SnowFort.transform, "flag", 0, 2.5f).gameObject.AddComponent<Animator>();
             global::SnowFort fort = SnowFort.AddComponent<global::SnowFort>();
             fort.SnowblockPrefab = SnowBlock;
+            // A new fort is level 1 (two slots; SnowFort's layouts are for levels 1 to 3).
+            fort.level = 1;
             fort.SnowFortSlotPrefab = SnowFortSlot;
             fort.flag = SnowFort.transform.Find("flag").gameObject;
             fort.blocks = new global::SnowBlock[18];
@@ -225,7 +230,9 @@ namespace GameHost
             Animator anim = go.AddComponent<Animator>();
             if (catapult)
             {
-                anim.AddEvent("Firing", true, 2f, "attack");
+                // Each attack relaunches the one ball, so a shot (up to about 4.5 s in the air at
+                // the catapult's reach) must land before the next.
+                anim.AddEvent("Firing", true, 5f, "attack");
                 anim.AddEvent("Dieing", true, 2.5f, "finalizeDeath");
                 return go;
             }

@@ -47,12 +47,14 @@ public class Snowball : NetworkBehaviour
 	}
 
 	/// <summary>
-	/// The catapult's throw, with the velocity it worked out for its target.
+	/// The catapult's throw, with the velocity it worked out for its target under full gravity
+	/// (Physics.gravity), so this ball flies at gravity scale 1.
 	/// </summary>
 	[ClientRpc]
 	public void Rpc_PrecisionLaunch(Vector3 initialVelocity, Vector3 startPosition)
 	{
 		this.startPosition = startPosition;
+		GetComponent<Rigidbody2D>().gravityScale = 1;
 		launch(initialVelocity, startPosition);
 	}
 

@@ -597,7 +597,9 @@ public partial class Spawner : NetworkBehaviour {
 	public void CallRpc_RegisterBarrier(NetworkInstanceId id) { Rpc_RegisterBarrier(id); }
 	public void CallRpc_RegisterSnowFort(NetworkInstanceId id) { Rpc_RegisterSnowFort(id); }
 	public void CallRpc_RegisterSnowman(NetworkInstanceId id) { Rpc_RegisterSnowman(id); }
-	public void CallRpc_RegisterSoldier(NetworkInstanceId id) { Rpc_RegisterSoldier(id); }
+	// Reaches the host's own client in its next network update, so soldiers spawned in one frame are all
+	// counted against the soldier cap as it stood before them (the scripted levels spawn a squad at once).
+	public void CallRpc_RegisterSoldier(NetworkInstanceId id) { SendRpcToLocalClient(() => Rpc_RegisterSoldier(id)); }
 	public void CallRpc_SendRequestedMagicShovel(NetworkInstanceId MSID) { Rpc_SendRequestedMagicShovel(MSID); }
 	public void CallRpc_SendRequestedMedic(NetworkInstanceId medicID) { Rpc_SendRequestedMedic(medicID); }
 	public void CallRpc_SendRequestedTransport(NetworkInstanceId sledID) { Rpc_SendRequestedTransport(sledID); }

@@ -43,6 +43,20 @@ namespace UnityEngine.Networking
             }
         }
 
+        /// <summary>
+        /// Sends a ClientRpc as the weaver's caller does: on a host the local client runs it in its next network
+        /// update (once a frame, after Update), unless this object is gone by then; with no local client, at once.
+        /// </summary>
+        protected void SendRpcToLocalClient(System.Action rpc)
+        {
+            if (!NetworkServer.active || !NetworkServer.localClientActive)
+            {
+                rpc();
+                return;
+            }
+            NetworkClient.PostToLocalClient(() => { if (this != null) rpc(); });
+        }
+
         public void SetDirtyBit(uint dirtyBit) { m_SyncVarDirtyBits |= dirtyBit; }
         public void ClearAllDirtyBits() { m_SyncVarDirtyBits = 0; }
 

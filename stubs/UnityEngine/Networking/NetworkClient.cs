@@ -42,6 +42,25 @@ namespace UnityEngine.Networking
             s_Clients.Remove(this);
         }
 
+        // The host's local client gets what the server sends it (ClientRpc calls) through a queue that it
+        // reads in its network update, once a frame after Update and before LateUpdate.
+        static readonly List<System.Action> s_LocalMessages = new List<System.Action>();
+
+        internal static void PostToLocalClient(System.Action message) { s_LocalMessages.Add(message); }
+
+        internal static void UpdateLocalClient()
+        {
+            System.Action[] batch = s_LocalMessages.ToArray();
+            s_LocalMessages.Clear();
+            foreach (System.Action message in batch)
+            {
+                try { message(); }
+                catch (System.Exception e) { Engine.ReportException("NetworkClient.UpdateLocalClient", e); }
+            }
+        }
+
+        internal static void ClearLocalMessages() { s_LocalMessages.Clear(); }
+
         public static void ShutdownAll()
         {
             foreach (NetworkClient c in s_Clients.ToArray())

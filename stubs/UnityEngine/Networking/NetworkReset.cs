@@ -12,12 +12,14 @@ namespace UnityEngine.Networking
 #pragma warning restore CA2255
         {
             Engine.OnReset += ResetAll;
+            Engine.OnUpdate += dt => NetworkClient.UpdateLocalClient();
         }
 
         static void ResetAll()
         {
             NetworkServer.Reset();
             NetworkClient.allClients.Clear();
+            NetworkClient.ClearLocalMessages();
             NetworkManager.ResetStatics();
             NetworkTransport.Reset();
             NetworkMatch.Listed.Clear();

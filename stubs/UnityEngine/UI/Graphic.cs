@@ -6,7 +6,15 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public virtual Material material { get; set; }
+        static Material s_DefaultMaterial;
+        Material m_Material;
+
+        /// <summary>Never null: with none set, the one default material all graphics share.</summary>
+        public virtual Material material
+        {
+            get { return m_Material ?? (s_DefaultMaterial ??= new Material()); }
+            set { m_Material = value; }
+        }
         public virtual bool raycastTarget { get; set; } = true;
 
         public RectTransform rectTransform
