@@ -189,8 +189,10 @@ namespace GameHost
         {
             if (!t.gameObject.activeInHierarchy)
                 return;
-            // The menu hides panels by moving them 10000 units away: off the screen.
-            if (Mathf.Abs(t.position.x) >= OffScreen || Mathf.Abs(t.position.y) >= OffScreen)
+            // Hidden by moving: the menu moves panels 10000 units away; the HUD parks buttons behind
+            // the camera (z -1000).
+            if (Mathf.Abs(t.position.x) >= OffScreen || Mathf.Abs(t.position.y) >= OffScreen
+                || (Camera.main != null && t.position.z < Camera.main.transform.position.z))
                 return;
             Text text = t.GetComponent<Text>();
             if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))

@@ -42,7 +42,6 @@ namespace GameHost
             ("btn_UpgradeSnowballs", typeof(UpgradeSoldierButton), null, 2), ("btn_UpgradeSpeed", typeof(UpgradeSoldierButton), null, 3),
             ("btn_UpgradeBuildingSpeed", typeof(UpgradeSoldierButton), null, 4), ("btn_UpgradeAccuracy", typeof(UpgradeSoldierButton), null, 5),
             ("btn_Upgrade", typeof(UpgradeButton), null, -1), ("btn_Detonate", typeof(DetonateButton), "detonate", -1),
-            ("btn_Sacrifice", typeof(SacrificeButton), "detonate", -1),
             ("btn_Slot1", typeof(SnowFortSlotButton), "cycleSlot", -1), ("btn_Slot2", typeof(SnowFortSlotButton), "cycleSlot", -1),
             ("btn_Slot3", typeof(SnowFortSlotButton), "cycleSlot", -1), ("btn_Slot4", typeof(SnowFortSlotButton), "cycleSlot", -1),
             ("btn_CatapultMovement", typeof(CatapultMovementButton), "toggleCatapultMovement", -1),

@@ -230,14 +230,14 @@ public class Campaign_Level12 : SinglePlayerScenario {
 					if (!PlayerPrefs.HasKey ("InitialSnowmanToque")) {
 						PlayerPrefs.SetInt ("InitialSnowmanToque", 1);
 					}
-					if (PlayerPrefs.GetInt ("SnowmanToque") < 100) {
+					if (PlayerPrefs.GetInt ("SnowmanToque") < 600) {
 						// Random.Range(0, 1f) with float bounds returns a value in [0, 1], so this
-						// branch has roughly a 2% chance of setting SnowmanToque to 100. Otherwise
-						// it is set to 1, and a stored value of 100 or more is never changed.
+						// branch has roughly a 2% chance of setting SnowmanToque to 600. Otherwise
+						// it is set to 6, and a stored value of 600 or more is never changed.
 						if (Random.Range (0, 1f) > .98f) {
-							PlayerPrefs.SetInt ("SnowmanToque", 100);
+							PlayerPrefs.SetInt ("SnowmanToque", 600);
 						} else {
-							PlayerPrefs.SetInt ("SnowmanToque", 1);
+							PlayerPrefs.SetInt ("SnowmanToque", 6);
 						}
 					}
 					// A stored rating of 3 is never overwritten. A lower stored rating is replaced

@@ -226,15 +226,15 @@ public class Campaign_Level8 : SinglePlayerScenario {
 							}
 						}
 					}
-					if (PlayerPrefs.GetInt("Campaign_Level7") != 3) {
+					if (PlayerPrefs.GetInt("Campaign_Level8") != 3) {
 						// The saved rating is 3 for a finish within 300 seconds, 2 within 3000
 						// seconds, and 1 after that. A saved rating of 3 is never overwritten.
 						if (Time.time - startTime <= 300) {
-							PlayerPrefs.SetInt("Campaign_Level7", 3);
+							PlayerPrefs.SetInt("Campaign_Level8", 3);
 						} else if (Time.time - startTime <= 3000) {
-							PlayerPrefs.SetInt("Campaign_Level7", 2);
+							PlayerPrefs.SetInt("Campaign_Level8", 2);
 						} else {
-							PlayerPrefs.SetInt("Campaign_Level7", 1);
+							PlayerPrefs.SetInt("Campaign_Level8", 1);
 						}
 					}
 					stars[0].SetActive (true);

@@ -289,6 +289,7 @@ public class SinglePlayerEndlessWavesScenario : SinglePlayerScenario
             Social.ReportScore(Mathf.RoundToInt(survivalTime), leaderBoard, (bool success) =>
             {
                 loss = true;
+                gameOver = true;
 
                 //Count games
                 PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);

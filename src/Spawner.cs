@@ -594,11 +594,12 @@ public partial class Spawner : NetworkBehaviour {
 	public void CallCmd_SpawnSoldier(int soldierType) { Cmd_SpawnSoldier(soldierType); }
 	public void CallCmd_ToggleCatapultMovement(NetworkInstanceId catapultID) { Cmd_ToggleCatapultMovement(catapultID); }
 	public void CallRpc_ActivateItem(int itemIndex) { Rpc_ActivateItem(itemIndex); }
-	public void CallRpc_RegisterBarrier(NetworkInstanceId id) { Rpc_RegisterBarrier(id); }
-	public void CallRpc_RegisterSnowFort(NetworkInstanceId id) { Rpc_RegisterSnowFort(id); }
-	public void CallRpc_RegisterSnowman(NetworkInstanceId id) { Rpc_RegisterSnowman(id); }
-	// Reaches the host's own client in its next network update, so soldiers spawned in one frame are all
-	// counted against the soldier cap as it stood before them (the scripted levels spawn a squad at once).
+	// The registrations reach the host's own client in its network update after this frame's Update, so the
+	// soldiers spawned in one Update all count against the cap as it stood before them (the scripted levels
+	// spawn a squad at once), and the lists grow only then.
+	public void CallRpc_RegisterBarrier(NetworkInstanceId id) { SendRpcToLocalClient(() => Rpc_RegisterBarrier(id)); }
+	public void CallRpc_RegisterSnowFort(NetworkInstanceId id) { SendRpcToLocalClient(() => Rpc_RegisterSnowFort(id)); }
+	public void CallRpc_RegisterSnowman(NetworkInstanceId id) { SendRpcToLocalClient(() => Rpc_RegisterSnowman(id)); }
 	public void CallRpc_RegisterSoldier(NetworkInstanceId id) { SendRpcToLocalClient(() => Rpc_RegisterSoldier(id)); }
 	public void CallRpc_SendRequestedMagicShovel(NetworkInstanceId MSID) { Rpc_SendRequestedMagicShovel(MSID); }
 	public void CallRpc_SendRequestedMedic(NetworkInstanceId medicID) { Rpc_SendRequestedMedic(medicID); }

@@ -217,6 +217,7 @@ namespace Game.Tests
             Assert.True(fort != null);
 
             Ai.spawnSoldier(0);
+            Wait(0.02f); // the registration reaches the list in the next network update
             Soldier enemy = Ai.spawnedSoldiers.Cast<Soldier>().Last();
             enemy.transform.position = new Vector3(-22, 0.5f, 0);
             Me.NetworkcurrentEnergy = 50;

@@ -169,6 +169,7 @@ namespace Game.Tests
             Skirmish();
             Click("btn_Hurler");
             Ai.spawnSoldier(0); // as the AI does
+            Wait(0.02f); // the registrations reach the lists in the next network update
             Soldier mine = (Soldier)Me.spawnedSoldiers[0], theirs = (Soldier)Ai.spawnedSoldiers[0];
             theirs.Networkhealth = 2;
             Wait(10);
