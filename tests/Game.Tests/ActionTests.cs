@@ -15,9 +15,6 @@ namespace Game.Tests
     /// </summary>
     public class ActionTests : GameTest
     {
-        static Spawner Me => Object.FindObjectsOfType<Spawner>().First(s => s.isLocalPlayer);
-        static Spawner Ai => Object.FindObjectsOfType<Spawner>().First(s => !s.isLocalPlayer);
-        static bool Interactable(string button) => GameObject.Find(button).GetComponent<Button>().interactable;
         static T Only<T>() where T : Component => Object.FindObjectsOfType<T>().Single();
         static T At<T>(float x) where T : Component =>
             Object.FindObjectsOfType<T>().SingleOrDefault(c => Mathf.Abs(c.transform.position.x - x) < 0.5f);
@@ -53,13 +50,6 @@ namespace Game.Tests
             EventSystem.PointerOverObject = GameObject.Find("btn_Hurler");
             try { Tap(x, y); }
             finally { EventSystem.PointerOverUI = false; EventSystem.PointerOverObject = null; }
-        }
-
-        static void Until(Func<bool> done, float seconds)
-        {
-            for (float t = 0; t < seconds && !done(); t += 0.5f)
-                Wait(0.5f);
-            Assert.True(done(), "not within " + seconds + " s");
         }
 
         /// <summary>Spawns a soldier from its button and waits until it has walked out to x.</summary>
@@ -390,6 +380,7 @@ namespace Game.Tests
 
             Click("btn_CatapultMovement");
             Assert.True(catapult.holdingPosition);
+            Wait(0.5f); // its last push dies out
             float x = catapult.transform.position.x;
             Wait(3);
             Assert.Equal(x, catapult.transform.position.x, 1);

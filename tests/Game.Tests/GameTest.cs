@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using GameHost;
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,6 +43,21 @@ namespace Game.Tests
         protected static string Look() => Commands.Look();
 
         protected static string TextOf(string name) => GameObject.Find(name).GetComponent<Text>().text;
+
+        protected static bool Interactable(string button) => GameObject.Find(button).GetComponent<Button>().interactable;
+
+        /// <summary>The player's spawner and the other side's, in a game scene.</summary>
+        protected static Spawner Me => UnityEngine.Object.FindObjectsOfType<Spawner>().Single(s => s.isLocalPlayer);
+
+        protected static Spawner Ai => UnityEngine.Object.FindObjectsOfType<Spawner>().Single(s => !s.isLocalPlayer);
+
+        /// <summary>Runs the game until done holds, failing past the given game time.</summary>
+        protected static void Until(Func<bool> done, float seconds)
+        {
+            for (float t = 0; t < seconds && !done(); t += 0.1f)
+                Wait(0.1f);
+            Assert.True(done(), "not within " + seconds + " s");
+        }
 
         /// <summary>Restarts the program on the same prefs file, as closing and opening the app does.</summary>
         protected static void Restart(string scene = "Main")

@@ -12,8 +12,6 @@ namespace Game.Tests
     /// </summary>
     public class RuleTests : GameTest
     {
-        static Spawner Me => UnityEngine.Object.FindObjectsOfType<Spawner>().First(s => s.isLocalPlayer);
-        static Spawner Ai => UnityEngine.Object.FindObjectsOfType<Spawner>().First(s => !s.isLocalPlayer);
 
         /// <summary>The small skirmish, past its setup (both bases and forts placed), AI off.</summary>
         static void Skirmish()

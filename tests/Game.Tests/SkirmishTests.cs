@@ -15,10 +15,7 @@ namespace Game.Tests
     /// </summary>
     public class SkirmishTests : GameTest
     {
-        static Spawner Me => Object.FindObjectsOfType<Spawner>().Single(s => s.isLocalPlayer);
-        static Spawner Ai => Object.FindObjectsOfType<Spawner>().Single(s => !s.isLocalPlayer);
         static SinglePlayerScenario Scenario => Object.FindObjectOfType<SinglePlayerScenario>();
-        static bool Interactable(string button) => GameObject.Find(button).GetComponent<Button>().interactable;
         static Text Victory => GameObject.Find("txt_Victory").GetComponent<Text>();
         static float FortHealth(Spawner side) => ((SnowFort)side.spawnedSnowForts[0]).blocks.Sum(b => b.health);
 
@@ -28,13 +25,6 @@ namespace Game.Tests
             Start(map);
             Wait(4);
             Object.FindObjectOfType<EnemySpawnerAI>().activeAI = !quiet;
-        }
-
-        static void Until(Func<bool> done, float seconds)
-        {
-            for (float t = 0; t < seconds && !done(); t += 0.1f)
-                Wait(0.1f);
-            Assert.True(done(), "not within " + seconds + " s");
         }
 
         static int NextIncome()
