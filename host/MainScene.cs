@@ -11,40 +11,9 @@ namespace GameHost
     /// </summary>
     public static class MainScene
     {
-        /// <summary>The three marching soldiers MainMenu instantiates (assets, rebuilt on each Boot).</summary>
-        public static GameObject MarchingHurler, MarchingBuilder, MarchingDefender;
-
         public static void Register()
         {
-            MarchingHurler = MarchingSoldier<Hurler>("Hurler");
-            MarchingBuilder = MarchingSoldier<Builder>("Builder");
-            MarchingDefender = MarchingSoldier<Defender>("Defender");
             Engine.RegisterScene("Main", 0, BuildScene);
-        }
-
-        /// <summary>
-        /// A soldier with what Soldier.Awake and setFaction read (Animator, Rigidbody2D, Hotspot, torso)
-        /// and a collider to stand on the ground; MainMenu turns its scripts off and walks it by velocity.
-        /// </summary>
-        static GameObject MarchingSoldier<T>(string name) where T : Soldier
-        {
-            GameObject go = Engine.Prefab(name);
-            go.AddComponent<NetworkIdentity>();
-            go.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
-            go.AddComponent<BoxCollider2D>().size = new Vector2(1f, 2f);
-            go.AddComponent<Animator>();
-            go.AddComponent<AudioSource>();
-            T soldier = go.AddComponent<T>();
-            Build.Obj("Hotspot", go.transform);
-            Build.Obj("torso", go.transform).AddComponent<SpriteRenderer>();
-            Build.Obj("groundCheck_fg", go.transform, 0.3f, -1f);
-            Build.Obj("groundCheck_bg", go.transform, -0.3f, -1f);
-            Build.Obj("blockCheck1", go.transform, 0.6f, 0f);
-            Build.Obj("blockCheck2", go.transform, 0.6f, 0.5f);
-            Builder builder = soldier as Builder;
-            if (builder != null)
-                builder.shovelSpray = Build.Obj("shovelSpray", go.transform).AddComponent<ParticleSystem>();
-            return go;
         }
 
         static void BuildScene()
@@ -166,9 +135,9 @@ namespace GameHost
             // The menu itself, with its inspector fields.
             GameObject menuGO = Build.Obj("MainMenu");
             menu = menuGO.AddComponent<MainMenu>();
-            menu.hurlerPrefab = MarchingHurler;
-            menu.builderPrefab = MarchingBuilder;
-            menu.defenderPrefab = MarchingDefender;
+            menu.hurlerPrefab = Prefabs.Hurler;
+            menu.builderPrefab = Prefabs.Builder;
+            menu.defenderPrefab = Prefabs.Defender;
             menu.musicAudioSource = musicSource;
             menu.btn_Music = musicButton;
             menu.btn_Sound = sound;
