@@ -13,7 +13,9 @@ namespace GameHost
     public static class Commands
     {
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
-        const float OffScreen = 5000f;
+        // The HUD's pixels reach 1280 by 720 and the field about 120 units; the scripts park what they hide 4000 or
+        // more away, behind the game camera (z -1000) or past its far plane (z 1000).
+        const float OffScreen = 2000f;
 
         /// <summary>Runs one typed line and returns what to print (empty for nothing).</summary>
         public static string Run(string line)
@@ -43,12 +45,17 @@ namespace GameHost
                             return "usage: wait SECONDS";
                         Wait(s);
                         return string.Empty;
+                    case "type":
+                        int gap = rest.IndexOf(' ');
+                        if (gap < 0)
+                            return "usage: type NAME TEXT";
+                        return Type(rest.Substring(0, gap), rest.Substring(gap + 1).Trim());
                     case "look":
                         return Look();
                     case "quit":
                         return string.Empty;
                     default:
-                        return "unknown command: " + verb + " (click NAME, tap X Y, wait SECONDS, look, quit)";
+                        return "unknown command: " + verb + " (click NAME, tap X Y, type NAME TEXT, wait SECONDS, look, quit)";
                 }
             }
             catch (Exception e)
@@ -64,6 +71,8 @@ namespace GameHost
             GameObject go = FindActive(name);
             if (go == null)
                 return "no active " + name;
+            if (!OnScreen(go.transform))
+                return name + " is not on the screen";
             string result = string.Empty;
             Button button = go.GetComponent<Button>();
             if (button != null && button.enabled && button.interactable)
@@ -91,11 +100,28 @@ namespace GameHost
             return result;
         }
 
-        /// <summary>A one-frame touch (and mouse button 0) at world point x, y.</summary>
+        /// <summary>Types text into the text field NAME (what it shows is its "Text" child), then one frame.</summary>
+        public static string Type(string name, string text)
+        {
+            GameObject go = FindActive(name);
+            if (go == null)
+                return "no active " + name;
+            if (!OnScreen(go.transform))
+                return name + " is not on the screen";
+            Transform shown = go.transform.Find("Text");
+            if (go.GetComponent<Button>() != null || shown == null || shown.GetComponent<Text>() == null)
+                return name + " is not a text field";
+            shown.GetComponent<Text>().text = text;
+            Wait(0.02f);
+            return string.Empty;
+        }
+
+        /// <summary>A touch (and mouse button 0) at world point x, y, then one frame, in which what the touch chose shows.</summary>
         public static void Tap(float x, float y)
         {
             Mark mark = new Mark();
             Engine.Tap(new Vector2(x, y));
+            Engine.Step();
             mark.Settle();
         }
 
@@ -138,6 +164,8 @@ namespace GameHost
         {
             StringBuilder sb = new StringBuilder();
             sb.Append("scene: ").Append(SceneManager.GetActiveScene().name).Append('\n');
+            if (Camera.main != null)
+                sb.Append("view x: ").Append(Camera.main.transform.position.x.ToString("0.0", Inv)).Append('\n');
 
             List<GameObject> roots = new List<GameObject>();
             foreach (GameObject go in Engine.AllObjects())
@@ -160,19 +188,38 @@ namespace GameHost
                 Unit(sb, "Snowman", m.faction, m.transform.position, BlockHealth(m.bottom) + BlockHealth(m.middle) + BlockHealth(m.top));
             foreach (Barrier b in UnityEngine.Object.FindObjectsOfType<Barrier>())
                 Unit(sb, "Barrier", b.faction, b.transform.position, BlockHealth(b.bottom) + BlockHealth(b.top));
+            foreach (Medic m in UnityEngine.Object.FindObjectsOfType<Medic>())
+                Unit(sb, "Medic", m.faction, m.transform.position);
+            foreach (Sled l in UnityEngine.Object.FindObjectsOfType<Sled>())
+                Unit(sb, "Sled", l.faction, l.transform.position);
+            foreach (MagicShovel m in UnityEngine.Object.FindObjectsOfType<MagicShovel>())
+                Unit(sb, "MagicShovel", m.faction, m.transform.position);
 
             return sb.ToString().TrimEnd('\n');
         }
 
+        /// <summary>The active object NAME on the screen, else the first active one (parked off it), else null.</summary>
         static GameObject FindActive(string name)
         {
-            GameObject go = GameObject.Find(name);
-            if (go != null)
-                return go;
+            GameObject parked = null;
             foreach (GameObject g in Engine.AllObjects())
-                if (g != null && g.name == name && g.activeInHierarchy && !Engine.IsAsset(g))
-                    return g;
-            return null;
+                if (g.name == name && g.activeInHierarchy)
+                {
+                    if (OnScreen(g.transform))
+                        return g;
+                    parked = parked ?? g;
+                }
+            return parked;
+        }
+
+        /// <summary>Where the phone's screen shows it: not moved far away, and between the camera's near and far planes.</summary>
+        static bool OnScreen(Transform t)
+        {
+            Vector3 p = t.position;
+            Camera cam = Camera.main;
+            float depth = cam != null ? p.z - cam.transform.position.z : 0f;
+            return Mathf.Abs(p.x) < OffScreen && Mathf.Abs(p.y) < OffScreen
+                && (cam == null || (depth >= cam.nearClipPlane && depth <= cam.farClipPlane));
         }
 
         static void RunTrigger(EventTrigger trigger, EventTriggerType type)
@@ -184,15 +231,10 @@ namespace GameHost
                     entry.callback.Invoke(new PointerEventData(EventSystem.current));
         }
 
-        /// <summary>Active texts and buttons in hierarchy order.</summary>
+        /// <summary>Active texts, buttons and lit marks (level completed, stars earned) in hierarchy order.</summary>
         static void LookUi(Transform t, StringBuilder sb)
         {
-            if (!t.gameObject.activeInHierarchy)
-                return;
-            // Hidden by moving: the menu moves panels 10000 units away; the HUD parks buttons behind
-            // the camera (z -1000).
-            if (Mathf.Abs(t.position.x) >= OffScreen || Mathf.Abs(t.position.y) >= OffScreen
-                || (Camera.main != null && t.position.z < Camera.main.transform.position.z))
+            if (!t.gameObject.activeInHierarchy || !OnScreen(t))
                 return;
             Text text = t.GetComponent<Text>();
             if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
@@ -200,20 +242,28 @@ namespace GameHost
             Button button = t.GetComponent<Button>();
             if (button != null && button.enabled)
                 sb.Append('[').Append(t.name).Append(']').Append(button.interactable ? "" : " (disabled)").Append('\n');
+            Image mark = t.GetComponent<Image>();
+            if (mark != null && mark.enabled && mark.color.a >= 1f && Array.IndexOf(Marks, t.name) >= 0)
+                sb.Append("* ").Append(t.name).Append('\n');
             for (int i = 0; i < t.childCount; i++)
                 LookUi(t.GetChild(i), sb);
         }
+
+        /// <summary>The marks the scripts switch on or light (white) over a level's button or at a level's end.</summary>
+        static readonly string[] Marks = { "Completed", "Star1", "Star2", "Star3" };
 
         static float BlockHealth(SnowBlock b)
         {
             return b != null ? b.health : 0f;
         }
 
-        static void Unit(StringBuilder sb, string type, int faction, Vector3 p, float health)
+        static void Unit(StringBuilder sb, string type, int faction, Vector3 p, float health = float.NaN)
         {
             sb.Append(type).Append(" faction ").Append(faction.ToString(Inv))
-              .Append(" at (").Append(p.x.ToString("0.0", Inv)).Append(", ").Append(p.y.ToString("0.0", Inv))
-              .Append(") health ").Append(health.ToString("0.#", Inv)).Append('\n');
+              .Append(" at (").Append(p.x.ToString("0.0", Inv)).Append(", ").Append(p.y.ToString("0.0", Inv)).Append(')');
+            if (!float.IsNaN(health))
+                sb.Append(" health ").Append(health.ToString("0.#", Inv));
+            sb.Append('\n');
         }
     }
 }

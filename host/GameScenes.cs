@@ -49,7 +49,14 @@ namespace GameHost
             ("btn_LeaveGame", null, null, -1),
         };
 
+        /// <summary>Buttons shown over the field by the scripts, which park them at z -1000 while hidden.</summary>
+        static readonly Type[] FieldButtons =
+        {
+            typeof(UpgradeSoldierButton), typeof(UpgradeButton), typeof(DetonateButton), typeof(SnowFortSlotButton), typeof(CatapultMovementButton),
+        };
+
         static Dictionary<string, GameObject> named;
+        static Type scenarioType;
 
         public static void Register()
         {
@@ -68,13 +75,16 @@ namespace GameHost
         static void BuildScene(string scenario, int half)
         {
             named = new Dictionary<string, GameObject>();
+            scenarioType = scenario == null ? null : typeof(SinglePlayerScenario).Assembly.GetType(scenario);
             if (scenario != null)
                 O("SinglePlayerGame", null);
 
-            // The camera: CameraControl keeps it within minX..maxX; the scenarios call it camera_Main.
+            // The camera: CameraControl keeps it within minX..maxX; the scenarios call it camera_Main. It stands
+            // behind what the scripts show (structures at z -10, buttons over the field at -12 to -20, HUD
+            // buttons brought back at -100) and in front of what they park (z -1000 and -10000).
             GameObject cam = O("camera_Main", null, 0, 5);
             cam.tag = "MainCamera";
-            cam.transform.position = new Vector3(0, 5, -10);
+            cam.transform.position = new Vector3(0, 5, -200);
             Camera camera = cam.AddComponent<Camera>();
             camera.orthographic = true;
             camera.orthographicSize = 9;
@@ -105,7 +115,7 @@ namespace GameHost
                 z.isTrigger = true;
             }
 
-            Hud(scenario != null);
+            Hud();
 
             if (scenario == "SinglePlayer_Level3")
                 PathControl(half);
@@ -121,12 +131,13 @@ namespace GameHost
             GameObject game = O("Scenario", null);
             game.SetActive(false);
             game.AddComponent<UnityEngine.Networking.NetworkIdentity>();
-            SinglePlayerScenario sc = (SinglePlayerScenario)game.AddComponent(typeof(SinglePlayerScenario).Assembly.GetType(scenario));
+            SinglePlayerScenario sc = (SinglePlayerScenario)game.AddComponent(scenarioType);
             WireByName(sc);
             GameObject leave = named["btn_LeaveGame"];
             leave.GetComponent<Button>().onClick.AddListener(() => Call(sc, "MainMenu"));
             foreach (string b in new[] { "btn_Continue", "btn_ContinueBlue" })
-                named[b].GetComponent<Button>().onClick.AddListener(() => Call(sc, "continueTutorial", "continueCampaign"));
+                if (named.ContainsKey(b))
+                    named[b].GetComponent<Button>().onClick.AddListener(() => Call(sc, "continueTutorial", "continueCampaign"));
 
             GameObject netGO = O("NetworkManager", null);
             netGO.SetActive(false);
@@ -139,7 +150,7 @@ namespace GameHost
         }
 
         /// <summary>The HUD the Spawner, the buttons and the scenarios look up by name.</summary>
-        static void Hud(bool singlePlayer)
+        static void Hud()
         {
             Transform canvas = O("Canvas", null).transform;
             canvas.gameObject.AddComponent<RectTransform>();
@@ -170,6 +181,8 @@ namespace GameHost
                 Button button = Btn(b.Name, canvas, 60 + 85 * (i % 14), 40 + 60 * (i++ / 14));
                 GameObject go = button.gameObject;
                 Img("Image", go.transform);
+                if (Array.IndexOf(FieldButtons, b.Comp) >= 0)
+                    go.transform.position = new Vector3(0, 0, -1000);
                 if (b.Comp == null)
                     continue;
                 go.AddComponent<AudioSource>();
@@ -233,32 +246,49 @@ namespace GameHost
             menu.btn_SoundText = menu.btn_Sound.GetComponentInChildren<Text>();
             menu.btn_ToggleTooltipsText = menu.btn_ToggleTooltips.GetComponentInChildren<Text>();
 
-            if (!singlePlayer)
-                return;
-            // Tutorial and campaign panels: shown and hidden by the scenario scripts.
-            GameObject tutorial = Img("pnl_Tutorial", canvas, 640, 560).gameObject;
-            named["txt_Tutorial"] = Build.Text("txt_Tutorial", tutorial.transform).gameObject;
+            // Tutorial and campaign panels, each only where the level's script has a field for it. A campaign's
+            // continue buttons come and go with their dialogs; a tutorial moves its continue button itself.
+            if (Uses("pnl_Tutorial"))
+            {
+                GameObject tutorial = Img("pnl_Tutorial", canvas, 640, 560).gameObject;
+                named["txt_Tutorial"] = Build.Text("txt_Tutorial", tutorial.transform).gameObject;
+            }
             foreach (string colour in new[] { "Red", "Blue" })
             {
+                if (!Uses("pnl_CampaignDialog" + colour))
+                    continue;
                 GameObject dialog = Img("pnl_CampaignDialog" + colour, canvas, 640, 560).gameObject;
                 named["txt_CampaignDialog" + colour] = Build.Text("txt_CampaignDialog" + colour, dialog.transform).gameObject;
+                Btn(colour == "Red" ? "btn_Continue" : "btn_ContinueBlue", dialog.transform, 0, -3);
                 dialog.SetActive(false);
             }
-            Btn("btn_Continue", canvas, 900, 500);
-            Btn("btn_ContinueBlue", canvas, 900, 460);
+            if (Uses("btn_Continue") && !named.ContainsKey("btn_Continue"))
+                Btn("btn_Continue", canvas, 900, 500);
             // Three stars, each with an Image child that the level fills in.
-            GameObject stars = O("stars", canvas);
-            for (int s = 0; s < 3; s++)
+            if (Uses("stars"))
             {
-                GameObject star = Img("star" + s, stars.transform, 560 + 80 * s, 400).gameObject;
-                Img("Fill", star.transform).enabled = false;
-                star.SetActive(false);
+                GameObject stars = O("stars", canvas);
+                for (int s = 0; s < 3; s++)
+                {
+                    GameObject star = Img("star" + s, stars.transform, 560 + 80 * s, 400).gameObject;
+                    Img("Star" + (s + 1), star.transform).enabled = false;
+                    star.SetActive(false);
+                }
             }
             // World markers the levels move about.
-            Sprite("exclamationMark", null, 0, 3).gameObject.SetActive(false);
-            Sprite("godRays", null, 0, 0).gameObject.SetActive(false);
-            Sprite("perfectSnowball", null, 0, 0.5f);
-            Sprite("perfectShovel", null, 0, 0.5f);
+            if (Uses("exclamationMark"))
+                Sprite("exclamationMark", null, 0, 3).gameObject.SetActive(false);
+            if (Uses("godRays"))
+                Sprite("godRays", null, 0, 0).gameObject.SetActive(false);
+            foreach (string relic in new[] { "perfectSnowball", "perfectShovel" })
+                if (Uses(relic))
+                    Sprite(relic, null, 0, 0.5f);
+        }
+
+        /// <summary>Whether the scene's level script has a field of this name (the objects it shows and hides).</summary>
+        static bool Uses(string field)
+        {
+            return scenarioType != null && scenarioType.GetField(field) != null;
         }
 
         /// <summary>Tutorial 3's path: a start marker with a button that turns it, and the second lane's ground.</summary>

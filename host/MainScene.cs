@@ -50,7 +50,7 @@ namespace GameHost
             Build.Button("btn_SinglePlayerOpenLevel", main, () => menu.btn_SinglePlayerOpenLevelClick());
             Build.Button("btn_SinglePlayerCampaignLevel", main, () => menu.btn_SinglePlayerCampaignLevelClick());
             Build.Button("btn_SinglePlayerChallengeLevel", main, () => menu.btn_SinglePlayerChallengeLevelClick());
-            Button lobby = Build.Button("btn_Lobby", main, () => menu.LoadNetworkLobby(), "Multiplayer Lobby");
+            Button lobby = Build.Button("btn_Lobby", main, () => menu.LoadNetworkLobby(), "Network Lobby");
 
             Build.Text("txt_Bonuses", main);
             Button snowball = Build.Button("btn_UltimateSnowball", main, () => menu.activateRelic(0));

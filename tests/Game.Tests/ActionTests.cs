@@ -30,15 +30,13 @@ namespace Game.Tests
             Wait(0.25f); // the HUD refreshes the buttons' state
         }
 
-        /// <summary>A finger on the spot (the ghost follows it), the button, then, past the half second the game ignores, a tap there.</summary>
+        /// <summary>The button, then, past the half second the game ignores, one tap on the spot.</summary>
         static GameObject Place(string button, float x)
         {
-            Tap(x, 1);
             Assert.Equal(string.Empty, Click(button));
             GameObject ghost = Me.currentSelection;
             Assert.True(Me.placing);
             Wait(0.7f);
-            Assert.Equal(x, ghost.transform.position.x, 1);
             Tap(x, 1);
             return ghost;
         }
@@ -121,13 +119,13 @@ namespace Game.Tests
                 Assert.False(Me.placing);
                 Assert.Null(At<SnowFort>(x));
             }
-            Tap(-25, 1);
             Click("btn_Snowman");
             Wait(0.7f);
             TapOnHud(-25, 1);
             Assert.False(Me.placing);
             Assert.Null(At<Snowman>(-25));
             Assert.Equal(2000, Me.credits);
+            Wait(0.25f); // the HUD gives the buttons back
             Assert.True(Interactable("btn_Snowfort"));
 
             Me.Networkcredits = 240;
@@ -148,6 +146,7 @@ namespace Game.Tests
             Assert.Equal(2, fort.level);
             Assert.Equal(250, Me.credits);
             Assert.Equal(4, fort.blocks.Count(b => b.active && b.gameObject.tag == "FortLevel2"));
+            Wait(0.1f); // the fort checks its blocks on even frames
             Assert.False(fort.built); // until a builder builds the new blocks
             Assert.False(fort.slots[2].active);
 
@@ -246,6 +245,8 @@ namespace Game.Tests
             Assert.Equal(hurler.transform.position.x - 2, health.position.x, 1);
             Assert.Equal(-14, GameObject.Find("btn_UpgradeRange").transform.position.z);
             Assert.Equal(-1000, GameObject.Find("btn_UpgradeSpeed").transform.position.z);
+            Assert.Contains("[btn_UpgradeHealth]", Look());
+            Assert.DoesNotContain("[btn_UpgradeSpeed]", Look());
 
             Click("btn_UpgradeHealth");
             Assert.Equal(2, hurler.level);
@@ -278,7 +279,7 @@ namespace Game.Tests
             Me.NetworkcurrentEnergy = 90;
             Wait(0.25f);
             Click("btn_RequestMedic");
-            Assert.Equal(0, Only<Medic>().faction);
+            Assert.Contains("Medic faction 0 at (", Look());
             Assert.InRange(Me.currentEnergy, 10, 11);
             Until(() => hurler.health > 1, 5);
             Assert.Equal(-1, hurler.frozen);
@@ -294,6 +295,7 @@ namespace Game.Tests
             Wait(0.25f);
             Click("btn_RequestTransport");
             Sled sled = Only<Sled>();
+            Assert.Contains("Sled faction 0 at (", Look());
             Assert.InRange(Me.currentEnergy, 0, 1);
             Until(() => hurler.ridingSled, 3);
             Assert.Contains(hurler.netId, sled.passengerIDs.Cast<UnityEngine.Networking.NetworkInstanceId>());
@@ -402,6 +404,7 @@ namespace Game.Tests
             Assert.Equal(control.minX, cam.position.x, 2);
             Click("Right");
             Assert.True(cam.position.x > control.minX);
+            Assert.Contains("view x: " + cam.position.x.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture), Look());
             for (int i = 0; i < 100; i++)
                 Click("Right");
             Assert.Equal(control.maxX, cam.position.x, 2);

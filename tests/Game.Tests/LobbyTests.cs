@@ -1,3 +1,4 @@
+using GameHost;
 using Prototype.NetworkLobby;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -66,12 +67,12 @@ namespace Game.Tests
         public void JoiningATypedAddressReportsThatItCannotBeReached()
         {
             ToLobby();
-            GameObject.Find("txt_IPAddress").transform.Find("Text").GetComponent<Text>().text = "192.168.1.23";
+            Assert.Equal(string.Empty, Commands.Run("type txt_IPAddress 127.0.0.1"));
             Click("btn_JoinGame");
 
-            Assert.Equal("192.168.1.23", NetworkManager.singleton.networkAddress);
+            Assert.Equal("127.0.0.1", NetworkManager.singleton.networkAddress);
             Assert.Equal(7777, NetworkManager.singleton.networkPort);
-            Assert.Contains("Cannot connect to 192.168.1.23:7777", TextOf("txt_Info"));
+            Assert.Contains("Cannot connect to 127.0.0.1:7777", TextOf("txt_Info"));
             Assert.False(NetworkClient.active);
             Assert.False(NetworkServer.active);
             Assert.Equal("NetworkLobby", Scene);

@@ -168,8 +168,8 @@ namespace Game.Tests
             PlayerPrefs.SetInt("SP_Level2Completed", 1);
             Start();
             Click("btn_SinglePlayerOpenLevel");
-            Assert.False(GameObject.Find("btn_Level1").transform.Find("Image/Completed").GetComponent<Image>().enabled);
-            Assert.True(GameObject.Find("btn_Level2").transform.Find("Image/Completed").GetComponent<Image>().enabled);
+            Assert.DoesNotContain("[btn_Level1]\n* Completed", Look());
+            Assert.Contains("[btn_Level2]\n* Completed", Look());
         }
 
         [Fact]
@@ -188,10 +188,7 @@ namespace Game.Tests
             PlayerPrefs.SetInt("Campaign_Level11", 2);
             Start();
             Click("btn_SinglePlayerCampaignLevel");
-            Transform eleven = GameObject.Find("btn_Campaign11").transform;
-            Assert.Equal(Color.white, eleven.Find("Star1").GetComponent<Image>().color);
-            Assert.Equal(Color.white, eleven.Find("Star2").GetComponent<Image>().color);
-            Assert.NotEqual(Color.white, eleven.Find("Star3").GetComponent<Image>().color);
+            Assert.Contains("[btn_Campaign11]\n* Star1\n* Star2\n[btn_Campaign12]", Look());
             Assert.True(GameObject.Find("btn_Campaign12").GetComponent<Button>().interactable);
             Assert.False(GameObject.Find("btn_Campaign13").GetComponent<Button>().interactable);
 
@@ -277,7 +274,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LobbyLabel_BlinksYellowAndWhite()
+        public void LobbyLabel_ReadsNetworkLobby_AndDoesNotBlink()
         {
             Start();
             Text label = GameObject.Find("btn_Lobby").transform.Find("Text").GetComponent<Text>();
@@ -287,8 +284,8 @@ namespace Game.Tests
                 Wait(0.02f);
                 seen.Add(label.color);
             }
-            Assert.Contains(Color.yellow, seen);
-            Assert.Contains(Color.white, seen);
+            Assert.Equal("Network Lobby", label.text);
+            Assert.DoesNotContain(Color.yellow, seen);
         }
 
         [Fact]

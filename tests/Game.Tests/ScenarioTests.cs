@@ -42,16 +42,16 @@ namespace Game.Tests
             Assert.True(Step > 3, "the script stopped at step " + Step);
         }
 
-        static int FilledStarsInLevel()
+        /// <summary>The lit stars that look shows, after the level's button in the campaign select, or at a level's end.</summary>
+        static int Stars(string after = null)
         {
-            Transform stars = GameObject.Find("stars").transform;
-            return Enumerable.Range(0, 3).Count(i => stars.GetChild(i).GetChild(0).GetComponent<Image>().enabled);
-        }
-
-        static int StarsInMenu(int level)
-        {
-            Transform button = GameObject.Find("btn_Campaign" + level).transform;
-            return Enumerable.Range(1, 3).Count(i => button.Find("Star" + i).GetComponent<Image>().color == Color.white);
+            string shown = Look();
+            if (after != null)
+            {
+                shown = shown.Substring(shown.IndexOf(after) + after.Length);
+                shown = shown.Substring(0, shown.IndexOf("\n["));
+            }
+            return shown.Split('\n').Count(l => l.StartsWith("* Star"));
         }
 
         static void BackToMenu()
@@ -94,8 +94,8 @@ namespace Game.Tests
 
             BackToMenu();
             Click("btn_SinglePlayerOpenLevel");
-            Assert.True(GameObject.Find("btn_Level2").transform.Find("Image/Completed").GetComponent<Image>().enabled);
-            Assert.False(GameObject.Find("btn_Level1").transform.Find("Image/Completed").GetComponent<Image>().enabled);
+            Assert.Contains("[btn_Level2]\n* Completed", Look());
+            Assert.DoesNotContain("[btn_Level1]\n* Completed", Look());
         }
 
         [Fact]
@@ -113,7 +113,7 @@ namespace Game.Tests
 
             Crush(Side(1));
             Assert.Equal(3, PlayerPrefs.GetInt("Campaign_Level12")); // no soldier lost
-            Assert.Equal(3, FilledStarsInLevel());
+            Assert.Equal(3, Stars());
             Assert.Equal(1, PlayerPrefs.GetInt("Campaign_Level11"));
             Assert.Contains(PlayerPrefs.GetInt("SnowmanToque"), new[] { 6, 600 });
             Assert.Equal(1, PlayerPrefs.GetInt("InitialSnowmanToque"));
@@ -124,8 +124,8 @@ namespace Game.Tests
             Click("btn_SnowmanToque"); // equip it
             Assert.Contains("Abominable Snowman Toque", TextOf("txt_Bonuses"));
             Click("btn_SinglePlayerCampaignLevel");
-            Assert.Equal(3, StarsInMenu(12));
-            Assert.Equal(1, StarsInMenu(11));
+            Assert.Equal(3, Stars("[btn_Campaign12]"));
+            Assert.Equal(1, Stars("[btn_Campaign11]"));
             Assert.True(GameObject.Find("btn_Campaign13").GetComponent<Button>().interactable);
         }
 
@@ -158,7 +158,7 @@ namespace Game.Tests
             Start("ASFTF_Campaign_6");
             PlayDialogs();
             Crush(Side(1)); // long before the 7 minutes that earn a second star
-            Assert.Equal(1, FilledStarsInLevel());
+            Assert.Equal(1, Stars());
             Assert.Equal(3, PlayerPrefs.GetInt("Campaign_Level6"));
             Assert.Equal(300, PlayerPrefs.GetInt("UltimateShield"));
             Assert.Equal(2, PlayerPrefs.GetInt("InitialUltimateShield"));

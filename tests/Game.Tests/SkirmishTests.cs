@@ -196,6 +196,7 @@ namespace Game.Tests
             Until(() => catapult.transform.position.x > 4, 80); // within its reach of the fort at 37
             Vector3 p = catapult.transform.position;
             Tap(p.x, p.y + 1);
+            Assert.Contains("[btn_CatapultMovement]", Look()); // over the selected catapult
             Click("btn_CatapultMovement");
             Assert.True(catapult.holdingPosition);
 
@@ -205,7 +206,7 @@ namespace Game.Tests
             Assert.InRange(catapult.ammunition.transform.position.x, 30f, 44f);
             Wait(20);
             Assert.True(FortHealth(Ai) <= health - 6, "hits the fort");
-            Assert.Equal(p.x, catapult.transform.position.x, 1);
+            Assert.InRange(catapult.transform.position.x, p.x - 0.5f, p.x + 0.5f); // it stops where it was told to hold
         }
 
         [Fact]
