@@ -9,6 +9,7 @@ namespace GameHost
         public static void Main(string[] args)
         {
             Boot.Start();
+            UnityEngine.Random.InitState(System.Random.Shared.Next()); // the engine seeds Random anew on each launch
             Engine.Step(); // the first frame: Start runs and the menu is on screen
             string line;
             while ((line = Console.ReadLine()) != null)

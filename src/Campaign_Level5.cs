@@ -303,8 +303,9 @@ public class Campaign_Level5 : SinglePlayerScenario{
 					spws.placeSnowman(true);
 				}
 				// The order matters. Indices 3 to 6 are cast to Catapult below, so the last four
-				// spawnSoldier(3) calls must stay in that order.
-				if(spws.spawnedSoldiers.Count==0){
+				// spawnSoldier(3) calls must stay in that order. They wait for catapultReady, which the
+				// spawner recomputes only every fourth frame, to count the top-up above.
+				if(spws.spawnedSoldiers.Count==0 && spws.catapultReady){
 					spws.spawnSoldier(2);
 					spws.spawnSoldier(2);
 					spws.spawnSoldier(0);

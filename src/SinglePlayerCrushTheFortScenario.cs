@@ -425,6 +425,7 @@ public class SinglePlayerCrushTheFortScenario : SinglePlayerScenario
             PlayerPrefs.SetInt("enemySoldiersKilled", PlayerPrefs.GetInt("enemySoldiersKilled") + enemySoldiersKilled);
 
             loss = true;
+            gameOver = true;
 
             //Count games
             PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
@@ -445,6 +446,7 @@ public class SinglePlayerCrushTheFortScenario : SinglePlayerScenario
         {
             PlayerPrefs.SetInt("enemySoldiersKilled", PlayerPrefs.GetInt("enemySoldiersKilled") + enemySoldiersKilled);
             loss = true;
+            gameOver = true;
 
             //Count games
             PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);

@@ -62,7 +62,7 @@ namespace UnityEngine
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
     }
 
-    /// <summary>Seeded (seed 1 after Engine.Reset) so runs repeat; InitState reseeds.</summary>
+    /// <summary>Seed 1 after Engine.Reset, so tests repeat; the program seeds it anew on each launch; InitState reseeds.</summary>
     public static class Random
     {
         static System.Random rng = new System.Random(1);

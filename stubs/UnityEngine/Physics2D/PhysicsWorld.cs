@@ -210,6 +210,7 @@ namespace UnityEngine
 
                 List<Item> mine;
                 own.TryGetValue(b, out mine);
+                if (mine != null) PushOut(b, own, mine, items, freezeX, freezeY);
                 if (!freezeY && mine != null)
                 {
                     float spanMin = float.PositiveInfinity, spanMax = float.NegativeInfinity;
@@ -246,6 +247,27 @@ namespace UnityEngine
                 }
                 b.velocity = v;
                 if (d.x != 0f || d.y != 0f) Shift(b, own, d);
+            }
+        }
+
+        // A body overlapping a solid collider that has no body is pushed out of it the shortest way
+        // (up onto its top for a body placed half a unit into the ground), along an axis not frozen.
+        static void PushOut(Rigidbody2D b, Dictionary<Rigidbody2D, List<Item>> own, List<Item> mine, List<Item> items, bool freezeX, bool freezeY)
+        {
+            foreach (Item s in items)
+            {
+                if (s.trigger || s.hasBody) continue;
+                foreach (Item m in mine)
+                {
+                    if (m.trigger || !LayersCollide(m.layer, s.layer)) continue;
+                    float left = m.maxX - s.minX, right = s.maxX - m.minX;
+                    float down = m.shape.MaxY - s.shape.MinY, up = s.shape.MaxY - m.shape.MinY;
+                    if (Math.Min(left, right) <= ContactSkin || Math.Min(down, up) <= ContactSkin) continue;
+                    float x = left < right ? -left : right, y = down < up ? -down : up;
+                    Vector2 d = Math.Abs(x) < Math.Abs(y) ? new Vector2(freezeX ? 0f : x, 0f) : new Vector2(0f, freezeY ? 0f : y);
+                    if (d.x != 0f || d.y != 0f) Shift(b, own, d);
+                    break;
+                }
             }
         }
 
