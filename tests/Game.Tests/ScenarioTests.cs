@@ -214,6 +214,9 @@ namespace Game.Tests
             Assert.InRange(time, 10, 12);
             Assert.InRange(PlayerPrefs.GetInt("WideOpen_CrushTheFortTimer"), time, time + 1);
             int best = PlayerPrefs.GetInt("WideOpen_CrushTheFortTimer");
+            string clock = TextOf("txt_Timer");
+            Wait(5);
+            Assert.Equal(clock, TextOf("txt_Timer")); // the HUD clock stops at the win
 
             BackToMenu();
             Click("btn_SinglePlayerChallengeLevel");

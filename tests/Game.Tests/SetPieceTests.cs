@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Campaign set pieces on the ground, campaign 5's start, crush-the-fort's clock, and each launch's own game.</summary>
+    /// <summary>Issue 14: campaign set pieces on the ground, campaign 5's start, and each launch's own game.</summary>
     public class SetPieceTests : GameTest
     {
         [Fact]
@@ -42,20 +42,6 @@ namespace Game.Tests
                 Wait(3);
             }
             Assert.Contains("[btn_Hurler]", Look());
-        }
-
-        [Fact]
-        public void CrushTheFort_TheClockStopsWhenTheGameEnds()
-        {
-            Start();
-            Click("btn_SinglePlayerChallengeLevel");
-            Click("btn_LoadSinglePlayerWideOpenCrushTheFort");
-            Wait(20);
-            Click("btn_Surrender");
-            Wait(1);
-            string end = TextOf("txt_Timer");
-            Wait(30);
-            Assert.Equal(end, TextOf("txt_Timer"));
         }
 
         static string Launch(string commands)
