@@ -87,12 +87,13 @@ namespace GameHost
 
             O("EventSystem", null).AddComponent<EventSystem>();
 
-            // The ground: its top at y = 0, reaching well past both spawners (at minX - 15 and maxX + 15).
+            // The ground: its top at y = 0, reaching past both spawners (at minX - 15 and maxX + 15) and every
+            // point the levels move things to (forts 50 past a spawner, or 100 further out).
             GameObject ground = O("Ground", null, 0, -5);
             ground.tag = "Ground";
             ground.layer = LayerMask.NameToLayer("Ground");
             ground.AddComponent<SpriteRenderer>();
-            ground.AddComponent<BoxCollider2D>().size = new Vector2(2 * half + 100, 10);
+            ground.AddComponent<BoxCollider2D>().size = new Vector2(2 * half + 300, 10);
             // No building next to the spawners.
             for (int side = -1; side <= 1; side += 2)
             {
@@ -107,10 +108,17 @@ namespace GameHost
 
             Hud(scenario != null);
 
+            // The upper row, where the level's script puts the builder's detour, forts and soldiers or the
+            // giant snowball.
             if (scenario == "SinglePlayer_Level3")
-                PathControl(half);
+                PathControl(-27, -20.5f, -3);
+            if (scenario == "Campaign_Level3" || scenario == "Campaign_Level5" || scenario == "Campaign_Level6")
+                PathControl(-21, -14.5f, 16);
             if (scenario == "Campaign_Level10")
-                Rolling();
+            {
+                PathControl(-7, 0, 25);
+                Rolling(22);
+            }
             if (scenario == "Campaign_Level11")
                 Sprite("WingedBoots", null, 0, 0.5f);
 
@@ -261,39 +269,63 @@ namespace GameHost
             Sprite("perfectShovel", null, 0, 0.5f);
         }
 
-        /// <summary>Tutorial 3's path: a start marker with a button that turns it, and the second lane's ground.</summary>
-        static void PathControl(int half)
+        /// <summary>
+        /// The upper row (lane 1): its ground on Ground_Level2, tagged Ground so that what is placed on it is on
+        /// lane 1, from x = from to x = to with its top at y 6, where the levels put things; steps up to it on
+        /// Ground_Tran (lane 0 walks through them) from the path control point at x = start, which the button turns;
+        /// at the top a marker putting the climbers on lane 1, past the far edge one putting them back on lane 0.
+        /// </summary>
+        static void PathControl(float start, float from, float to)
         {
-            foreach (var (name, layer, x) in new[] { ("Ground_Tran", "Ground_Tran", -half / 3), ("Ground2", "Ground_Level2", half / 3) })
+            const float top = 6, rise = 0.25f;
+            GameObject upper = O("Ground2", null, (from + to) / 2, top - 0.25f);
+            upper.tag = "Ground";
+            upper.layer = LayerMask.NameToLayer("Ground_Level2");
+            upper.AddComponent<BoxCollider2D>().size = new Vector2(to - from, 0.5f);
+            int steps = (int)(top / rise);
+            float run = (from - start + 1) / steps;
+            for (int i = 1; i <= steps; i++)
             {
-                GameObject g = O(name, null, x, -0.25f);
-                g.layer = LayerMask.NameToLayer(layer);
-                g.AddComponent<BoxCollider2D>().size = new Vector2(half / 1.5f, 0.5f);
+                GameObject step = Build.Obj("Ground_Tran", null, start - 1 + (i - 0.5f) * run, (i - 0.5f) * rise);
+                step.layer = LayerMask.NameToLayer("Ground_Tran");
+                step.AddComponent<BoxCollider2D>().size = new Vector2(run, rise);
             }
-            GameObject marker = O("pathControlStartMarker0-0", null, -half + 5, 0);
-            marker.tag = "PathControlMarker";
-            BoxCollider2D box = marker.AddComponent<BoxCollider2D>();
-            box.size = new Vector2(0.5f, 4);
-            box.isTrigger = true;
-            PathControlBoundaryMarker start = marker.AddComponent<PathControlBoundaryMarker>();
-            GameObject end = O("pathControlEndMarker0-0", null, half - 5, 0);
-            end.AddComponent<BoxCollider2D>().isTrigger = true;
-            PathControlBoundaryMarker stop = end.AddComponent<PathControlBoundaryMarker>();
-            stop.startMarker = false;
-            stop.toLane = 0;
+            PathControlBoundaryMarker up = Marker("pathControlStartMarker0-0", start, 0, 0.5f, 4);
+            Marker("pathControlEndMarker0-0", from, top, 0.5f, 4).startMarker = false;
+            PathControlBoundaryMarker down = Marker("pathControlEndMarker0-1", to + 1.5f, top / 2, 2, top + 4);
+            down.startMarker = false;
+            down.toLane = 0;
             Button button = Btn("btn_PathControl0", named["Canvas"].transform, 640, 200);
             PathControlButton path = button.gameObject.AddComponent<PathControlButton>();
-            path.currentBoundary = start;
+            path.currentBoundary = up;
             button.onClick.AddListener(path.cycleCurrentBoundary);
         }
 
-        /// <summary>Campaign 10's rolling snowball, waiting in the middle of the field.</summary>
-        static void Rolling()
+        /// <summary>A path marker for faction 0: a trigger box, a start marker unless the caller makes it an end marker.</summary>
+        static PathControlBoundaryMarker Marker(string name, float x, float y, float width, float height)
         {
-            GameObject ball = Sprite("RollingSnowball", null, 0, 1.5f).gameObject;
+            GameObject marker = O(name, null, x, y);
+            marker.tag = "PathControlMarker";
+            BoxCollider2D box = marker.AddComponent<BoxCollider2D>();
+            box.size = new Vector2(width, height);
+            box.isTrigger = true;
+            return marker.AddComponent<PathControlBoundaryMarker>();
+        }
+
+        /// <summary>Campaign 10's giant snowball on the top of the hill: a solid circle and the trigger circle it crushes with.</summary>
+        static void Rolling(float x)
+        {
+            GameObject ball = Sprite("RollingSnowball", null, x, 7).gameObject;
             ball.tag = "LowGroundRollingSnowball";
+            // On the layer of the way between the lanes: soldiers on the ground and their snowballs pass through it,
+            // those on the hill push it.
+            ball.layer = LayerMask.NameToLayer("Ground_Tran");
             ball.AddComponent<Rigidbody2D>();
-            ball.AddComponent<CircleCollider2D>().radius = 1.5f;
+            ball.AddComponent<CircleCollider2D>().radius = 1;
+            // Wider than the ball until it rolls fast, when the script narrows it to the ball's radius of 1.
+            CircleCollider2D trigger = ball.AddComponent<CircleCollider2D>();
+            trigger.radius = 1.5f;
+            trigger.isTrigger = true;
             ball.AddComponent<RollingSnowball>();
         }
 

@@ -246,6 +246,24 @@ namespace UnityEngine
                 }
                 b.velocity = v;
                 if (d.x != 0f || d.y != 0f) Shift(b, own, d);
+                if (d.x != 0f && mine != null) Push(b, mine, v.x, own);
+            }
+        }
+
+        // A body moving sideways into a body free to roll (rotation not frozen) sets it rolling at least as fast.
+        // Bodies whose rotation is frozen would slide, and with no friction here they are not pushed at all.
+        static void Push(Rigidbody2D b, List<Item> mine, float vx, Dictionary<Rigidbody2D, List<Item>> own)
+        {
+            foreach (KeyValuePair<Rigidbody2D, List<Item>> other in own)
+            {
+                Rigidbody2D o = other.Key;
+                if (ReferenceEquals(o, b) || o.bodyType != RigidbodyType2D.Dynamic || (o.constraints & RigidbodyConstraints2D.FreezeRotation) != 0) continue;
+                if (o.velocity.x * vx > 0f && Math.Abs(o.velocity.x) >= Math.Abs(vx)) continue;
+                foreach (Item m in mine)
+                    foreach (Item n in other.Value)
+                        if (!m.trigger && !n.trigger && LayersCollide(m.layer, n.layer) && m.shape.Overlaps(n.shape, -ContactSkin)
+                            && (n.shape.center.x - m.shape.center.x) * vx > 0f)
+                            o.velocity = new Vector2(vx, o.velocity.y);
             }
         }
 

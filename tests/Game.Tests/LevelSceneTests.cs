@@ -1,0 +1,110 @@
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>What the levels' scripts stand on: a ground wide enough for them, the upper row and its path, campaign 10's snowball.</summary>
+    public class LevelSceneTests : GameTest
+    {
+        static bool Shown(string name) => GameObject.Find(name) != null;
+
+        /// <summary>The units and structures that look shows at or above height y.</summary>
+        static string[] Above(float y) => Look().Split('\n').Where(l => l.Contains(" at (")
+            && float.Parse(l.Split(", ")[1].Split(')')[0], CultureInfo.InvariantCulture) >= y).ToArray();
+
+        /// <summary>The dialog or tutorial text on screen, if any.</summary>
+        static string Dialog() => new[] { "txt_CampaignDialogRed", "txt_CampaignDialogBlue", "txt_Tutorial" }.Where(Shown).Select(TextOf).FirstOrDefault() ?? "";
+
+        /// <summary>Reads the dialogs, pressing their Continue, until the one starting with text shows.</summary>
+        static void ReadUntil(string text)
+        {
+            for (int i = 0; i < 90 && !Dialog().StartsWith(text); i++)
+            {
+                if (i % 3 == 2 && Dialog() != "")
+                    Click(Shown("txt_CampaignDialogBlue") ? "btn_ContinueBlue" : "btn_Continue");
+                Wait(1);
+            }
+            Assert.StartsWith(text, Dialog());
+        }
+
+        [Fact]
+        public void Campaign2_PlaysOnPastSecuringTheRelic_AsTheEnemyBuildsOnInTheField()
+        {
+            Start();
+            Click("btn_SinglePlayerCampaignLevel");
+            Click("btn_Campaign2");
+            ReadUntil("Quickly! Send a defender");
+            Click("btn_Defender");
+            ReadUntil("While you keep an eye on that defender.");
+            Tap(-8, 1);
+            Click("btn_Snowfort");
+            Wait(0.7f);
+            Tap(-8, 1);
+            Wait(1);
+            Click("btn_Builder");
+            for (int i = 0; i < 30 && !Dialog().StartsWith("Securing relic..."); i++)
+            {
+                Wait(1);
+                Click("btn_Hurler"); // the builder's cover
+                Click("btn_Defender");
+                Wait(2);
+            }
+            Assert.StartsWith("Securing relic...", Dialog());
+
+            // The enemy builds on from its first fort, 50 past its spawner, leftwards into the field.
+            Until(() => Ai.spawnedSnowForts.Count + Ai.spawnedSnowmen.Count > 1, 120);
+            Assert.All(Ai.spawnedSnowmen.Cast<Component>().Concat(Ai.spawnedSnowForts.Cast<Component>().Skip(1)),
+                c => Assert.InRange(c.transform.position.x, 0, 45));
+        }
+
+        [Fact]
+        public void Tutorial3_IsWonByTurningThePathUpTheHill()
+        {
+            Start();
+            Click("btn_SinglePlayerOpenLevel");
+            Click("btn_Level3");
+            Wait(4);
+            for (int i = 0; i < 12 && !Interactable("btn_PathControl0"); i++)
+            {
+                Click("btn_Continue");
+                Wait(1);
+            }
+            Assert.Equal("Click the control point so that the arrow points up the hill.", TextOf("txt_Tutorial"));
+            Click("btn_PathControl0");
+            Until(() => Shown("txt_Tutorial"), 20);
+            Assert.StartsWith("Looks like that builder will make it.", TextOf("txt_Tutorial"));
+            Click("btn_Continue");
+
+            Until(() => PlayerPrefs.GetInt("SP_Level3Completed") == 1, 30);
+            Assert.DoesNotContain(Look().Split('\n'), l => l.StartsWith("SnowFort faction 1"));
+        }
+
+        [Fact]
+        public void Campaign5_TheUpperFortAndTheSoldiersBesideIt_StayOnTheUpperRow()
+        {
+            Start("ASFTF_Campaign_5");
+            Wait(10);
+            string[] upper = Above(5.9f);
+            Assert.Equal(4, upper.Length);
+            Assert.Contains(upper, l => l.StartsWith("SnowFort faction 1 at (-6.0, 6.1)"));
+            Assert.Equal(2, upper.Count(l => l.StartsWith("Catapult faction 1")));
+        }
+
+        [Fact]
+        public void Campaign10_TheSledSentUpThePathRollsTheSnowballDownIntoTheEnemyForts()
+        {
+            Start("ASFTF_Campaign_10");
+            ReadUntil("Take this base");
+            Wait(80); // the energy for a sled fills while the plan is made
+            Click("btn_Continue");
+            Click("btn_PathControl0");
+            Until(() => Interactable("btn_RequestTransport"), 10);
+            Click("btn_RequestTransport");
+
+            Until(() => Look().Contains("SnowFort faction 1 at (45.0, -0.5) health 0"), 30);
+            Assert.Contains("SnowFort faction 1 at (42.0, 0.0) health 0", Look());
+        }
+    }
+}
