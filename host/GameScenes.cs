@@ -68,7 +68,9 @@ namespace GameHost
             for (int i = 1; i <= 13; i++)
             {
                 string level = "Campaign_Level" + i;
-                Engine.RegisterScene("ASFTF_Campaign_" + i, 13 + i, () => BuildScene(level, 40));
+                // Campaign 10's camera pans out to x 60 and its builder comes on left of x -70.
+                int half = i == 10 ? 60 : 40;
+                Engine.RegisterScene("ASFTF_Campaign_" + i, 13 + i, () => BuildScene(level, half));
             }
         }
 
@@ -255,11 +257,14 @@ namespace GameHost
             menu.btn_ToggleTooltipsText = menu.btn_ToggleTooltips.GetComponentInChildren<Text>();
 
             // Tutorial and campaign panels, each only where the level's script has a field for it. A campaign's
-            // continue buttons come and go with their dialogs; a tutorial moves its continue button itself.
+            // continue buttons come and go with the panels they answer (the blue one with the blue dialog, the other
+            // with the red dialog or the tutorial panel); a tutorial moves its continue button itself.
+            GameObject tutorial = null;
             if (Uses("pnl_Tutorial"))
             {
-                GameObject tutorial = Img("pnl_Tutorial", canvas, 640, 560).gameObject;
+                tutorial = Img("pnl_Tutorial", canvas, 640, 560).gameObject;
                 named["txt_Tutorial"] = Build.Text("txt_Tutorial", tutorial.transform).gameObject;
+                tutorial.SetActive(false); // each level shows it when it has something to say
             }
             foreach (string colour in new[] { "Red", "Blue" })
             {
@@ -267,8 +272,16 @@ namespace GameHost
                     continue;
                 GameObject dialog = Img("pnl_CampaignDialog" + colour, canvas, 640, 560).gameObject;
                 named["txt_CampaignDialog" + colour] = Build.Text("txt_CampaignDialog" + colour, dialog.transform).gameObject;
-                Btn(colour == "Red" ? "btn_Continue" : "btn_ContinueBlue", dialog.transform, 0, -3);
                 dialog.SetActive(false);
+                if (colour == "Blue")
+                {
+                    Btn("btn_ContinueBlue", dialog.transform, 0, -3);
+                    continue;
+                }
+                ShownWith holder = canvas.gameObject.AddComponent<ShownWith>();
+                holder.shown = O("ContinueHolder", canvas);
+                holder.panels = tutorial != null ? new[] { dialog, tutorial } : new[] { dialog };
+                Btn("btn_Continue", holder.shown.transform, 900, 500);
             }
             if (Uses("btn_Continue") && !named.ContainsKey("btn_Continue"))
                 Btn("btn_Continue", canvas, 900, 500);

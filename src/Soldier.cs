@@ -969,7 +969,7 @@ public class Soldier : NetworkBehaviour
                               (this.faction == 1 && soldier.transform.position.x < this.transform.position.x))
                             {
                                 if (this.rollingSnowball == null || (
-                                   this.rollingSnowball != null && (
+                                   this.rollingSnowball != null && !(
                                          this.faction == 0 && (
                                             (this.rollingSnowball.transform.position.x > this.transform.position.x) && (this.rollingSnowball.transform.position.x < soldier.gameObject.transform.position.x) &&
                                             Mathf.Abs(this.rollingSnowball.transform.position.y - this.transform.position.y) < 4

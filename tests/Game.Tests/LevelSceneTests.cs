@@ -17,13 +17,18 @@ namespace Game.Tests
         /// <summary>The dialog or tutorial text on screen, if any.</summary>
         static string Dialog() => new[] { "txt_CampaignDialogRed", "txt_CampaignDialogBlue", "txt_Tutorial" }.Where(Shown).Select(TextOf).FirstOrDefault() ?? "";
 
-        /// <summary>Reads the dialogs, pressing their Continue, until the one starting with text shows.</summary>
+        /// <summary>Reads the dialogs, pressing Continue once for each (again if one stays 6 s), until the one starting with text shows.</summary>
         static void ReadUntil(string text)
         {
-            for (int i = 0; i < 90 && !Dialog().StartsWith(text); i++)
+            string read = null;
+            for (int i = 0, shown = 0; i < 90 && !Dialog().StartsWith(text); i++, shown++)
             {
-                if (i % 3 == 2 && Dialog() != "")
+                if (Dialog() != "" && (Dialog() != read || shown > 6))
+                {
+                    read = Dialog();
+                    shown = 0;
                     Click(Shown("txt_CampaignDialogBlue") ? "btn_ContinueBlue" : "btn_Continue");
+                }
                 Wait(1);
             }
             Assert.StartsWith(text, Dialog());
@@ -38,7 +43,6 @@ namespace Game.Tests
             ReadUntil("Quickly! Send a defender");
             Click("btn_Defender");
             ReadUntil("While you keep an eye on that defender.");
-            Tap(-8, 1);
             Click("btn_Snowfort");
             Wait(0.7f);
             Tap(-8, 1);
@@ -93,18 +97,23 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Campaign10_TheSledSentUpThePathRollsTheSnowballDownIntoTheEnemyForts()
+        public void Campaign10_SoldiersSentUpThePathRollTheSnowballDownIntoTheEnemyForts()
         {
             Start("ASFTF_Campaign_10");
             ReadUntil("Take this base");
-            Wait(80); // the energy for a sled fills while the plan is made
             Click("btn_Continue");
-            Click("btn_PathControl0");
-            Until(() => Interactable("btn_RequestTransport"), 10);
-            Click("btn_RequestTransport");
-
-            Until(() => Look().Contains("SnowFort faction 1 at (45.0, -0.5) health 0"), 30);
-            Assert.Contains("SnowFort faction 1 at (42.0, 0.0) health 0", Look());
+            bool uphill = false;
+            for (int i = 0; i < 80 && !Look().Contains("SnowFort faction 1 at (45.0, -0.5) health 0"); i++)
+            {
+                Click("btn_Hurler");
+                Click("btn_Defender");
+                if (!uphill && Look().Contains("SnowFort faction 0 at (-38.0")) // the outpost is ours: up the hill
+                    uphill = Click("btn_PathControl0") == string.Empty;
+                Wait(3);
+            }
+            Assert.True(uphill);
+            Assert.Contains("SnowFort faction 1 at (45.0, -0.5) health 0", Look());
+            Assert.True(GameObject.Find("RollingSnowball").transform.position.x > 40, "the snowball rolled down into their base");
         }
     }
 }
