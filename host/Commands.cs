@@ -69,10 +69,9 @@ namespace GameHost
         {
             Mark mark = new Mark();
             GameObject go = FindActive(name);
-            if (go == null)
-                return "no active " + name;
-            if (!OnScreen(go.transform))
-                return name + " is not on the screen";
+            string refused = Unreachable(go, name);
+            if (refused != null)
+                return refused;
             string result = string.Empty;
             Button button = go.GetComponent<Button>();
             if (button != null && button.enabled && button.interactable)
@@ -104,10 +103,9 @@ namespace GameHost
         public static string Type(string name, string text)
         {
             GameObject go = FindActive(name);
-            if (go == null)
-                return "no active " + name;
-            if (!OnScreen(go.transform))
-                return name + " is not on the screen";
+            string refused = Unreachable(go, name);
+            if (refused != null)
+                return refused;
             Transform shown = go.transform.Find("Text");
             if (go.GetComponent<Button>() != null || shown == null || shown.GetComponent<Text>() == null)
                 return name + " is not a text field";
@@ -210,6 +208,14 @@ namespace GameHost
                     parked = parked ?? g;
                 }
             return parked;
+        }
+
+        /// <summary>Why a finger cannot reach the object found for NAME (none active, or parked off the screen); null when it can.</summary>
+        static string Unreachable(GameObject go, string name)
+        {
+            if (go == null)
+                return "no active " + name;
+            return OnScreen(go.transform) ? null : name + " is not on the screen";
         }
 
         /// <summary>Where the phone's screen shows it: not moved far away, and between the camera's near and far planes.</summary>
