@@ -44,6 +44,8 @@ namespace Game.Tests
 
         protected static string TextOf(string name) => GameObject.Find(name).GetComponent<Text>().text;
 
+        protected static bool Shown(string name) => GameObject.Find(name) != null;
+
         protected static bool Interactable(string button) => GameObject.Find(button).GetComponent<Button>().interactable;
 
         /// <summary>The player's spawner and the other side's, in a game scene.</summary>

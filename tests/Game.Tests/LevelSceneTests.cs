@@ -8,7 +8,6 @@ namespace Game.Tests
     /// <summary>What the levels' scripts stand on: a ground wide enough for them, the upper row and its path, campaign 10's snowball.</summary>
     public class LevelSceneTests : GameTest
     {
-        static bool Shown(string name) => GameObject.Find(name) != null;
 
         /// <summary>The units and structures that look shows at or above height y.</summary>
         static string[] Above(float y) => Look().Split('\n').Where(l => l.Contains(" at (")

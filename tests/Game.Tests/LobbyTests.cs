@@ -16,7 +16,6 @@ namespace Game.Tests
 
         static string Scene => SceneManager.GetActiveScene().name;
 
-        static bool Shown(string name) => GameObject.Find(name) != null;
 
         static void ToLobby()
         {

@@ -11,7 +11,6 @@ namespace Game.Tests
         static MainMenu Menu => UnityEngine.Object.FindObjectOfType<MainMenu>();
         static Image Icon(Button button, string child) => button.transform.Find(child).GetComponent<Image>();
         static Color LabelColor(Button button) => button.transform.GetChild(0).GetComponent<Text>().color;
-        static bool Shown(string name) => GameObject.Find(name) != null;
 
         static void MusicIs(bool on)
         {

@@ -12,7 +12,6 @@ namespace Game.Tests
         static SinglePlayerScenario Scenario => Object.FindObjectOfType<SinglePlayerScenario>();
         static int Step => (int)Scenario.GetType().GetField("currentStep").GetValue(Scenario);
         static Spawner Side(int faction) => Object.FindObjectsOfType<Spawner>().First(s => s.faction == faction);
-        static bool Shown(string name) => GameObject.Find(name) != null;
 
         /// <summary>The side's forts fall, as the other side's snowballs would bring them down.</summary>
         static void Crush(Spawner side)
