@@ -180,12 +180,15 @@ namespace GameHost
                 if (f.blocks != null)
                     foreach (SnowBlock b in f.blocks)
                         h += BlockHealth(b);
-                Unit(sb, "SnowFort", f.faction, f.transform.position, h);
+                Unit(sb, "SnowFort", f.faction, f.transform.position, h, f.blocks);
             }
             foreach (Snowman m in UnityEngine.Object.FindObjectsOfType<Snowman>())
-                Unit(sb, "Snowman", m.faction, m.transform.position, BlockHealth(m.bottom) + BlockHealth(m.middle) + BlockHealth(m.top));
+                Unit(sb, "Snowman", m.faction, m.transform.position, BlockHealth(m.bottom) + BlockHealth(m.middle) + BlockHealth(m.top),
+                    new[] { m.bottom, m.middle, m.top });
             foreach (Barrier b in UnityEngine.Object.FindObjectsOfType<Barrier>())
-                Unit(sb, "Barrier", b.faction, b.transform.position, BlockHealth(b.bottom) + BlockHealth(b.top));
+                Unit(sb, "Barrier", b.faction, b.transform.position, BlockHealth(b.bottom) + BlockHealth(b.top), new[] { b.bottom, b.top });
+            foreach (RollingSnowball r in UnityEngine.Object.FindObjectsOfType<RollingSnowball>())
+                Unit(sb, "RollingSnowball", -1, r.transform.position);
             foreach (Medic m in UnityEngine.Object.FindObjectsOfType<Medic>())
                 Unit(sb, "Medic", m.faction, m.transform.position);
             foreach (Sled l in UnityEngine.Object.FindObjectsOfType<Sled>())
@@ -263,12 +266,27 @@ namespace GameHost
             return b != null ? b.health : 0f;
         }
 
-        static void Unit(StringBuilder sb, string type, int faction, Vector3 p, float health = float.NaN)
+        /// <summary>A structure's block shows when its sprite is drawn within the height the camera shows.</summary>
+        static bool BlockShown(SnowBlock b)
         {
-            sb.Append(type).Append(" faction ").Append(faction.ToString(Inv))
-              .Append(" at (").Append(p.x.ToString("0.0", Inv)).Append(", ").Append(p.y.ToString("0.0", Inv)).Append(')');
+            Camera cam = Camera.main;
+            return b.blockRenderer != null && b.blockRenderer.enabled
+                && (cam == null || Mathf.Abs(b.block.transform.position.y - cam.transform.position.y) <= cam.orthographicSize);
+        }
+
+        static void Unit(StringBuilder sb, string type, int faction, Vector3 p, float health = float.NaN, SnowBlock[] blocks = null)
+        {
+            sb.Append(type);
+            if (faction >= 0)
+                sb.Append(" faction ").Append(faction.ToString(Inv));
+            sb.Append(" at (").Append(p.x.ToString("0.0", Inv)).Append(", ").Append(p.y.ToString("0.0", Inv)).Append(')');
             if (!float.IsNaN(health))
                 sb.Append(" health ").Append(health.ToString("0.#", Inv));
+            if (blocks != null)
+            {
+                SnowBlock[] used = Array.FindAll(blocks, b => b != null && b.active);
+                sb.Append(" blocks ").Append(Array.FindAll(used, BlockShown).Length.ToString(Inv)).Append('/').Append(used.Length.ToString(Inv));
+            }
             sb.Append('\n');
         }
     }

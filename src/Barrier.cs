@@ -421,6 +421,7 @@ public partial class Barrier : NetworkBehaviour
     }
     public int Networkfaction { get { return faction; } set { SetSyncVar(value, ref faction, 1u); } }
     public bool Networkplaced { get { return placed; } set { SetSyncVar(value, ref placed, 2u); } }
+    public bool Networkbuilt { get { return built; } set { if (NetworkServer.localClientActive && !syncVarHookGuard) { syncVarHookGuard = true; onBuilt(value); syncVarHookGuard = false; } SetSyncVar(value, ref built, 4u); } }
     public float NetworkcurrentLane { get { return currentLane; } set { SetSyncVar(value, ref currentLane, 8u); } }
     public Vector3 NetworkcurrentPosition { get { return currentPosition; } set { SetSyncVar(value, ref currentPosition, 16u); } }
 }

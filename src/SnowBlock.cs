@@ -293,5 +293,6 @@ public class SnowBlock : NetworkBehaviour {
     public bool Networkplaced { get { return placed; } set { SetSyncVar(value, ref placed, 16u); } }
     public bool Networkbuilt { get { return built; } set { SetSyncVar(value, ref built, 32u); } }
     public bool Networkactive { get { return active; } set { SetSyncVar(value, ref active, 64u); } }
+    public int NetworkcurrentLane { get { return currentLane; } set { if (NetworkServer.localClientActive && !syncVarHookGuard) { syncVarHookGuard = true; onCurrentLane(value); syncVarHookGuard = false; } SetSyncVar(value, ref currentLane, 128u); } }
     public void CallRpc_Setup(NetworkInstanceId parentID, string name, Vector3 position, int parentBlockIndex, float defaultScale) { Rpc_Setup(parentID, name, position, parentBlockIndex, defaultScale); }
 }

@@ -1112,6 +1112,7 @@ public class SnowFort : NetworkBehaviour
     }
     public int Networklevel { get { return level; } set { SetSyncVar(value, ref level, 1u); } }
     public bool Networkplaced { get { return placed; } set { SetSyncVar(value, ref placed, 2u); } }
+    public bool Networkbuilt { get { return built; } set { if (NetworkServer.localClientActive && !syncVarHookGuard) { syncVarHookGuard = true; onBuilt(value); syncVarHookGuard = false; } SetSyncVar(value, ref built, 4u); } }
     public int Networkfaction { get { return faction; } set { if (NetworkServer.localClientActive && !syncVarHookGuard) { syncVarHookGuard = true; setFaction(value); syncVarHookGuard = false; } SetSyncVar(value, ref faction, 32u); } }
     public Vector3 NetworkcurrentPosition { get { return currentPosition; } set { SetSyncVar(value, ref currentPosition, 64u); } }
     public float NetworkcurrentLane { get { return currentLane; } set { SetSyncVar(value, ref currentLane, 128u); } }

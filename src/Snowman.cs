@@ -522,6 +522,7 @@ public class Snowman : NetworkBehaviour {
 	}
 	public int Networkfaction { get { return faction; } set { SetSyncVar(value, ref faction, 1u); } }
 	public bool Networkplaced { get { return placed; } set { SetSyncVar(value, ref placed, 2u); } }
+	public bool Networkbuilt { get { return built; } set { if (NetworkServer.localClientActive && !syncVarHookGuard) { syncVarHookGuard = true; onBuilt(value); syncVarHookGuard = false; } SetSyncVar(value, ref built, 4u); } }
 	public bool Networksacrificed { get { return sacrificed; } set { SetSyncVar(value, ref sacrificed, 16u); } }
 	public Vector3 NetworkcurrentPosition { get { return currentPosition; } set { SetSyncVar(value, ref currentPosition, 32u); } }
 	public float NetworkcurrentLane { get { return currentLane; } set { SetSyncVar(value, ref currentLane, 64u); } }

@@ -67,7 +67,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Fort_TappedOntoTheField_CostsCredits_IsBuiltByABuilder_AndCounts()
+        public void Fort_TappedOntoTheField_CostsCredits_IsBuiltByABuilder_StandsOnTheField_AndCounts()
         {
             Game();
             int counted = PlayerPrefs.GetInt("StructuresBuilt");
@@ -86,6 +86,23 @@ namespace Game.Tests
             Assert.Equal(string.Empty, Click("btn_Builder"));
             Until(() => fort.built, 60);
             Assert.Equal("1 / 6 soldiers", TextOf("txt_SoldierCount")); // each built level-1 fort feeds two
+            Func<bool> standing = () => Look().Split('\n').Any(l => l.StartsWith("SnowFort faction 0 at (-25.0, 0.1)") && l.EndsWith("blocks 10/10"));
+            Until(standing, 10);
+            Wait(30);
+            Assert.True(standing()); // its blocks stay on the field
+        }
+
+        [Fact]
+        public void FortBlock_KnockedDown_IsHidden_AndStandsAgainOnceABuilderRepairsIt()
+        {
+            Game();
+            SnowFort fort = At<SnowFort>(-37);
+            fort.blocks[3].takeDamage(20); // as enemy snowballs do
+            Wait(1);
+            Assert.Contains("SnowFort faction 0 at (-37.0, 0.0) health 180 blocks 9/10", Look());
+
+            Assert.Equal(string.Empty, Click("btn_Builder"));
+            Until(() => Look().Contains("SnowFort faction 0 at (-37.0, 0.0) health 200 blocks 10/10"), 20);
         }
 
         [Fact]
