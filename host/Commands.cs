@@ -188,7 +188,7 @@ namespace GameHost
             foreach (Barrier b in UnityEngine.Object.FindObjectsOfType<Barrier>())
                 Unit(sb, "Barrier", b.faction, b.transform.position, BlockHealth(b.bottom) + BlockHealth(b.top), new[] { b.bottom, b.top });
             foreach (RollingSnowball r in UnityEngine.Object.FindObjectsOfType<RollingSnowball>())
-                Unit(sb, "RollingSnowball", -1, r.transform.position);
+                Unit(sb, "RollingSnowball", null, r.transform.position);
             foreach (Medic m in UnityEngine.Object.FindObjectsOfType<Medic>())
                 Unit(sb, "Medic", m.faction, m.transform.position);
             foreach (Sled l in UnityEngine.Object.FindObjectsOfType<Sled>())
@@ -274,11 +274,11 @@ namespace GameHost
                 && (cam == null || Mathf.Abs(b.block.transform.position.y - cam.transform.position.y) <= cam.orthographicSize);
         }
 
-        static void Unit(StringBuilder sb, string type, int faction, Vector3 p, float health = float.NaN, SnowBlock[] blocks = null)
+        static void Unit(StringBuilder sb, string type, int? faction, Vector3 p, float health = float.NaN, SnowBlock[] blocks = null)
         {
             sb.Append(type);
-            if (faction >= 0)
-                sb.Append(" faction ").Append(faction.ToString(Inv));
+            if (faction.HasValue)
+                sb.Append(" faction ").Append(faction.Value.ToString(Inv));
             sb.Append(" at (").Append(p.x.ToString("0.0", Inv)).Append(", ").Append(p.y.ToString("0.0", Inv)).Append(')');
             if (!float.IsNaN(health))
                 sb.Append(" health ").Append(health.ToString("0.#", Inv));
