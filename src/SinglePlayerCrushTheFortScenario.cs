@@ -349,7 +349,7 @@ public class SinglePlayerCrushTheFortScenario : SinglePlayerScenario
         TimeSpan span = DateTime.Now.Subtract(startTime);
 
         //How long the player took to win.
-        int minutes = span.Minutes;
+        int minutes = (int)span.TotalMinutes;
         //Remaining credits
         int credits = 0;
         //Credits, thousands
@@ -427,8 +427,12 @@ public class SinglePlayerCrushTheFortScenario : SinglePlayerScenario
             loss = true;
             gameOver = true;
 
-            //Count games
-            PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
+            //Count games, unless the 8 second mark has counted this one.
+            if (!gj)
+            {
+                gj = true;
+                PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
+            }
 
             GameObject txt_Victory = GameObject.Find("txt_Victory");
             txt_Victory.GetComponent<Text>().text = "Blue Victory";
@@ -448,8 +452,12 @@ public class SinglePlayerCrushTheFortScenario : SinglePlayerScenario
             loss = true;
             gameOver = true;
 
-            //Count games
-            PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
+            //Count games, unless the 8 second mark has counted this one.
+            if (!gj)
+            {
+                gj = true;
+                PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
+            }
 
             GameObject txt_Victory = GameObject.Find("txt_Victory");
             txt_Victory.GetComponent<Text>().text = "Red Victory!";
@@ -479,13 +487,13 @@ public class SinglePlayerCrushTheFortScenario : SinglePlayerScenario
     {
 
         GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = true;
-        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0, 0, 180, 0);
+        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 180);
     }
     public void MainMenuOut()
     {
 
         GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = false;
-        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0, 0, 90, 0);
+        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 90);
     }
     public void MainMenu()
     {

@@ -213,7 +213,7 @@ public class SinglePlayerEndlessWavesScenario : SinglePlayerScenario
         TimeSpan span = DateTime.Now.Subtract(startTime);
 
         //How long the player took to win.
-        int minutes = span.Minutes;
+        int minutes = (int)span.TotalMinutes;
         //Remaining credits
         int credits = 0;
         //Credits, thousands
@@ -291,8 +291,12 @@ public class SinglePlayerEndlessWavesScenario : SinglePlayerScenario
                 loss = true;
                 gameOver = true;
 
-                //Count games
-                PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
+                //Count games, unless the first minute has counted this one.
+                if (!gj)
+                {
+                    gj = true;
+                    PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
+                }
 
                 GameObject txt_Victory = GameObject.Find("txt_Victory");
                 txt_Victory.GetComponent<Text>().text = "Blue Victory";
@@ -308,13 +312,13 @@ public class SinglePlayerEndlessWavesScenario : SinglePlayerScenario
     {
 
         GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = true;
-        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0, 0, 180, 0);
+        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 180);
     }
     public void MainMenuOut()
     {
 
         GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = false;
-        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0, 0, 90, 0);
+        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 90);
     }
     public void MainMenu()
     {

@@ -223,9 +223,12 @@ public class SinglePlayerScenario : NetworkBehaviour {
 
 			PlayerPrefs.SetInt("enemySoldiersKilled", PlayerPrefs.GetInt("enemySoldiersKilled") + enemySoldiersKilled);
 
-			
-			PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
-			
+			// A game that its first minute has not counted yet is counted here, once.
+			if(!scenario_firstMinutePassed)
+			{
+				scenario_firstMinutePassed = true;
+				PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
+			}
 
 			GameObject txtFind =  GameObject.Find("txt_Victory");
 			Text txt_Finish = txtFind.GetComponent<Text>();
@@ -257,9 +260,8 @@ public class SinglePlayerScenario : NetworkBehaviour {
 
 		TimeSpan difference = DateTime.Now.Subtract(startTime);
 
-		// Only the minutes field of the TimeSpan is used, so whole hours are dropped; 75 minutes
-		// reads as 15.
-		int minutes = difference.Minutes;
+		// All the minutes the game took, whole hours included.
+		int minutes = (int)difference.TotalMinutes;
 		int playerCredits = 0;
 		int startingBase = 0;
 		int remainingBase = 0;
@@ -330,8 +332,8 @@ public class SinglePlayerScenario : NetworkBehaviour {
 		txt_btn.enabled = true;
 		
 		GameObject leaveBtnImage =  leaveBtn.transform.Find("Image").gameObject;
-		// Quaternion components are set directly here, not as Euler angles.
-		leaveBtnImage.GetComponent<Image>().rectTransform.localRotation = new Quaternion(0,0,180,0);
+		// The icon turns to 180 degrees here, and back to 90 in MainMenuOut.
+		leaveBtnImage.GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 180);
 
 	}
 	public void MainMenuOut()
@@ -341,7 +343,7 @@ public class SinglePlayerScenario : NetworkBehaviour {
 		txt_btn.enabled = false;
 		
 		GameObject leaveBtnImage =  leaveBtn.transform.Find("Image").gameObject;
-		leaveBtnImage.GetComponent<Image>().rectTransform.localRotation = new Quaternion(0,0,90,0);
+		leaveBtnImage.GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 90);
 	}
 	public void MainMenu()
 	{

@@ -31,6 +31,12 @@ public class SinglePlayer_Level1 : SinglePlayerScenario
 		prevToolTipSetting = PlayerPrefs.GetInt ("showToolTips");
 		AISpawner = player.GetComponent<Spawner>();
 	}
+
+	// Leaving the level, by any way, gives the player's tooltip setting back.
+	void OnDestroy()
+	{
+		PlayerPrefs.SetInt ("showToolTips", prevToolTipSetting);
+	}
 	
 	/// <summary>
 	/// The Continue button is shown and hidden by moving it rather than deactivating it. Showing
@@ -89,7 +95,7 @@ public class SinglePlayer_Level1 : SinglePlayerScenario
 			PlayerPrefs.SetInt("SinglePlayerGameCount",PlayerPrefs.GetInt("SinglePlayerGameCount")+1);
 		}
 		// Tooltips are forced off every frame. The setting read in Start is kept in
-		// prevToolTipSetting, but nothing in this class writes it back.
+		// prevToolTipSetting, and OnDestroy writes it back.
 		PlayerPrefs.SetInt ("showToolTips", 0);
 		// All tutorial logic waits for setupComplete, so forts and slots are in place before any
 		// step reads them.
@@ -325,11 +331,10 @@ public class SinglePlayer_Level1 : SinglePlayerScenario
 					newgameObjectsFound = GameObject.Find("HUDEnergyBar");
 					Image img = newgameObjectsFound.GetComponent<Image>();
 					// The pulse toggles on exact colour equality, so the colour written in the
-					// other branch must compare equal to be recognised on the next pass. The Color
-					// constructor takes 0–1 floats, so 150 becomes a value far above 1.
+					// other branch must compare equal to be recognised on the next pass.
 					if (img.color == (Color)new Color32(0,0,0,100))
 					{
-						img.color = new Color(150,150,150,100);
+						img.color = new Color32(150,150,150,100);
 					}
 					else
 					{
@@ -758,15 +763,14 @@ public class SinglePlayer_Level1 : SinglePlayerScenario
 	public void MainMenuOver()
 	{
 		GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = true;
-		// Constructing a Quaternion from raw components does not take angles; these are raw x, y,
-		// z, w values.
-		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0,0,180,0);
+		// The icon turns to 180 degrees here, and back to 90 in MainMenuOut.
+		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 180);
 	}
 	
 	public void MainMenuOut()
 	{
 		GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = false;
-		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0,0,90,0);
+		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 90);
 	}
 	public void MainMenu()
 	{

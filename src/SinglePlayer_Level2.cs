@@ -45,6 +45,12 @@ public class SinglePlayer_Level2 : SinglePlayerScenario {
 		
 		AISpawner = spawnNew.GetComponent<Spawner>();
 	}
+
+	// Leaving the level, by any way, gives the player's tooltip setting back.
+	void OnDestroy()
+	{
+		PlayerPrefs.SetInt("showToolTips", prevToolTipSetting);
+	}
 	
 	/// <summary>
 	/// The continue button is never deactivated. It is shown or hidden by moving it on or off
@@ -269,9 +275,9 @@ public class SinglePlayer_Level2 : SinglePlayerScenario {
 				txt_Tutorial.text = "Don't forget to keep an eye out for any approaching enemies while you build up your base.";
 				
 				
-				// If the enemy has no soldiers, it spawns one of type 0. Otherwise the existing
-				// soldier is strengthened.
-				if(AISpawner.spawnedSoldiers.Count == 0){
+				// If the enemy has no soldier beside the builder of step 9, it spawns one of type 0.
+				// Otherwise the soldier after the builder is strengthened.
+				if(AISpawner.spawnedSoldiers.Count <= 1){
 					AISpawner.CallCmd_SpawnSoldier(0);
 				}else{
 					Hurler spawnedHurler = (Hurler)AISpawner.spawnedSoldiers[1];
@@ -359,12 +365,12 @@ public class SinglePlayer_Level2 : SinglePlayerScenario {
 	public void MainMenuOver(){
 		GameObject mainMenuButton = GameObject.Find("btn_LeaveGame");
 		mainMenuButton.GetComponentInChildren<Text>().enabled = true;
-		mainMenuButton.transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0,0,180,0);
+		mainMenuButton.transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 180);
 	}
 	public void MainMenuOut(){
 		GameObject mainMenuButton = GameObject.Find("btn_LeaveGame");
 		mainMenuButton.GetComponentInChildren<Text>().enabled = false;
-		mainMenuButton.transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0,0,90,0);
+		mainMenuButton.transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 90);
 	}
 	/// <summary>
 	/// Stops client and host, then restarts the transport layer, before loading the menu. This is

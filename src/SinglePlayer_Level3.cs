@@ -46,6 +46,12 @@ public class SinglePlayer_Level3 : SinglePlayerScenario
         AISpawner = temp.GetComponent<Spawner>();
 
     }
+
+    // Leaving the level, by any way, gives the player's tooltip setting back.
+    void OnDestroy()
+    {
+        PlayerPrefs.SetInt("showToolTips", prevToolTipSetting);
+    }
     void showContinueButton()
     {
         // The Continue button is shown and hidden by moving it rather than deactivating it; local
@@ -470,15 +476,14 @@ public class SinglePlayer_Level3 : SinglePlayerScenario
     public void MainMenuOver()
     {
         GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = true;
-        // The rotation parts are written straight into a quaternion rather than built from angles;
-        // MainMenuOut sets the other pose.
-        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0, 0, 180, 0);
+        // The icon turns to 180 degrees here; MainMenuOut sets the other pose.
+        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 180);
     }
     public void MainMenuOut()
     {
 
         GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = false;
-        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0, 0, 90, 0);
+        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 90);
     }
 
     public void MainMenu()

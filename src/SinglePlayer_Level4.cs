@@ -42,6 +42,12 @@ public class SinglePlayer_Level4 : SinglePlayerScenario {
 		AISpawner = AIplayer.GetComponent<Spawner> ();
 	}
 
+	// Leaving the level, by any way, gives the player's tooltip setting back.
+	void OnDestroy()
+	{
+		PlayerPrefs.SetInt ("showToolTips", prevToolTipSetting);
+	}
+
 	void showContinueButton(){
 		btn_Continue.transform.localPosition = new Vector3(btn_Continue.transform.localPosition.x, 20f, 1f);
 	}
@@ -305,14 +311,13 @@ public class SinglePlayer_Level4 : SinglePlayerScenario {
 
 	public void MainMenuOver(){
 		GameObject.Find ("btn_LeaveGame").GetComponentInChildren<Text>().enabled = true;
-		// This Quaternion is not normalized; the z value is written straight into the rotation
-		// rather than read as degrees.
-		GameObject.Find ("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0f,0f,180f,0);
+		// The icon turns to 180 degrees here, and back to 90 in MainMenuOut.
+		GameObject.Find ("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0f,0f,180f);
 	}
 	
 	public void MainMenuOut(){
 		GameObject.Find ("btn_LeaveGame").GetComponentInChildren<Text>().enabled = false;
-		GameObject.Find ("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0f,0f,90f,0);
+		GameObject.Find ("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0f,0f,90f);
 	}
 	
 	public void MainMenu(){

@@ -85,6 +85,9 @@ namespace Game.Tests
             Assert.StartsWith("Great. Again...", TextOf("txt_Tutorial"));
             Click("btn_Continue");
             Assert.StartsWith("It's probably a good idea to build some more snowmen", TextOf("txt_Tutorial"));
+            Click("btn_Continue"); // the enemy's soldier is strengthened
+            Wait(1);
+            Assert.StartsWith("Defend your base and capture the enemy fort to win.", TextOf("txt_Tutorial"));
             Assert.Equal(0, PlayerPrefs.GetInt("SP_Level2Completed"));
             Assert.True(Engine.ExceptionCount == 0, Engine.LastException?.ToString());
 
@@ -208,6 +211,7 @@ namespace Game.Tests
 
             Crush(Side(1));
             Assert.Equal("Red Victory!", TextOf("txt_Victory"));
+            Assert.Equal(1, PlayerPrefs.GetInt("SinglePlayerGameCount")); // counted at 8 s, not again at the win
             int time = Seconds(TextOf("txt_TT"));
             Assert.StartsWith("You crushed their fort in " + time + " seconds!", TextOf("txt_TT"));
             Assert.InRange(time, 10, 12);
@@ -220,6 +224,23 @@ namespace Game.Tests
             BackToMenu();
             Click("btn_SinglePlayerChallengeLevel");
             Assert.Equal("Your best time: " + best + " seconds", TextOf("txt_WideOpen_CrushTheFortTimer"));
+        }
+
+        [Theory]
+        [InlineData("btn_Level1")]
+        [InlineData("btn_Level2")]
+        [InlineData("btn_Level3")]
+        [InlineData("btn_Level4")]
+        public void Tutorial_LeftToTheMenu_GivesBackTheTooltipSetting(string level)
+        {
+            Start();
+            Assert.Equal(1, PlayerPrefs.GetInt("showToolTips"));
+            Click("btn_SinglePlayerOpenLevel");
+            Click(level);
+            Wait(2);
+            Assert.Equal(0, PlayerPrefs.GetInt("showToolTips")); // off while the tutorial runs
+            BackToMenu();
+            Assert.Equal(1, PlayerPrefs.GetInt("showToolTips"));
         }
 
         [Fact]

@@ -285,6 +285,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALossAfterTheFirstMinute_CountsTheGameOnce()
+        {
+            Skirmish(quiet: false);
+            Wait(61);
+            Assert.Equal(1, PlayerPrefs.GetInt("SinglePlayerGameCount"));
+            NetworkServer.Destroy(((SnowFort)Me.spawnedSnowForts[0]).gameObject);
+            Wait(2);
+            Assert.Equal("Blue Victory", Victory.text);
+            Assert.Equal(1, PlayerPrefs.GetInt("SinglePlayerGameCount"));
+        }
+
+        [Fact]
         public void InGameMenu_PausesTime_TogglesMusicSoundAndTooltips_AndSurrenderLoses()
         {
             PlayerPrefs.SetInt("Music", 1); // as the main menu leaves them
