@@ -54,9 +54,9 @@ class ChallengeManager : NetworkLobbyManager
 
     public void OnMatchList(bool success, string extendedInfo, List<MatchInfoSnapshot> matches)
     {
-        Debug.Log("@OnMatchList" + matches.Count);
+        Debug.Log("@OnMatchList" + matches?.Count);
       
-        if (matches.Count > 0)
+        if (success && matches.Count > 0)
         {
 
 
@@ -70,7 +70,10 @@ class ChallengeManager : NetworkLobbyManager
         }
         else
         {
-            HideChallenge();
+            // No challenge open yet: the prompt is hidden, and the next poll looks again.
+            txt_Challenge.gameObject.SetActive(false);
+            btn_Accept.gameObject.SetActive(false);
+            btn_Decline.gameObject.SetActive(false);
         }
 
     }
@@ -82,9 +85,9 @@ class ChallengeManager : NetworkLobbyManager
 
     public void OnGameFound(bool success, string extendedInfo, List<MatchInfoSnapshot> matches)
     {
-        Debug.Log("@OnGameFound" + matches.Count);
+        Debug.Log("@OnGameFound" + matches?.Count);
    
-        if (matches.Count > 0)
+        if (success && matches.Count > 0)
         {
 
 

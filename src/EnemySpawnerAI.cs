@@ -429,8 +429,8 @@ public class EnemySpawnerAI : NetworkBehaviour {
     /// </summary>
     private bool placeSnowmanAtBestBuildPosition(GameObject snowmanGO) {
         bool placed = false;
-        if (snowmanGO != null) {
-            // Assumes at least one fort exists; an empty list throws here.
+        // With no fort left to start from, nothing is placed and the caller cancels the spawn.
+        if (snowmanGO != null && currentSpawner.spawnedSnowForts.Count > 0) {
             SnowFort sfToCloneFrom = (SnowFort)currentSpawner.spawnedSnowForts[0];
 
             Vector3 buildStartPoint = new Vector3(sfToCloneFrom.transform.position.x - 1f, snowmanGO.transform.position.y + 5, snowmanGO.transform.position.z);
@@ -457,7 +457,7 @@ public class EnemySpawnerAI : NetworkBehaviour {
     /// </summary>
     private bool placeSnowFortAtBestBuildPosition(GameObject snowfortGO) {
         bool placed = false;
-        if (snowfortGO != null) {
+        if (snowfortGO != null && currentSpawner.spawnedSnowForts.Count > 0) {
             SnowFort sfToCloneFrom = (SnowFort)currentSpawner.spawnedSnowForts[0];
 
             Vector3 buildStartPoint = new Vector3(sfToCloneFrom.transform.position.x - 1f, snowfortGO.transform.position.y + 5, snowfortGO.transform.position.z);

@@ -250,7 +250,7 @@ public class EnemySpawnerCrushTheFortAI : NetworkBehaviour {
     public float leftMostSoldierPosition() {
         float result = 30f;
         foreach (Soldier s in currentSpawner.spawnedSoldiers) {
-            if (s.transform.position.x < result) {
+            if (s != null && s.transform.position.x < result) {
                 result = s.transform.position.x;
             }
         }
@@ -273,9 +273,9 @@ public class EnemySpawnerCrushTheFortAI : NetworkBehaviour {
                 if (Time.timeSinceLevelLoad > 75f) {
                     if (Time.timeSinceLevelLoad < 90f && Random.Range(0f, 1f) > .95) {
                         currentSpawner.CallCmd_RequestTransport();
-                    } else if (Time.timeSinceLevelLoad < 150f && Random.Range(0f, 1f) > .9) {
+                    } else if (Time.timeSinceLevelLoad >= 90f && Time.timeSinceLevelLoad < 150f && Random.Range(0f, 1f) > .9) {
                         currentSpawner.CallCmd_RequestTransport();
-                    } else if (Random.Range(0f, 1f) > .75) {
+                    } else if (Time.timeSinceLevelLoad >= 150f && Random.Range(0f, 1f) > .75) {
                         currentSpawner.CallCmd_RequestTransport();
                     }
                 }

@@ -54,9 +54,10 @@ public partial class Spawner : NetworkBehaviour {
 				if (spawnedSnowForts.Count == 0 || isMine == false) {
 					//if you have no forts but you own the fort list, someone else owns it - you lost, and the null check for other spawner will kick in
 					Networkwinner = false;
-					otherSpawner.Networkwinner = true;
+					if (otherSpawner != null)
+						otherSpawner.Networkwinner = true;
 				}
-				else if(otherSpawner.spawnedSnowForts.Count == 0){
+				else if(otherSpawner != null && otherSpawner.spawnedSnowForts.Count == 0){
 					Networkwinner = true;
 					otherSpawner.Networkwinner = false;
 				}
@@ -167,7 +168,7 @@ public partial class Spawner : NetworkBehaviour {
 					}
 				}
 
-				if (btn_EmergencyFieldPromotion != null) btn_EmergencyFieldPromotion.GetComponent<Button> ().interactable = globalReady && canEmergencyPromote ? flashFreezeReady : false;
+				if (btn_EmergencyFieldPromotion != null) btn_EmergencyFieldPromotion.GetComponent<Button> ().interactable = globalReady && canEmergencyPromote ? emergencyPromotionReady : false;
 			}
 		}
 
@@ -353,13 +354,13 @@ public partial class Spawner : NetworkBehaviour {
 		if (Time.frameCount % 30 == 0) {
 			if (activateItemStartTimes [0] > -1 || activateItemStartTimes [1] > -1) {
 				int changed = -1;
-				// Each item slot expires 15 s after activation. If both expire in the same check,
-				// changed holds only slot 1, so slot 0's effects are not reverted.
+				// Each item slot expires 15 s after activation. If both are due in the same check,
+				// slot 0 expires now and slot 1 at the next check, so each one's effects are reverted.
 				if (activateItemStartTimes [0] > -1 && Time.time - activateItemStartTimes [0] > 15) {
 					activateItemStartTimes [0] = -1;
 					changed = 0;
 				}
-				if (activateItemStartTimes [1] > -1 && Time.time - activateItemStartTimes [1] > 15) {
+				else if (activateItemStartTimes [1] > -1 && Time.time - activateItemStartTimes [1] > 15) {
 					activateItemStartTimes [1] = -1;
 					changed = 1;
 				}

@@ -284,7 +284,7 @@ public partial class Spawner : NetworkBehaviour
         {
             btn_Barrier = GameObject.Find("btn_Barrier").GetComponent<ButtonSpawn>();
         }
-        if (btn_Hurler != null)
+        if (btn_Hurler != null && btn_Barrier != null)
         {
             btn_Barrier.gameObject.SetActive(false);
             foreach (string value0 in activeRelics.Split(','))
@@ -481,6 +481,11 @@ public partial class Spawner : NetworkBehaviour
     [Command]
     public void Cmd_ActivateItem(int itemIndex)
     {
+        // The server's own charge decides: an item is used only when it is full and not in use.
+        if (ItemEnergyBarCharges[itemIndex] < 100f || activateItemStartTimes[itemIndex] != -1)
+        {
+            return;
+        }
         CallRpc_ActivateItem(itemIndex);
         if (activeRelics.Split(',')[itemIndex] == "6" || activeRelics.Split(',')[itemIndex] == "600")
         {

@@ -54,8 +54,8 @@ public partial class Spawner : NetworkBehaviour
                 }
             }
             // Entry 1 exists only when activeRelics holds a comma, e.g. "4,6" gives slot 0 "4" and
-            // slot 1 "6".
-            if (activeRelics.Split(',').Length > 1)
+            // slot 1 "6"; a scene without the second button skips it.
+            if (activeRelics.Split(',').Length > 1 && btn_EquippedItem1 != null)
             {
                 if (activeRelics.Split(',')[1] == "4" || activeRelics.Split(',')[1] == "400")
                 {
@@ -75,7 +75,7 @@ public partial class Spawner : NetworkBehaviour
                 }
             }
 
-            if (activeRelics.Split(',').Length > 1)
+            if (activeRelics.Split(',').Length > 1 && btn_EquippedItem1 != null)
             {
                 if (activeRelics.Split(',')[1] == "6" || activeRelics.Split(',')[1] == "600")
                 {

@@ -488,6 +488,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RelicItems_UsedTogether_BothWearOffAfter15s()
+        {
+            Charged(("PerfectSnowBall", 1), ("UltimateShield", 3));
+            Soldier hurler = Summon("btn_Hurler", -44);
+            Click("btn_EquippedItem0");
+            Click("btn_EquippedItem1");
+            Assert.True(hurler.ammo == 100 && hurler.invulnerable);
+            Wait(16.5f);
+            Assert.InRange(hurler.ammo, 0, hurler.maxAmmo);
+            Assert.False(hurler.invulnerable);
+        }
+
+        [Fact]
         public void RelicItems_DogBoneGoesToTheSelectedSoldier_WingedBootsSpeedEveryoneUp()
         {
             Charged(("DogBone", 4), ("WingedBoots", 5));
@@ -515,6 +528,7 @@ namespace Game.Tests
         {
             Charged(("UltimateShovel", 2), ("SnowmanToque", 6));
             Click("btn_EquippedItem0");
+            Click("btn_EquippedItem0"); // a second tap before the button greys out sends no second shovel
             Assert.Equal(0, Only<MagicShovel>().faction);
             Assert.True(Only<MagicShovel>().launched);
 

@@ -106,12 +106,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NoChallengeFoundHidesThePromptAndDeclines()
+        public void NoChallengeFoundHidesThePrompt_AndALaterOneIsStillOffered()
         {
             SkirmishPolled(false);
 
-            Assert.Equal(1, PlayerPrefs.GetInt("DecliningChallenges"));
+            Assert.Equal(0, PlayerPrefs.GetInt("DecliningChallenges"));
             Assert.False(Shown("txt_Challenge") || Shown("btn_Accept") || Shown("btn_Decline"));
+            NetworkMatch.Listed.Add(new MatchInfoSnapshot("Challenge"));
+            Wait(60f);
+            Assert.True(Shown("txt_Challenge") && Shown("btn_Accept") && Shown("btn_Decline"));
         }
 
         [Fact]
