@@ -92,6 +92,7 @@ public class SinglePlayer_Level1 : SinglePlayerScenario
 		if (!gameCounterIncremented && Time.timeSinceLevelLoad > 60)
 		{
 			gameCounterIncremented = true;
+			scenario_firstMinutePassed = true; // so a loss does not count it again
 			PlayerPrefs.SetInt("SinglePlayerGameCount",PlayerPrefs.GetInt("SinglePlayerGameCount")+1);
 		}
 		// Tooltips are forced off every frame. The setting read in Start is kept in

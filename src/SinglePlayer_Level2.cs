@@ -98,6 +98,7 @@ public class SinglePlayer_Level2 : SinglePlayerScenario {
 		// load.
 		if(!gameCounterIncremented && (Time.timeSinceLevelLoad > 60)){
 			gameCounterIncremented = true;
+			scenario_firstMinutePassed = true; // so a loss does not count it again
 			PlayerPrefs.SetInt("SinglePlayerGameCount",PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
 		}
 		// Tooltips are forced off every frame so they do not cover the tutorial panel.

@@ -108,6 +108,7 @@ public class SinglePlayer_Level3 : SinglePlayerScenario
         if (!gameCounterIncremented && Time.timeSinceLevelLoad > 60)
         {
             gameCounterIncremented = true;
+            scenario_firstMinutePassed = true; // so a loss does not count it again
             PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
         }
         PlayerPrefs.SetInt("showToolTips", 0);

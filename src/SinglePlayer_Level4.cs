@@ -88,6 +88,7 @@ public class SinglePlayer_Level4 : SinglePlayerScenario {
 		// A game counts as played only after 60 seconds in the level, and only once per load.
 		if(!gameCounterIncremented && Time.timeSinceLevelLoad > 60f){
 			gameCounterIncremented = true;
+			scenario_firstMinutePassed = true; // so a loss does not count it again
 			PlayerPrefs.SetInt ("SinglePlayerGameCount", PlayerPrefs.GetInt ("SinglePlayerGameCount") + 1);
 		}
 
