@@ -106,9 +106,10 @@ public partial class Barrier : NetworkBehaviour
 
                 SnowBlock topScript = top.GetComponent<SnowBlock>();
                 SnowBlock bottomScript = bottom.GetComponent<SnowBlock>();
-                // The barrier is removed only while built and with both blocks under a quarter of
+                // The barrier is removed once it has stood (a block still counted as built, as
+                // built itself is already false here) and with both blocks under a quarter of
                 // their max health, e.g. below 2.5 of 10.
-                if (built && topScript.health < topScript.maxHealth * 0.25 && bottomScript.health < bottomScript.maxHealth * 0.25)
+                if ((topScript.built || bottomScript.built) && topScript.health < topScript.maxHealth * 0.25 && bottomScript.health < bottomScript.maxHealth * 0.25)
                 {
                     destroy();
 

@@ -470,7 +470,7 @@ public class Builder : Soldier {
 					foreach (SnowFort snowFort in spawner.spawnedSnowForts) {
 						if (Mathf.Abs (snowFort.currentPosition.x - currentPosition.x) < 10) {
 							foreach (SnowBlock block in snowFort.blocks) {
-								if (block.active && Vector2.Distance (block.transform.position, obstacleDestroyingContact.transform.position) < 3) {
+								if (block != null && block.active && Vector2.Distance (block.transform.position, obstacleDestroyingContact.transform.position) < 3) {
 									// Each repair adds 2 or 3 plus buildingBonus; with a bonus of
 									// 2 a block gains 4 or 5. No cap against maxHealth is applied
 									// here.
@@ -482,15 +482,15 @@ public class Builder : Soldier {
 					}
 					foreach (Snowman snowman in spawner.spawnedSnowmen) {
 						if (Mathf.Abs (snowman.currentPosition.x - currentPosition.x) < 10) {
-							if (Vector2.Distance (snowman.bottom.transform.position, obstacleDestroyingContact.transform.position) < 3f) {
+							if (snowman.bottom != null && Vector2.Distance (snowman.bottom.transform.position, obstacleDestroyingContact.transform.position) < 3f) {
 								snowman.bottom.health = snowman.bottom.health + (Random.Range (2, 4) + buildingBonus);
 								snowImpact = true;
 							}
-							if (Vector2.Distance (snowman.middle.transform.position, obstacleDestroyingContact.transform.position) < 3f) {
+							if (snowman.middle != null && Vector2.Distance (snowman.middle.transform.position, obstacleDestroyingContact.transform.position) < 3f) {
 								snowman.middle.health = snowman.middle.health + (Random.Range (2, 4) + buildingBonus);
 								snowImpact = true;
 							}
-							if (Vector2.Distance (snowman.top.transform.position, obstacleDestroyingContact.transform.position) < 3f) {
+							if (snowman.top != null && Vector2.Distance (snowman.top.transform.position, obstacleDestroyingContact.transform.position) < 3f) {
 								snowman.top.health = snowman.top.health + (Random.Range (2, 4) + buildingBonus);
 								snowImpact = true;
 							}
@@ -498,11 +498,11 @@ public class Builder : Soldier {
 					}
 					foreach (Barrier barrier in spawner.spawnedBarriers) {
 						if (Mathf.Abs (barrier.currentPosition.x - currentPosition.x) < 10) {
-							if (Vector2.Distance (barrier.bottom.transform.position, obstacleDestroyingContact.transform.position) < 3f) {
+							if (barrier.bottom != null && Vector2.Distance (barrier.bottom.transform.position, obstacleDestroyingContact.transform.position) < 3f) {
 								barrier.bottom.health = barrier.bottom.health + (Random.Range (2, 4) + buildingBonus);
 								snowImpact = true;
 							}
-							if (Vector2.Distance (barrier.top.transform.position, obstacleDestroyingContact.transform.position) < 3f) {
+							if (barrier.top != null && Vector2.Distance (barrier.top.transform.position, obstacleDestroyingContact.transform.position) < 3f) {
 								barrier.top.health = barrier.top.health + (Random.Range (2, 4) + buildingBonus);
 								snowImpact = true;
 							}

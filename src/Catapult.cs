@@ -176,8 +176,9 @@ public class Catapult : Soldier {
 						// x, 3 higher gives 17.
 						float relativeDistance = relativeLocation.magnitude - (transform.position.y - soldier.transform.position.y);
 						// Gives the sign of the x offset for the facing test below; only the sign
-						// of x is read, not a true unit vector.
-						Vector3 relativeNormal = relativeLocation / relativeDistance;
+						// of x is read, so the offset is normalized rather than divided by the
+						// height-adjusted distance, which can be zero or negative.
+						Vector3 relativeNormal = relativeLocation.normalized;
 						// Reach is 110% of throwingPower while holding position and half that
 						// while moving. Example: power 36 gives 39.6 held or 19.8 moving.
 						float usedThrowingPower = throwingPower * 1.1f;
@@ -232,7 +233,7 @@ public class Catapult : Soldier {
 						Vector3 relativeLocation = snowfort.gameObject.transform.position - transform.position; 
 						relativeLocation.y = 0;
 						float relativeDistance = relativeLocation.magnitude - (transform.position.y - snowfort.transform.position.y);
-						Vector3 relativeNormal = relativeLocation / relativeDistance;
+						Vector3 relativeNormal = relativeLocation.normalized;
 						float usedThrowingPower = throwingPower * 1.1f;
 						if(!holdingPosition){
 							usedThrowingPower *= 0.5f;
@@ -251,7 +252,7 @@ public class Catapult : Soldier {
 								Vector3 relativeLocation = barrier.gameObject.transform.position - transform.position; 
 								relativeLocation.y = 0;
 								float relativeDistance = relativeLocation.magnitude - (transform.position.y - barrier.transform.position.y);
-								Vector3 relativeNormal = relativeLocation / relativeDistance;
+								Vector3 relativeNormal = relativeLocation.normalized;
 								float usedThrowingPower = throwingPower * 1.1f;
 								if(!holdingPosition){
 									usedThrowingPower *= 0.5f;
@@ -413,14 +414,14 @@ public class Catapult : Soldier {
 				if (soldier == null) {
 					List<GameObject> structures = new List<GameObject> ();
 					foreach (SnowFort snowFort in spawner.spawnedSnowForts) {
-						if (snowFort.faction != faction && Mathf.Abs (snowFort.currentLane - currentLane) < 1 && snowFort.built) {
+						if (snowFort != null && snowFort.faction != faction && Mathf.Abs (snowFort.currentLane - currentLane) < 1 && snowFort.built) {
 							structures.Add (snowFort.gameObject);
 						}
 					}
 					foreach (Barrier barrier in spawner.spawnedBarriers) {
-						// Unlike checkForEnemyStructuresInRange, which needs either half alive, a
-						// barrier is listed here only when both top and bottom have health.
-						if (barrier.faction != faction && Mathf.Abs (barrier.currentLane - currentLane) < 1 && barrier.top.health > 0 && barrier.bottom.health > 0) {
+						// As in checkForEnemyStructuresInRange, a barrier is listed while either
+						// its top or its bottom has health.
+						if (barrier != null && barrier.faction != faction && Mathf.Abs (barrier.currentLane - currentLane) < 1 && (barrier.top.health > 0 || barrier.bottom.health > 0)) {
 							structures.Add (barrier.gameObject);
 						}
 					}

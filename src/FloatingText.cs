@@ -17,7 +17,7 @@ public partial class FloatingText : MonoBehaviour {
    
    // Use this for initialization
    void Start() {
-     gameObject.GetComponent<Text>().material.color = color;
+     gameObject.GetComponent<Text>().color = color;
 	 alpha = 1;
    }
  
@@ -28,8 +28,9 @@ public partial class FloatingText : MonoBehaviour {
 	   // Alpha drops from 1 to 0 over duration seconds: 1.5 seconds by default, then the object
 	   // destroys itself.
 	   alpha -= (Time.deltaTime / duration);
-	   // Only the alpha is used; the RGB components are clamped to 1, giving white.
-	   Color newColor = new UnityEngine.Color(255, 255, 255, 255);
+	   // Only the alpha changes; the text keeps its own colour, and the material that other
+	   // UI text shares is left alone.
+	   Color newColor = color;
 	   newColor = new Color(newColor.r, newColor.g, newColor.b, alpha);
 	   gameObject.GetComponent<Text>().color = newColor;
 	 } else {

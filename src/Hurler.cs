@@ -372,10 +372,9 @@ public class Hurler : Soldier {
 						// above a target 10 units away gives 10 - 2 = 8, so higher ground extends
 						// reach.
 						float hypotenuse = difference.magnitude - (transform.position.y - enemy.transform.position.y);
-						// Divides by the height-adjusted value, not the true length, so direction
-						// is only used for the sign of x; if hypotenuse is zero the components are
-						// not finite.
-						Vector3 direction = difference / hypotenuse; 
+						// Only the sign of x is used, so the horizontal offset is normalized, not
+						// divided by the height-adjusted value, which can be zero or negative.
+						Vector3 direction = difference.normalized; 
 						
 						// Search reaches 10% past throwingPower, or 25% from a slot; with power 15
 						// that is 16.5 in the open and 18.75 in a slot.

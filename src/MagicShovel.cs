@@ -77,11 +77,11 @@ public class MagicShovel : NetworkBehaviour
 
 		//spawn shovel
 		transform.position = new Vector3(mySpawner.transform.position.x - 5, mySpawner.transform.position.y + 1, mySpawner.transform.position.z);
-		// For faction 1 the x scale is flipped twice in a row. For example, with x = 1 the first
-		// step gives 4 and the second gives -4.
+		// For faction 1 the x scale is made positive, then flipped below, so the shovel is
+		// mirrored once. For example, with x = 1 it ends as -1.
 		if(faction == 1)
 		{
-			transform.localScale = new Vector3(-transform.localScale.x + 5, transform.localScale.y, transform.localScale.z);
+			transform.localScale = new Vector3(Mathf.Abs(transform.localScale.x), transform.localScale.y, transform.localScale.z);
 		}
 
 		if(faction == 1)
@@ -360,14 +360,14 @@ public class MagicShovel : NetworkBehaviour
 				foreach(SnowFort fort in spawner.spawnedSnowForts)
 				{
 					// Only structures within 10 units on x are considered. Unlike the detection
-					// check, this does not require damage, placement, or non-null snowman or
-					// barrier parts.
+					// check, this does not require damage or placement; as there, null blocks and
+					// parts are skipped.
 					if(Mathf.Abs(fort.currentPosition.x - this.transform.position.x) < 10)
 					{
 						foreach(SnowBlock block in fort.blocks)
 						{
 
-							if(block.active && Vector2.Distance(block.transform.position, this.obstacleDestroyingContact.transform.position) < repairBlockRange)
+							if(block != null && block.active && Vector2.Distance(block.transform.position, this.obstacleDestroyingContact.transform.position) < repairBlockRange)
 							{
 								block.health += Random.Range(2, 4) + buildingBonus;
 								repairedBlock = true;
@@ -381,19 +381,19 @@ public class MagicShovel : NetworkBehaviour
 				{
 					if(Mathf.Abs(snowman.currentPosition.x - this.transform.position.x) < 10)
 					{
-						if(Vector2.Distance(snowman.bottom.transform.position, this.obstacleDestroyingContact.transform.position) < repairBlockRange)
+						if(snowman.bottom != null && Vector2.Distance(snowman.bottom.transform.position, this.obstacleDestroyingContact.transform.position) < repairBlockRange)
 						{
 							snowman.bottom.health += Random.Range(2, 4) + buildingBonus;
 							repairedBlock = true;
 						}	
 
-						if(Vector2.Distance(snowman.middle.transform.position, this.obstacleDestroyingContact.transform.position) < repairBlockRange)
+						if(snowman.middle != null && Vector2.Distance(snowman.middle.transform.position, this.obstacleDestroyingContact.transform.position) < repairBlockRange)
 						{
 							snowman.middle.health += Random.Range(2, 4) + buildingBonus;
 							repairedBlock = true;
 						}	
 
-						if(Vector2.Distance(snowman.top.transform.position, this.obstacleDestroyingContact.transform.position) < repairBlockRange)
+						if(snowman.top != null && Vector2.Distance(snowman.top.transform.position, this.obstacleDestroyingContact.transform.position) < repairBlockRange)
 						{
 							snowman.top.health += Random.Range(2, 4) + buildingBonus;
 							repairedBlock = true;
@@ -407,13 +407,13 @@ public class MagicShovel : NetworkBehaviour
 				{
 					if(Mathf.Abs(barrier.currentPosition.x - this.transform.position.x) < 10)
 					{
-						if(Vector2.Distance(barrier.bottom.transform.position, this.obstacleDestroyingContact.transform.position) < repairBlockRange)
+						if(barrier.bottom != null && Vector2.Distance(barrier.bottom.transform.position, this.obstacleDestroyingContact.transform.position) < repairBlockRange)
 						{
 							barrier.bottom.health += Random.Range(2, 4) + buildingBonus;
 							repairedBlock = true;
 						}	
 
-						if(Vector2.Distance(barrier.top.transform.position, this.obstacleDestroyingContact.transform.position) < repairBlockRange)
+						if(barrier.top != null && Vector2.Distance(barrier.top.transform.position, this.obstacleDestroyingContact.transform.position) < repairBlockRange)
 						{
 							barrier.top.health += Random.Range(2, 4) + buildingBonus;
 							repairedBlock = true;

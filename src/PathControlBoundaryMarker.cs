@@ -39,10 +39,10 @@ public class PathControlBoundaryMarker : MonoBehaviour {
 
 						// A whole-number lane becomes the halfway value between it and the chosen
 						// direction, e.g. lane 0 with direction 1 gives 0.5 and lane 2 with
-						// direction 1 gives 0.5. A lane that is already fractional is sent
+						// direction 1 gives 1.5. A lane that is already fractional is sent
 						// unchanged.
 						if(chosenLane%1==0.0f){
-							chosenLane = Mathf.Abs(currentDirection-chosenLane)/2.0f;
+							chosenLane = (currentDirection+chosenLane)/2.0f;
 						}
 
 						foreach (Spawner spawner in spawners){
@@ -84,7 +84,7 @@ public class PathControlBoundaryMarker : MonoBehaviour {
 					if(chosenLane != currentDirection){
 						
 						if(chosenLane%1==0.0f){
-							chosenLane = Mathf.Abs(currentDirection-chosenLane)/2.0f;
+							chosenLane = (currentDirection+chosenLane)/2.0f;
 						}
 						
 						foreach (Spawner spawner in spawners){
@@ -122,7 +122,7 @@ public class PathControlBoundaryMarker : MonoBehaviour {
 					if(chosenLane != currentDirection){
 						
 						if(chosenLane%1==0.0f){
-							chosenLane = Mathf.Abs(currentDirection-chosenLane)/2.0f;
+							chosenLane = (currentDirection+chosenLane)/2.0f;
 						}
 						
 						foreach (Spawner spawner in spawners){
@@ -163,7 +163,7 @@ public class PathControlBoundaryMarker : MonoBehaviour {
 					if(chosenLane != currentDirection){
 						
 						if(chosenLane%1==0.0f){
-							chosenLane = Mathf.Abs(currentDirection-chosenLane)/2.0f;
+							chosenLane = (currentDirection+chosenLane)/2.0f;
 						}
 						
 						foreach (Spawner spawner in spawners){

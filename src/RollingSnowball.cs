@@ -53,7 +53,7 @@ public class RollingSnowball : MonoBehaviour {
 				   collision.gameObject.layer ==LayerMask.NameToLayer("BlockFaction1ButNotSnowballs")){
 				//objects that all soldiers should stop at
 				//does it have a snowblock on it
-				if(collision.gameObject.transform.parent.GetComponent<SnowBlock>()!=null){
+				if(collision.gameObject.transform.parent!=null && collision.gameObject.transform.parent.GetComponent<SnowBlock>()!=null){
 					// Hitting one block zeroes it, and if its root is a SnowFort spawned by either
 					// player, every Forts-layer block of that fort is zeroed too.
 					collision.gameObject.transform.parent.GetComponent<SnowBlock>().Networkhealth = 0;
@@ -93,19 +93,19 @@ public class RollingSnowball : MonoBehaviour {
 						}
 					}
 				}
+			}
 
-				// The soldier check runs after the barrier handling, on a root found from the
-				// collider that was hit.
-				if(collision.gameObject.transform.root.GetComponent<Soldier>()!=null){
-					//the object is a soldier.
+			// The soldier check runs after the barrier handling, whatever the layer hit (soldiers
+			// are on their own layers), on a root found from the collider that was hit.
+			if(collision.gameObject.transform.root.GetComponent<Soldier>()!=null){
+				//the object is a soldier.
 
-					//if the snowball is rolling toward the soldier, hit it...
-					Debug.Log((gameObject.tag == "LowGroundRollingSnowball") + "A, "+ (collision.gameObject.transform.root.GetComponent<Soldier>()!=null)+"B,"+(transform.position.y - collision.gameObject.transform.position.y > 2f || (GetComponent<Rigidbody2D>().velocity.x > 2f && collision.gameObject.transform.position.x > transform.position.x) || (GetComponent<Rigidbody2D>().velocity.x < -2f && collision.gameObject.transform.position.x < transform.position.x))+"C, "+(GetComponent<Rigidbody2D>().velocity.x > 2)+" && "+(collision.gameObject.transform.position.x > transform.position.x));
-					// A soldier is flattened only when the ball moves faster than 2 toward it,
-					// e.g. velocity.x 3 with the soldier to the right.
-					if((GetComponent<Rigidbody2D>().velocity.x > 2 && collision.gameObject.transform.position.x > transform.position.x) || (GetComponent<Rigidbody2D>().velocity.x < -2 && collision.gameObject.transform.position.x < transform.position.x)){
-						collision.gameObject.transform.root.GetComponent<Soldier>().Networkhealth=0;
-					}
+				//if the snowball is rolling toward the soldier, hit it...
+				Debug.Log((gameObject.tag == "LowGroundRollingSnowball") + "A, "+ (collision.gameObject.transform.root.GetComponent<Soldier>()!=null)+"B,"+(transform.position.y - collision.gameObject.transform.position.y > 2f || (GetComponent<Rigidbody2D>().velocity.x > 2f && collision.gameObject.transform.position.x > transform.position.x) || (GetComponent<Rigidbody2D>().velocity.x < -2f && collision.gameObject.transform.position.x < transform.position.x))+"C, "+(GetComponent<Rigidbody2D>().velocity.x > 2)+" && "+(collision.gameObject.transform.position.x > transform.position.x));
+				// A soldier is flattened only when the ball moves faster than 2 toward it,
+				// e.g. velocity.x 3 with the soldier to the right.
+				if((GetComponent<Rigidbody2D>().velocity.x > 2 && collision.gameObject.transform.position.x > transform.position.x) || (GetComponent<Rigidbody2D>().velocity.x < -2 && collision.gameObject.transform.position.x < transform.position.x)){
+					collision.gameObject.transform.root.GetComponent<Soldier>().Networkhealth=0;
 				}
 			}
 			}

@@ -155,13 +155,14 @@ public class SnowBlock : NetworkBehaviour {
                 }
             }
             // For a snowman, index 0 is the bottom, 1 the middle and 2 the top. Any other index
-            // registers the block nowhere.
+            // registers the block nowhere. The snowman is looked up from the parent upward, as the
+            // parent may now be "Blocks".
             if (parentBlockIndex == 0)
-                gameObject.transform.parent.GetComponent<Snowman>().bottom = this;
+                gameObject.transform.parent.GetComponentInParent<Snowman>().bottom = this;
             else if (parentBlockIndex == 1)
-                gameObject.transform.parent.GetComponent<Snowman>().middle = this;
+                gameObject.transform.parent.GetComponentInParent<Snowman>().middle = this;
             else if (parentBlockIndex == 2)
-                gameObject.transform.parent.GetComponent<Snowman>().top = this;
+                gameObject.transform.parent.GetComponentInParent<Snowman>().top = this;
         }
         else {
             Transform[] children = getChildren(gameObject.transform.parent.transform);
@@ -172,9 +173,9 @@ public class SnowBlock : NetworkBehaviour {
                 }
             }
             if (parentBlockIndex == 0)
-                gameObject.transform.parent.GetComponent<Barrier>().bottom = this;
+                gameObject.transform.parent.GetComponentInParent<Barrier>().bottom = this;
             else if (parentBlockIndex == 1)
-                gameObject.transform.parent.GetComponent<Barrier>().top = this;
+                gameObject.transform.parent.GetComponentInParent<Barrier>().top = this;
         }
 
         gameObject.name = name;

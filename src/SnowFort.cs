@@ -97,7 +97,7 @@ public class SnowFort : NetworkBehaviour
         {
             if (q.name == "Blocks")
             {
-                q.localPosition = new Vector3(q.localPosition.x, 0.5f, q.localPosition.y);
+                q.localPosition = new Vector3(q.localPosition.x, 0.5f, q.localPosition.z);
                 break;
             }
         }
@@ -1015,7 +1015,7 @@ public class SnowFort : NetworkBehaviour
                 }
                 else
                 {
-                    slot.gameObject.transform.localScale = new Vector3(-slot.gameObject.transform.localScale.x, slot.gameObject.transform.localScale.y, slot.gameObject.transform.localScale.z);
+                    slot.gameObject.transform.localScale = new Vector3(-Mathf.Abs(slot.gameObject.transform.localScale.x), slot.gameObject.transform.localScale.y, slot.gameObject.transform.localScale.z);
                 }
             }
         }

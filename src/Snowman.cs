@@ -124,8 +124,10 @@ public class Snowman : NetworkBehaviour {
 				SnowBlock bottomBlock = bottom.GetComponent<SnowBlock>();
 
 				// Both top and bottom below 25% of max (under 25 of 100) tears the snowman down
-				// even when not sacrificed.
-				if(built && topBlock.health < topBlock.maxHealth * 0.25 && bottomBlock.health < bottomBlock.maxHealth * 0.25) {
+				// even when not sacrificed, once it has stood: built is already false here, so a
+				// top or bottom block still counted as built (past half health, not yet at 0)
+				// tells it from a snowman still being built.
+				if((topBlock.built || bottomBlock.built) && topBlock.health < topBlock.maxHealth * 0.25 && bottomBlock.health < bottomBlock.maxHealth * 0.25) {
 					destroy();
 				}
 

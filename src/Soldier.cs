@@ -667,17 +667,17 @@ public class Soldier : NetworkBehaviour
 							// Only enemy snowmen and barriers that are placed but not yet built,
 							// within 1 unit, are wrecked. At most one of each per pass.
 							foreach( Snowman snowMan in spawner.spawnedSnowmen){
-								if(Mathf.Abs(snowMan.currentLane-this.currentLane)<1 && 
+								if(snowMan!=null && Mathf.Abs(snowMan.currentLane-this.currentLane)<1 && 
 									(Mathf.Abs(snowMan.gameObject.transform.position.x-transform.position.x)<=1 && 
-									snowMan!=null && snowMan.placed && !snowMan.built && snowMan.faction!=this.faction)){
+									snowMan.placed && !snowMan.built && snowMan.faction!=this.faction)){
 									snowMan.destroy ();
 									break;
 								}
 							}
 							foreach( Barrier barrier in spawner.spawnedBarriers){
-								if(Mathf.Abs(barrier.currentLane-this.currentLane)<1 && 
+								if(barrier!=null && Mathf.Abs(barrier.currentLane-this.currentLane)<1 && 
 									(Mathf.Abs(barrier.gameObject.transform.position.x-transform.position.x)<=1 && 
-									barrier!=null && barrier.placed && !barrier.built && barrier.faction!=this.faction)){
+									barrier.placed && !barrier.built && barrier.faction!=this.faction)){
 									barrier.destroy ();
 									break;
 								}
@@ -884,7 +884,7 @@ public class Soldier : NetworkBehaviour
 						}
 					}
 					foreach(SnowFort snowFort in spawner.spawnedSnowForts){
-						if(snowFort.faction==this.faction){
+						if(snowFort!=null && snowFort.faction==this.faction){
 							foreach(SnowFortSlot slot in snowFort.slots){
 								if(slot!=null && slot.occupant==this){
 								    slot.occupant = null;
@@ -1027,7 +1027,7 @@ public class Soldier : NetworkBehaviour
 		foreach(Spawner spawner in this.spawners){
 			if(spawner.faction != this.faction){
 				foreach(Soldier soldier in spawner.spawnedSoldiers){
-					float distance = Vector3.Distance(soldier.transform.position, this.transform.position);
+					float distance = soldier != null ? Vector3.Distance(soldier.transform.position, this.transform.position) : 0;
                     // Reach is throwingPower × 1.1. With power 10, enemies must be under 11 units
                     // away. Zero distance is excluded.
                     if (soldier != null && soldier.health > 0 && soldier != this && soldier.faction != this.faction && Mathf.Abs(soldier.currentLane - this.currentLane) < 1 && distance > 0 && distance < throwingPower*1.1f)
@@ -1060,7 +1060,7 @@ public class Soldier : NetworkBehaviour
 		foreach(Spawner spawner in this.spawners){
 			if(spawner.faction == this.faction){
 				foreach(SnowFort snowFort in spawner.spawnedSnowForts){
-					if(snowFort.currentLane ==this.currentLane && Mathf.Abs (snowFort.gameObject.transform.position.x-transform.position.x)<=10 && snowFort!=null && snowFort.placed && snowFort.built && snowFort.faction==this.faction){
+					if(snowFort!=null && snowFort.currentLane ==this.currentLane && Mathf.Abs (snowFort.gameObject.transform.position.x-transform.position.x)<=10 && snowFort.placed && snowFort.built && snowFort.faction==this.faction){
 						foreach(SnowFortSlot slot in snowFort.slots){
 							if(slot!=null && this.faction == slot.faction && slot.active && !slot.closed){
 								if((slot.occupant == null || slot.occupant==this) && slot.previousOccupant != this){

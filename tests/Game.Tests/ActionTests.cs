@@ -300,6 +300,8 @@ namespace Game.Tests
             Assert.InRange(Me.currentEnergy, 10, 11);
             Until(() => hurler.health > 1, 5);
             Assert.Equal(-1, hurler.frozen);
+            Assert.NotNull(Object.FindObjectOfType<FloatingText>()); // the heal shows as floating text
+            Assert.Equal(Color.white, GameObject.Find("txt_SoldierCount").GetComponent<Text>().material.color); // which tints no other text
         }
 
         [Fact]
@@ -517,6 +519,10 @@ namespace Game.Tests
             Click("btn_EquippedItem0");
             Assert.Equal(0, Only<MagicShovel>().faction);
             Assert.True(Only<MagicShovel>().launched);
+            Ai.NetworkactiveRelics = "2"; // the other side's player sends one too: a mirror of ours
+            Ai.CallCmd_ActivateItem(0);
+            MagicShovel[] shovels = Object.FindObjectsOfType<MagicShovel>().OrderBy(m => m.faction).ToArray();
+            Assert.Equal(-shovels[0].transform.localScale.x, shovels[1].transform.localScale.x);
 
             Assert.False(Interactable("btn_EquippedItem1")); // the toque needs a snowman selected
             Me.CallCmd_PlaceSnowman(new Vector3(-30, 0.1f, -10), 0, true);

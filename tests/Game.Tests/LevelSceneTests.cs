@@ -114,5 +114,20 @@ namespace Game.Tests
             Assert.Contains("SnowFort faction 1 at (45.0, -0.5) health 0", Look());
             Assert.True(GameObject.Find("RollingSnowball").transform.position.x > 40, "the snowball rolled down into their base");
         }
+
+        [Fact]
+        public void Campaign10_TheRollingSnowball_FlattensASoldierItRollsInto()
+        {
+            Start("ASFTF_Campaign_10");
+            Wait(1);
+            Ai.NetworkhurlerReady = true;
+            Ai.spawnSoldier(0);
+            Wait(0.1f);
+            Soldier enemy = Ai.spawnedSoldiers.Cast<Soldier>().Last();
+            enemy.CallRpc_SetLane(1); // up on the hill, in the snowball's way
+            enemy.transform.position = new Vector3(15, 6.1f, 0);
+            GameObject.Find("RollingSnowball").GetComponent<Rigidbody2D>().velocity = new Vector2(-6, 0); // as a push sends it
+            Until(() => enemy.health == 0, 3);
+        }
     }
 }

@@ -280,5 +280,57 @@ namespace Game.Tests
             Assert.Equal(2, fort.level);
             Assert.Equal(0, Me.credits);
         }
+
+        [Fact]
+        public void Catapult_HoldingPosition_ShellsAnEnemyBarrier_WhileEitherHalfStands()
+        {
+            Skirmish();
+            Me.NetworkcatapultReady = true;
+            Catapult catapult = Spawn<Catapult>(Me, 3);
+            catapult.NetworkholdingPosition = true;
+            Place(catapult, -20);
+            Ai.CallCmd_PlaceBarrier(new Vector3(0, 0.1f, -10), 0, true);
+            Wait(0.5f);
+            Barrier barrier = (Barrier)Ai.spawnedBarriers[0];
+            barrier.top.Networkhealth = 0; // its top already knocked down
+            float bottom = barrier.bottom.health;
+            WaitUntil(() => barrier.bottom.health < bottom, 20); // its bottom is hit
+        }
+
+        [Fact]
+        public void SnowmanAndBarrier_BeatenBelowAQuarter_AreTornDown_ButNotWhileStillToBeBuilt()
+        {
+            Skirmish();
+            Me.Networkcredits = 2000;
+            Me.CallCmd_PlaceSnowman(new Vector3(-30, 0.1f, -10), 0, true);
+            Me.CallCmd_PlaceBarrier(new Vector3(-25, 0.1f, -10), 0, true);
+            Me.CallCmd_PlaceSnowman(new Vector3(-20, 0.1f, -10), 0, false); // for a builder to build
+            Wait(0.5f);
+            Snowman snowman = (Snowman)Me.spawnedSnowmen[0], unbuilt = (Snowman)Me.spawnedSnowmen[1];
+            Barrier barrier = (Barrier)Me.spawnedBarriers[0];
+            snowman.top.takeDamage(16); // as enemy snowballs do: 4 of 20 left
+            snowman.bottom.takeDamage(16);
+            barrier.top.takeDamage(8); // 2 of 10
+            barrier.bottom.takeDamage(8);
+            Wait(0.5f);
+            Assert.True(snowman == null);
+            Assert.True(barrier == null);
+            Assert.True(unbuilt != null);
+        }
+
+        [Fact]
+        public void Fort_TakenByTheOtherSide_HasItsSlotsMirroredForIt()
+        {
+            Skirmish();
+            Me.Networkcredits = 2000;
+            Me.CallCmd_PlaceFort(new Vector3(-10, 0.1f, -10), 0, true, 1);
+            Wait(0.5f);
+            SnowFort fort = (SnowFort)Me.spawnedSnowForts[1];
+            Hurler enemy = Spawn<Hurler>(Ai, 0);
+            enemy.transform.position = new Vector3(-9, 0.1f, 0); // through its blocks, as it walks in once they are down
+            WaitUntil(() => fort.faction == 1, 20);
+            Wait(0.5f);
+            Assert.All(fort.slots, s => Assert.True(s.transform.localScale.x < 0));
+        }
     }
 }
