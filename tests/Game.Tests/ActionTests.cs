@@ -534,6 +534,7 @@ namespace Game.Tests
             Assert.Equal(0, Only<MagicShovel>().faction);
             Assert.True(Only<MagicShovel>().launched);
             Ai.NetworkactiveRelics = "2"; // the other side's player sends one too: a mirror of ours
+            Ai.ItemEnergyBarCharges[0] = 100;
             Ai.CallCmd_ActivateItem(0);
             MagicShovel[] shovels = Object.FindObjectsOfType<MagicShovel>().OrderBy(m => m.faction).ToArray();
             Assert.Equal(-shovels[0].transform.localScale.x, shovels[1].transform.localScale.x);
