@@ -567,6 +567,11 @@ public class Campaign_Level1 : SinglePlayerScenario
         Application.LoadLevel("Main");
     }
 
+    void OnDestroy()
+    {
+        PlayerPrefs.SetInt("showToolTips", this.prevToolTipSetting);
+    }
+
     private void UNetVersion()
     {
     }

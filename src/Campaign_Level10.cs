@@ -858,6 +858,11 @@ public class Campaign_Level10 : SinglePlayerScenario
 		NetworkTransport.Init();
 		Application.LoadLevel("Main");	
 	}
+
+	void OnDestroy()
+	{
+		PlayerPrefs.SetInt("showToolTips",prevToolTipSetting);
+	}
 	
 	
 	private void UNetVersion()

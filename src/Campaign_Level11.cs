@@ -869,6 +869,11 @@ public class Campaign_Level11 : SinglePlayerScenario
         Application.LoadLevel("Main");
     }
 
+    void OnDestroy()
+    {
+        PlayerPrefs.SetInt("showToolTips", prevToolTipSetting);
+    }
+
 
 
     void UNetVersion()

@@ -746,4 +746,9 @@ public class Campaign_Level12 : SinglePlayerScenario {
 		Application.LoadLevel ("Main");
 	}
 
+	void OnDestroy()
+	{
+		PlayerPrefs.SetInt ("showToolTips", prevToolTipSetting);
+	}
+
 }

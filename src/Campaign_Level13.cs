@@ -749,6 +749,10 @@ public class Campaign_Level13 : SinglePlayerScenario {
 		NetworkTransport.Init();
 		Application.LoadLevel("Main");
 	}
+	void OnDestroy()
+	{
+		PlayerPrefs.SetInt("showToolTips", prevToolTipSetting);
+	}
 	void UNetVersion()
 	{
 

@@ -845,4 +845,9 @@ public class Campaign_Level2 : SinglePlayerScenario
 		NetworkTransport.Init();
 		Application.LoadLevel("Main");
 	}
+
+	void OnDestroy()
+	{
+		PlayerPrefs.SetInt("showToolTips", prevToolTipSetting);
+	}
 }

@@ -120,8 +120,8 @@ public class Campaign_Level3 : SinglePlayerScenario {
             PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
         }
 
-        // This is set every frame. The earlier value is kept in prevToolTipSetting, but nothing
-        // shown here restores it.
+        // This is set every frame. The earlier value is kept in prevToolTipSetting, and OnDestroy
+        // restores it.
         PlayerPrefs.SetInt("showToolTips", 0);//never show tool tips on missions
 
         if (AISpawner.setupComplete)
@@ -790,5 +790,10 @@ public class Campaign_Level3 : SinglePlayerScenario {
         // Reinitialize transport system.
         NetworkTransport.Init();
         Application.LoadLevel("Main");
+    }
+
+    void OnDestroy()
+    {
+        PlayerPrefs.SetInt("showToolTips", prevToolTipSetting);
     }
 }

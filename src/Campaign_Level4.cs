@@ -738,6 +738,10 @@ public class Campaign_Level4 : SinglePlayerScenario {
 		Application.LoadLevel("Main");
 	}
 
+	void OnDestroy () {
+		PlayerPrefs.SetInt ("showToolTips", prevToolTipSetting);
+	}
+
 
 
     void UNetVersion() {}

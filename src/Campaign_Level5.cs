@@ -540,4 +540,8 @@ public class Campaign_Level5 : SinglePlayerScenario{
 		Application.LoadLevel("Main");
 	}
 
+	void OnDestroy(){
+		PlayerPrefs.SetInt("showToolTips",prevToolTipSetting);
+	}
+
 }

@@ -763,6 +763,10 @@ public class Campaign_Level6 : SinglePlayerScenario {
 		
 		Application.LoadLevel("Main");
 	}
+
+	void OnDestroy(){
+		PlayerPrefs.SetInt("showToolTips",prevToolTipSetting);
+	}
 	
 	//This function is here for version control across updates.
 	void UNetVersion(){

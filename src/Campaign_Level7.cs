@@ -818,6 +818,11 @@ public class Campaign_Level7 : SinglePlayerScenario {
 		Application.LoadLevel("Main"); 
 	}
 
+	void OnDestroy()
+	{
+		PlayerPrefs.SetInt("showToolTips", prevToolTipSetting);
+	}
+
 	void UNetVersion()
 	{
 

@@ -104,7 +104,7 @@ public class Campaign_Level8 : SinglePlayerScenario {
 			PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
 		}
 		// Tooltips are forced off every frame, in case something else turns them back on. The
-		// value saved in Start is never restored in this class.
+		// value saved in Start is restored in OnDestroy.
 		PlayerPrefs.SetInt("showToolTips", 0);
 
 		if (AISpawner.setupComplete) {
@@ -714,6 +714,9 @@ public class Campaign_Level8 : SinglePlayerScenario {
 		NetworkTransport.Shutdown ();
 		NetworkTransport.Init ();
 		Application.LoadLevel ("Main");
+	}
+	void OnDestroy(){
+		PlayerPrefs.SetInt("showToolTips", prevToolTipSetting);
 	}
 	void UNetVersion(){}
 	/// <summary>

@@ -125,7 +125,7 @@ public class Campaign_Level9 : SinglePlayerScenario
 
 
         // Tooltips are forced off on every frame. The earlier setting is read into
-        // prevToolTipSetting in Start, but it is never written back in this class.
+        // prevToolTipSetting in Start and written back in OnDestroy.
         PlayerPrefs.SetInt("showToolTips", 0);
 
         if (AISpawner.setupComplete == true)
@@ -659,6 +659,11 @@ public class Campaign_Level9 : SinglePlayerScenario
         NetworkTransport.Shutdown();
         NetworkTransport.Init();
         Application.LoadLevel("Main");
+    }
+
+    void OnDestroy()
+    {
+        PlayerPrefs.SetInt("showToolTips", prevToolTipSetting);
     }
 
     void UNetVersion()

@@ -166,6 +166,35 @@ namespace Game.Tests
             Assert.Equal(2, PlayerPrefs.GetInt("InitialUltimateShield"));
         }
 
+        /// <summary>A level forces tooltips off while it runs; leaving it gives the player's setting back.</summary>
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        [InlineData(3)]
+        [InlineData(4)]
+        [InlineData(5)]
+        [InlineData(6)]
+        [InlineData(7)]
+        [InlineData(8)]
+        [InlineData(9)]
+        [InlineData(10)]
+        [InlineData(11)]
+        [InlineData(12)]
+        [InlineData(13)]
+        public void Level_LeftToTheMenu_GivesBackTheTooltipSetting(int level)
+        {
+            PlayerPrefs.SetInt("showToolTips", 1);
+            PlayerPrefs.SetInt("Campaign_Level11", 1); // levels 12 and 13 open
+            PlayerPrefs.SetInt("Campaign_Level12", 1);
+            Start();
+            Click("btn_SinglePlayerCampaignLevel");
+            Click("btn_Campaign" + level);
+            Wait(2);
+            Assert.Equal(0, PlayerPrefs.GetInt("showToolTips"));
+            BackToMenu();
+            Assert.Equal(1, PlayerPrefs.GetInt("showToolTips"));
+        }
+
         static int Seconds(string text) => int.Parse(System.Text.RegularExpressions.Regex.Match(text, @"\d+").Value);
 
         [Fact]
