@@ -206,7 +206,8 @@ public class Campaign_Level1 : SinglePlayerScenario
 			}
 			// The level ends when the enemy has no snow forts left. The rating depends only on
 			// soldiersSummoned: 3 or fewer gives 3 stars, 4 to 5 gives 2, and 6 or more gives 1.
-			// The saved value is rewritten on every frame here unless it is already 3.
+			// The saved value is rewritten on every frame here unless it is already 3, and a saved 2
+			// is not lowered to 1.
 			if (this.AISpawner.spawnedSnowForts.Count == 0)
 			{
 			if (PlayerPrefs.GetInt("Campaign_Level1") != 3)
@@ -221,7 +222,7 @@ public class Campaign_Level1 : SinglePlayerScenario
 			{
 			PlayerPrefs.SetInt("Campaign_Level1", 2);
 			}
-			else
+			else if (PlayerPrefs.GetInt("Campaign_Level1") != 2)
 			{
 			PlayerPrefs.SetInt("Campaign_Level1", 1);
 			}
@@ -547,13 +548,13 @@ public class Campaign_Level1 : SinglePlayerScenario
     public void MainMenuOver()
     {
         GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = true;
-        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0f, 0f, 180f, 0f);
+        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0f, 0f, 180f);
     }
 
     public void MainMenuOut()
     {
         GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = false;
-        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0f, 0f, 90f, 0f);
+        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0f, 0f, 90f);
     }
 
     public void MainMenu()

@@ -268,7 +268,8 @@ public class Campaign_Level10 : SinglePlayerScenario
 			}
 			
 			// The end check runs from step 4 on. It fires when the player spawner has no snow
-			// forts left or winnerwinner is set, and it re-runs every frame while that holds.
+			// forts left or winnerwinner is set, and it re-runs every frame while that holds, from
+			// the time taken on the first of them.
 			if (currentStep>3)
 			{
 				
@@ -276,9 +277,11 @@ public class Campaign_Level10 : SinglePlayerScenario
 				{
 					// Elapsed time is measured from countdownStartTimer, which step13 sets. Before
 					// step13 it is still -1, so the value equals Time.time + 1.
-					totalInvasionTime = Time.time - countdownStartTimer;
-					// A saved rating of 3 is never overwritten. Lower saved values are replaced by
-					// the current result, even if the new result is lower.
+					if (totalInvasionTime == 0)
+					{
+						totalInvasionTime = Time.time - countdownStartTimer;
+					}
+					// A saved rating of 3 is never overwritten, and a saved 2 is not lowered to 1.
 					if (PlayerPrefs.GetInt("Campaign_Level10") !=3)
 					{
 						// Saved rating: over 900 s gives 3, over 600 s gives 2, otherwise 1. For
@@ -289,21 +292,20 @@ public class Campaign_Level10 : SinglePlayerScenario
 						}else if (totalInvasionTime>600)
 						{
 							PlayerPrefs.SetInt("Campaign_Level10",2);
-						}else{
+						}else if(PlayerPrefs.GetInt("Campaign_Level10") != 2){
 							PlayerPrefs.SetInt("Campaign_Level10",1);
 						}
 					}
 					stars[0].SetActive(true);
 					stars[1].SetActive(true);
 					stars[2].SetActive(true);
-					// The displayed stars use a different middle threshold from the saved rating.
-					// For example, 500 s shows 2 stars but saves 1.
+					// The displayed stars use the same thresholds as the saved rating.
 					if (totalInvasionTime>900)
 					{
 						stars[0].transform.GetChild(0).GetComponent<Image>().enabled= true;
 						stars[1].transform.GetChild(0).GetComponent<Image>().enabled= true;
 						stars[2].transform.GetChild(0).GetComponent<Image>().enabled= true;
-					}else if (totalInvasionTime>420){
+					}else if (totalInvasionTime>600){
 						stars[0].transform.GetChild(0).GetComponent<Image>().enabled= true;
 						stars[1].transform.GetChild(0).GetComponent<Image>().enabled= true;
 						stars[2].transform.GetChild(0).GetComponent<Image>().enabled = false;
@@ -839,12 +841,12 @@ public class Campaign_Level10 : SinglePlayerScenario
 	public void MainMenuOver()
 	{
 		GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = true;
-		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0,0,180,0);
+		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0,0,180);
 	}
 	public void MainMenuOut()
 	{
 		GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = false;
-		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0,0,90,0);
+		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0,0,90);
 	}
 	/// <summary>
 	/// The client and host are stopped before the transport is reset. Re-initialising the transport

@@ -289,8 +289,7 @@ public class Campaign_Level11 : SinglePlayerScenario
 
 
 					// A stored 3 is never overwritten, so a weaker replay cannot lower a
-					// three-star record. Any other stored value is replaced by this run's result,
-					// lower or not.
+					// three-star record, and a stored 2 is not lowered to 1.
 					if(PlayerPrefs.GetInt("Campaign_Level11") != 3)
 					{
 						// Star thresholds: 0 to 3 soldiers lost gives 3 stars, 4 to 10 gives 2, 11
@@ -304,7 +303,7 @@ public class Campaign_Level11 : SinglePlayerScenario
 						{
 							PlayerPrefs.SetInt("Campaign_Level11",2);
 						}
-						else
+						else if (PlayerPrefs.GetInt("Campaign_Level11") != 2)
 						{
 							PlayerPrefs.SetInt("Campaign_Level11",1);
 						}
@@ -846,14 +845,14 @@ public class Campaign_Level11 : SinglePlayerScenario
     public void MainMenuOver()
     {
         GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = true;
-        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0.0f, 0.0f, 180.0f, 0.0f);
+        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0.0f, 0.0f, 180.0f);
 
     }
 
     public void MainMenuOut()
     {
         GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = false;
-        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0.0f, 0.0f, 90.0f, 0.0f);
+        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0.0f, 0.0f, 90.0f);
 
          
     }

@@ -240,15 +240,15 @@ public class Campaign_Level12 : SinglePlayerScenario {
 							PlayerPrefs.SetInt ("SnowmanToque", 6);
 						}
 					}
-					// A stored rating of 3 is never overwritten. A lower stored rating is replaced
-					// by this run's result even when that result is lower. Example: 1 or 2
+					// A stored rating of 3 is never overwritten, and a stored 2 is not lowered to
+					// 1. Otherwise this run's result is stored. Example: 1 or 2
 					// soldiers killed stores 3, 4 stores 2, 6 stores 1.
 					if (PlayerPrefs.GetInt ("Campaign_Level12") != 3) {
 						if (soldiersKilled <= 2) {
 							PlayerPrefs.SetInt ("Campaign_Level12", 3);
 						}else if (soldiersKilled <= 5) {
 							PlayerPrefs.SetInt ("Campaign_Level12", 2);
-						}else {
+						}else if (PlayerPrefs.GetInt ("Campaign_Level12") != 2) {
 							PlayerPrefs.SetInt ("Campaign_Level12", 1);
 						}
 					}
@@ -723,13 +723,13 @@ public class Campaign_Level12 : SinglePlayerScenario {
 	public void MainMenuOver()
 	{
 		GameObject.Find ("btn_LeaveGame").GetComponentInChildren<Text>().enabled = true;
-		GameObject.Find ("btn_LeaveGame").transform.Find ("Image").GetComponent<Image> ().rectTransform.localRotation = new Quaternion (0, 0, 180, 0);
+		GameObject.Find ("btn_LeaveGame").transform.Find ("Image").GetComponent<Image> ().rectTransform.localRotation = Quaternion.Euler (0, 0, 180);
 
 	}
 	public void MainMenuOut()
 	{
 		GameObject.Find ("btn_LeaveGame").GetComponentInChildren<Text>().enabled = false;
-		GameObject.Find ("btn_LeaveGame").transform.Find ("Image").GetComponent<Image> ().rectTransform.localRotation = new Quaternion (0, 0, 90, 0);
+		GameObject.Find ("btn_LeaveGame").transform.Find ("Image").GetComponent<Image> ().rectTransform.localRotation = Quaternion.Euler (0, 0, 90);
 	}
 
 	public void MainMenu()

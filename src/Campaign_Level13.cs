@@ -216,7 +216,8 @@ public class Campaign_Level13 : SinglePlayerScenario {
 
 					winMessageShown = true;
 
-					// A stored 3 is kept. Any other stored value is replaced by this run's rating.
+					// A stored 3 is kept, and a stored 2 is not lowered to 1. Any other stored value
+					// is replaced by this run's rating.
 					// Up to 2 soldiers killed gives 3 stars, up to 5 gives 2, and more gives 1.
 					if (PlayerPrefs.GetInt("Campaign_Level13") != 3) {
 						if (soldiersKilled <= 2) {
@@ -225,7 +226,7 @@ public class Campaign_Level13 : SinglePlayerScenario {
 						else if (soldiersKilled <= 5) {
 							PlayerPrefs.SetInt("Campaign_Level13", 2);
 						}
-						else {
+						else if (PlayerPrefs.GetInt("Campaign_Level13") != 2) {
 							PlayerPrefs.SetInt("Campaign_Level13", 1);
 						}
 					}
@@ -646,10 +647,10 @@ public class Campaign_Level13 : SinglePlayerScenario {
 		AISpawner.gameObject.GetComponent<EnemySpawnerEndlessWavesAI>().enabled = false;
 
 		AISpawner.gameObject.AddComponent<EnemySpawnerAI>();
-		AISpawner.gameObject.AddComponent<EnemySpawnerAI>().activeAI = true;
-		AISpawner.gameObject.AddComponent<EnemySpawnerAI>().allowCatapults = true;
-		AISpawner.gameObject.AddComponent<EnemySpawnerAI>().aggression = 0.99f;
-		AISpawner.gameObject.AddComponent<EnemySpawnerAI>().expansion = 0.97f;
+		AISpawner.gameObject.GetComponent<EnemySpawnerAI>().activeAI = true;
+		AISpawner.gameObject.GetComponent<EnemySpawnerAI>().allowCatapults = true;
+		AISpawner.gameObject.GetComponent<EnemySpawnerAI>().aggression = 0.99f;
+		AISpawner.gameObject.GetComponent<EnemySpawnerAI>().expansion = 0.97f;
 		AISpawner.baseIncome = 25;
 		AISpawner.baseEnergyRegen = 4;
 		// Moves the enemy to x = 60 and widens the camera limit to 55 so it stays reachable.
@@ -731,12 +732,12 @@ public class Campaign_Level13 : SinglePlayerScenario {
 	public void MainMenuOver()
 	{
 		GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = true;
-		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0, 0, 180, 0);
+		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 180);
 	}
 	public void MainMenuOut()
 	{
 		GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = false;
-		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0, 0, 90, 0);
+		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 90);
 	}
 	/// <summary>
 	/// Stops the client and host, restarts the transport layer, and then loads the main scene.

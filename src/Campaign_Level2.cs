@@ -826,12 +826,12 @@ public class Campaign_Level2 : SinglePlayerScenario
 	public void MainMenuOver()
 	{
 		GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = true;
-		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0, 0, 180, 0);
+		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 180);
 	}
 	public void MainMenuOut()
 	{
 		GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = false;
-		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0, 0, 90, 0);
+		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 90);
 	}
 	/// <summary>
 	/// Stops the client and the host, then restarts the transport layer before loading the main

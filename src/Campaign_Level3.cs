@@ -211,8 +211,8 @@ public class Campaign_Level3 : SinglePlayerScenario {
                 playerSpawner.Networkwinner = true;
                 AISpawner.Networkwinner = false;
 
-                // A stored 3 is never overwritten. Any lower stored rating is replaced by the
-                // current result, which may be lower than before.
+                // A stored 3 is never overwritten, and a stored 2 is not lowered to 1. Any other
+                // stored rating is replaced by the current result.
                 if(PlayerPrefs.GetInt("Campaign_Level3") != 3)
                 {
                     // Three stars need every AI fort gone and fewer own losses than enemy losses.
@@ -226,7 +226,7 @@ public class Campaign_Level3 : SinglePlayerScenario {
                     {
                         PlayerPrefs.SetInt("Campaign_Level3", 2);
                     }
-                    else
+                    else if (PlayerPrefs.GetInt("Campaign_Level3") != 2)
                     {
                         PlayerPrefs.SetInt("Campaign_Level3", 1);
                     }
@@ -766,14 +766,13 @@ public class Campaign_Level3 : SinglePlayerScenario {
     public void MainMenuOver()
     {
         GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = true;
-        // The Quaternion values are written in directly and are not normalized Euler angles.
-        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0, 0, 180, 0);
+        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 180);
     }
 
     public void MainMenuOut()
     {
         GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = false;
-        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0, 0, 90, 0);
+        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 90);
     }
 
     /// <summary>

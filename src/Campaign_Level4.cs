@@ -53,6 +53,7 @@ public class Campaign_Level4 : SinglePlayerScenario {
 		// Saves the tooltip setting before Update forces it to 0 on every frame.
 		prevToolTipSetting = PlayerPrefs.GetInt ("showToolTips");
 		AISpawner = player.GetComponent<Spawner>();
+		levelStartTime = Time.time;
 
 		camera_Main.orthographicSizeMin = 4;
 		camera_Main.GetComponent<Camera>().orthographicSize = 4;
@@ -718,11 +719,11 @@ public class Campaign_Level4 : SinglePlayerScenario {
 
 	public void MainMenuOver () {
 		GameObject.Find ("btn_LeaveGame").GetComponentInChildren<Text>().enabled = true;
-		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0,0,180,0);
+		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0,0,180);
 	}
 	public void MainMenuOut () {
 		GameObject.Find ("btn_LeaveGame").GetComponentInChildren<Text>().enabled = false;
-		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0,0,90,0);
+		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0,0,90);
 	}
 	
 	/// <summary>

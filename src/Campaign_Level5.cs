@@ -43,6 +43,7 @@ public class Campaign_Level5 : SinglePlayerScenario{
 		// Keep the player's tooltip setting, because Update forces tooltips off every frame.
 		prevToolTipSetting = PlayerPrefs.GetInt("showToolTips");
 		AISpawner = spawner.GetComponent<Spawner>();
+		levelStartTime = Time.time;
 	}
 
 	void showContinueButton(){
@@ -520,12 +521,12 @@ public class Campaign_Level5 : SinglePlayerScenario{
 
 	public void MainMenuOver(){
 		GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = true;
-		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0f,0f,180f,0);
+		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0f,0f,180f);
 	}
 	
 	public void MainMenuOut(){
 		GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = false;
-		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0f,0f,90f,0);
+		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0f,0f,90f);
 	}
 
 	/// <summary>

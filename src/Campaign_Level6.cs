@@ -242,7 +242,7 @@ public class Campaign_Level6 : SinglePlayerScenario {
 							PlayerPrefs.SetInt("Campaign_Level6",3);
 						}else if(totalInvasionTime>7*60){
 							PlayerPrefs.SetInt("Campaign_Level6",2);
-						}else{
+						}else if(PlayerPrefs.GetInt("Campaign_Level6")!=2){
 							PlayerPrefs.SetInt("Campaign_Level6",1);
 						}
 					}
@@ -743,13 +743,13 @@ public class Campaign_Level6 : SinglePlayerScenario {
 	public void MainMenuOver()
 	{
 		GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = true;
-		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0,0,180,0);
+		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0,0,180);
 	}
 	
 	public void MainMenuOut()
 	{
 		GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = false;
-		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0,0,90,0);
+		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0,0,90);
 	}
 	
 	public void MainMenu(){

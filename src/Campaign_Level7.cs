@@ -278,10 +278,10 @@ public class Campaign_Level7 : SinglePlayerScenario {
 			{
 				if(AISpawner.spawnedSnowForts.Count == 0 || winnerwinner == true)
 				{
-					// A stored 3-star result is never changed. Any lower stored value is
-					// overwritten with this run's result. The rating is 3 stars for 0–2 soldiers
-					// killed, 2 stars for 3–6, and 1 star for 7 or more. For example, 5 killed
-					// gives 2 stars.
+					// A stored 3-star result is never changed, and a stored 2 is not lowered to
+					// 1. Any other stored value is overwritten with this run's result. The rating is
+					// 3 stars for 0–2 soldiers killed, 2 stars for 3–6, and 1 star for 7 or more. For
+					// example, 5 killed gives 2 stars.
 					if(PlayerPrefs.GetInt("Campaign_Level7") != 3)
 					{
 						if(soldiersKilled <= 2)
@@ -293,7 +293,7 @@ public class Campaign_Level7 : SinglePlayerScenario {
 						{
 							PlayerPrefs.SetInt("Campaign_Level7", 2);
 						}
-						else
+						else if (PlayerPrefs.GetInt("Campaign_Level7") != 2)
 						{
 							PlayerPrefs.SetInt("Campaign_Level7", 1);
 						}
@@ -796,13 +796,13 @@ public class Campaign_Level7 : SinglePlayerScenario {
 	public void MainMenuOver()
 	{
 		GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = true;
-		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0, 0, 180, 0);		
+		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 180);		
 	}
 
 	public void MainMenuOut()
 	{
 		GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = false;
-		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0, 0, 90, 0);		
+		GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 90);		
 	}
 
 	/// <summary>

@@ -233,7 +233,7 @@ public class Campaign_Level8 : SinglePlayerScenario {
 							PlayerPrefs.SetInt("Campaign_Level8", 3);
 						} else if (Time.time - startTime <= 3000) {
 							PlayerPrefs.SetInt("Campaign_Level8", 2);
-						} else {
+						} else if (PlayerPrefs.GetInt("Campaign_Level8") != 2) {
 							PlayerPrefs.SetInt("Campaign_Level8", 1);
 						}
 					}
@@ -695,14 +695,12 @@ public class Campaign_Level8 : SinglePlayerScenario {
 		}
 	}
 	public void MainMenuOver(){
-		// The image rotation is set from raw quaternion components, not Euler angles. Unity
-		// normalizes (0,0,180,0) to a 180-degree turn about z.
 		GameObject.Find ("btn_LeaveGame").GetComponentInChildren<Text> ().enabled = true;
-		GameObject.Find ("btn_LeaveGame").transform.Find ("Image").GetComponent<Image> ().rectTransform.localRotation = new Quaternion(0, 0, 180, 0);
+		GameObject.Find ("btn_LeaveGame").transform.Find ("Image").GetComponent<Image> ().rectTransform.localRotation = Quaternion.Euler(0, 0, 180);
 	}
 	public void MainMenuOut(){
 		GameObject.Find ("btn_LeaveGame").GetComponentInChildren<Text> ().enabled = false;	
-		GameObject.Find ("btn_LeaveGame").transform.Find ("Image").GetComponent<Image> ().rectTransform.localRotation = new Quaternion(0, 0, 90, 0);
+		GameObject.Find ("btn_LeaveGame").transform.Find ("Image").GetComponent<Image> ().rectTransform.localRotation = Quaternion.Euler(0, 0, 90);
 	}
 	/// <summary>
 	/// The client and host are both stopped, and the transport is shut down and started again,

@@ -257,7 +257,8 @@ public class Campaign_Level9 : SinglePlayerScenario
 
                 // The check is guarded by currentStep > 3 because playerSpawner and its forts are
                 // only set up by the earlier steps. It is evaluated on every frame once the fort
-                // count reaches zero, so the rating and stars are rewritten each frame.
+                // count reaches zero, so the rating and stars are rewritten each frame, from the
+                // survival time taken on the first of them.
                 if (playerSpawner.spawnedSnowForts.Count == 0 || winnerwinner == true)
                 {
                     GameObject.Find("txt_Victory").GetComponent<Text>().text = "Victory will be ours!";
@@ -266,10 +267,12 @@ public class Campaign_Level9 : SinglePlayerScenario
                     // countdownStartTimer is last set in step6, when the waves start, so this
                     // measures survival from that moment. For example, if the waves start at 30 s
                     // and the fort falls at 700 s, the result is 670 s.
-                    totalInvasionTime = Time.time - countdownStartTimer;
+                    if (totalInvasionTime == 0)
+                    {
+                        totalInvasionTime = Time.time - countdownStartTimer;
+                    }
 
-                    // A saved rating of 3 is never overwritten. A lower saved rating is replaced
-                    // by this run's result, even when this run scored fewer stars.
+                    // A saved rating of 3 is never overwritten, and a saved 2 is not lowered to 1.
                     if (PlayerPrefs.GetInt("Campaign_Level9") != 3)
                     {
                         // Saved rating: over 900 s gives 3, over 600 s gives 2, and anything else
@@ -282,7 +285,7 @@ public class Campaign_Level9 : SinglePlayerScenario
                         {
                             PlayerPrefs.SetInt("Campaign_Level9", 2);
                         }
-                        else
+                        else if (PlayerPrefs.GetInt("Campaign_Level9") != 2)
                         {
                             PlayerPrefs.SetInt("Campaign_Level9", 1);
                         }
@@ -292,15 +295,14 @@ public class Campaign_Level9 : SinglePlayerScenario
                     stars[1].SetActive(true);
                     stars[2].SetActive(true);
 
-                    // The star display uses 420 s, not 600 s, as its two-star threshold. A 500 s
-                    // run shows two stars but saves a rating of 1.
+                    // The star display uses the same 900 s and 600 s thresholds as the saved rating.
                     if (totalInvasionTime > 900)
                     {
                         stars[0].transform.GetChild(0).GetComponent<Image>().enabled = true;
                         stars[1].transform.GetChild(0).GetComponent<Image>().enabled = true;
                         stars[2].transform.GetChild(0).GetComponent<Image>().enabled = true;
                     }
-                    else if (totalInvasionTime > 420)
+                    else if (totalInvasionTime > 600)
                     {
                         stars[0].transform.GetChild(0).GetComponent<Image>().enabled = true;
                         stars[1].transform.GetChild(0).GetComponent<Image>().enabled = true;
@@ -637,15 +639,13 @@ public class Campaign_Level9 : SinglePlayerScenario
     public void MainMenuOver()
     {
         GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = true;
-        // A quaternion built from raw components (0,0,180,0) is normalised to a 180° rotation
-        // about z. It is not an Euler angle.
-        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0, 0, 180, 0);
+        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 180);
     }
 
     public void MainMenuOut()
     {
         GameObject.Find("btn_LeaveGame").GetComponentInChildren<Text>().enabled = false;
-        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = new Quaternion(0, 0, 90, 0);
+        GameObject.Find("btn_LeaveGame").transform.Find("Image").GetComponent<Image>().rectTransform.localRotation = Quaternion.Euler(0, 0, 90);
     }
 
     /// <summary>

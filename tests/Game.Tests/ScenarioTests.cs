@@ -151,6 +151,21 @@ namespace Game.Tests
             Assert.False(PlayerPrefs.HasKey("Campaign_Level" + (level - 1)));
         }
 
+        /// <summary>The timed levels count from the level's own start, not from the app's: minutes in the menu cost no star.</summary>
+        [Theory]
+        [InlineData(4)]
+        [InlineData(5)]
+        public void TimedLevel_AQuickWinAfterMinutesInTheMenu_ShowsThreeStars(int level)
+        {
+            Start();
+            Wait(400);
+            Click("btn_SinglePlayerCampaignLevel");
+            Click("btn_Campaign" + level);
+            PlayDialogs();
+            Crush(Side(1));
+            Assert.Equal(3, Stars());
+        }
+
         [Fact]
         public void AStoredThreeStarsAndEpicRelic_AreNotLoweredByAWeakerWin()
         {
@@ -193,6 +208,42 @@ namespace Game.Tests
             Assert.Equal(0, PlayerPrefs.GetInt("showToolTips"));
             BackToMenu();
             Assert.Equal(1, PlayerPrefs.GetInt("showToolTips"));
+        }
+
+        /// <summary>
+        /// The survival levels rate the time held from the waves' start to the fall of the player's fort: the stars shown
+        /// are the rating saved, they stay while the end screen does, and a better stored rating is kept.
+        /// </summary>
+        [Theory]
+        [InlineData(9)]
+        [InlineData(10)]
+        public void SurvivalLevel_TheFortsFall_RatesTheTimeHeldOnce(int level)
+        {
+            PlayerPrefs.SetInt("Campaign_Level" + level, 2);
+            Start("ASFTF_Campaign_" + level);
+            PlayDialogs();
+            var waves = Scenario.GetType().GetField("countdownStartTimer");
+            Assert.True((float)waves.GetValue(Scenario) > 0, "the waves have not started");
+            waves.SetValue(Scenario, Time.time - 500); // as if held for 500 s, in 420 to 600: one star
+            Crush(Side(0));
+            Assert.Equal(1, Stars());
+            Assert.Equal(2, PlayerPrefs.GetInt("Campaign_Level" + level));
+            Wait(110); // past 600 s since the waves began
+            Assert.Equal(1, Stars());
+        }
+
+        [Fact]
+        public void Campaign13_AfterTheCountdown_TheStrongerEnemyIsOneAIWithItsSettings()
+        {
+            Start("ASFTF_Campaign_13");
+            PlayDialogs();
+            Until(() => Step == 8, 30);
+            Scenario.GetType().GetField("currentStepStartTime").SetValue(Scenario, Time.time - 420); // the 7 minutes are up
+            Until(() => Step > 9, 5);
+            EnemySpawnerAI ai = Assert.Single(Ai.GetComponents<EnemySpawnerAI>());
+            Assert.True(ai.activeAI && ai.allowCatapults);
+            Assert.Equal(0.99f, ai.aggression);
+            Assert.Equal(0.97f, ai.expansion);
         }
 
         static int Seconds(string text) => int.Parse(System.Text.RegularExpressions.Regex.Match(text, @"\d+").Value);
