@@ -667,10 +667,12 @@ public class Campaign_Level13 : SinglePlayerScenario {
 
 		txt_Timer.text = string.Empty;
 		
-		Soldier s = (Soldier)playerSpawner.spawnedSoldiers[0];
-		pnl_CampaignDialogRed.transform.localPosition = new Vector3(s.currentPosition.x, s.currentPosition.y + 4, s.currentPosition.z);
-		if (s.currentPosition.x > -25) {
-			s.Networkblocked = true;
+		if (playerSpawner.spawnedSoldiers.Count > 0) {
+			Soldier s = (Soldier)playerSpawner.spawnedSoldiers[0];
+			pnl_CampaignDialogRed.transform.localPosition = new Vector3(s.currentPosition.x, s.currentPosition.y + 4, s.currentPosition.z);
+			if (s.currentPosition.x > -25) {
+				s.Networkblocked = true;
+			}
 		}
 		
 		txt_CampaignDialogRed.text = "Huzzah!  Now let's get rid of some unwanted guests.";

@@ -232,18 +232,24 @@ namespace Game.Tests
             Assert.Equal(1, Stars());
         }
 
+        /// <summary>Campaign 13's seven-minute stand ends with the stronger enemy, and the army's unit buttons, even when no soldier is left.</summary>
         [Fact]
-        public void Campaign13_AfterTheCountdown_TheStrongerEnemyIsOneAIWithItsSettings()
+        public void Campaign13_AfterTheCountdown_TheStrongerEnemyIsOneAIWithItsSettings_AndTheArmyArrives()
         {
             Start("ASFTF_Campaign_13");
             PlayDialogs();
             Until(() => Step == 8, 30);
+            foreach (Soldier soldier in Me.spawnedSoldiers.Cast<Soldier>().ToArray())
+                NetworkServer.Destroy(soldier.gameObject); // the waves took them all
             Scenario.GetType().GetField("currentStepStartTime").SetValue(Scenario, Time.time - 420); // the 7 minutes are up
             Until(() => Step > 9, 5);
             EnemySpawnerAI ai = Assert.Single(Ai.GetComponents<EnemySpawnerAI>());
             Assert.True(ai.activeAI && ai.allowCatapults);
             Assert.Equal(0.99f, ai.aggression);
             Assert.Equal(0.97f, ai.expansion);
+            Wait(1);
+            Assert.Contains("[btn_Hurler]", Look());
+            Assert.True(Engine.ExceptionCount == 0, Engine.LastException?.ToString());
         }
 
         static int Seconds(string text) => int.Parse(System.Text.RegularExpressions.Regex.Match(text, @"\d+").Value);
