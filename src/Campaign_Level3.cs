@@ -474,7 +474,7 @@ public class Campaign_Level3 : SinglePlayerScenario {
 
 				temp = (Soldier)spawner.spawnedSoldiers[5];
 				tempFort = (SnowFort)spawner.spawnedSnowForts[0];
-				tempSlot = tempFort.slots[0];
+				tempSlot = tempFort.slots[1];
 				temp.transform.position = new Vector3(tempSlot.transform.position.x + 1.5f, 1, temp.currentPosition.y);
 
 				temp = (Soldier)spawner.spawnedSoldiers[6];
