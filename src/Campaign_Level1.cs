@@ -96,6 +96,7 @@ public class Campaign_Level1 : SinglePlayerScenario
 			{
 			this.gameCounterIncremented = true;
 			PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
+			scenario_firstMinutePassed = true; // so a loss does not count it again
 			}
 			PlayerPrefs.SetInt("showToolTips", 0);
 			// Nothing below runs until the opponent spawner has finished setup.

@@ -128,6 +128,7 @@ public class Campaign_Level10 : SinglePlayerScenario
 		{
 			logGameCount=true;
 			PlayerPrefs.SetInt("SinglePlayerGameCount",PlayerPrefs.GetInt("SinglePlayerGameCount")+1);
+			scenario_firstMinutePassed = true; // so a loss does not count it again
 		}
 
 

@@ -138,6 +138,7 @@ public class Campaign_Level11 : SinglePlayerScenario
         {
             gj = true;
             PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
+            scenario_firstMinutePassed = true; // so a loss does not count it again
         }
         // Tooltips are forced off on every frame. The earlier setting is read in Start into
         // prevToolTipSetting.

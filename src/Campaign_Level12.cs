@@ -116,6 +116,7 @@ public class Campaign_Level12 : SinglePlayerScenario {
 		if (!hasIncremented && Time.timeSinceLevelLoad > 60) {
 			hasIncremented = true;
 			PlayerPrefs.SetInt ("SinglePlayerGameCount", PlayerPrefs.GetInt ("SinglePlayerGameCount") + 1);
+			scenario_firstMinutePassed = true; // so a loss does not count it again
 		}
 		// Tooltips are forced off every frame. prevToolTipSetting keeps the value read in Start.
 		PlayerPrefs.SetInt ("showToolTips", 0);

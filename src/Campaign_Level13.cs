@@ -95,6 +95,7 @@ public class Campaign_Level13 : SinglePlayerScenario {
 		if (gj == false && Time.timeSinceLevelLoad > 60) {
 			gj = true;
 			PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
+			scenario_firstMinutePassed = true; // so a loss does not count it again
 		}
 
 		// Set on every frame, so tooltips stay off for the whole level.

@@ -100,6 +100,7 @@ public class Campaign_Level2 : SinglePlayerScenario
 		{
 			gj = true;
 			PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
+			scenario_firstMinutePassed = true; // so a loss does not count it again
 		}
 		// Runs every frame, so tooltips stay off for the whole level no matter what else writes
 		// the setting; prevToolTipSetting holds the value read in Start.

@@ -118,6 +118,7 @@ public class Campaign_Level3 : SinglePlayerScenario {
         {
             incrementcampaignFinished = true;
             PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
+            scenario_firstMinutePassed = true; // so a loss does not count it again
         }
 
         // This is set every frame. The earlier value is kept in prevToolTipSetting, and OnDestroy

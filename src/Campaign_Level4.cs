@@ -105,6 +105,7 @@ public class Campaign_Level4 : SinglePlayerScenario {
 		if (!gj && Time.timeSinceLevelLoad > 60) {
 			gj = true;
 			PlayerPrefs.SetInt("SinglePlayerGameCount",PlayerPrefs.GetInt("SinglePlayerGameCount")+1);
+			scenario_firstMinutePassed = true; // so a loss does not count it again
 		}
 		PlayerPrefs.SetInt ("showToolTips", 0);
 

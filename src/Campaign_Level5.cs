@@ -88,6 +88,7 @@ public class Campaign_Level5 : SinglePlayerScenario{
 		if(gameCounted==false && Time.timeSinceLevelLoad>60f){
 			gameCounted = true;
 			PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount")+1);	
+			scenario_firstMinutePassed = true; // so a loss does not count it again
 		}
 		PlayerPrefs.SetInt("showToolTips",0);
 		if(AISpawner.setupComplete){

@@ -102,6 +102,7 @@ public class Campaign_Level8 : SinglePlayerScenario {
 		if (!gameCounted && Time.timeSinceLevelLoad > 60f) {
 			gameCounted = true;
 			PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
+			scenario_firstMinutePassed = true; // so a loss does not count it again
 		}
 		// Tooltips are forced off every frame, in case something else turns them back on. The
 		// value saved in Start is restored in OnDestroy.

@@ -119,6 +119,7 @@ public class Campaign_Level9 : SinglePlayerScenario
         {
             gj = true;
             PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
+            scenario_firstMinutePassed = true; // so a loss does not count it again
         }
 
 

@@ -181,29 +181,33 @@ namespace Game.Tests
             Assert.Equal(2, PlayerPrefs.GetInt("InitialUltimateShield"));
         }
 
-        /// <summary>A level forces tooltips off while it runs; leaving it gives the player's setting back.</summary>
+        /// <summary>A tutorial or campaign level forces tooltips off while it runs; leaving it gives the player's setting back.</summary>
         [Theory]
-        [InlineData(1)]
-        [InlineData(2)]
-        [InlineData(3)]
-        [InlineData(4)]
-        [InlineData(5)]
-        [InlineData(6)]
-        [InlineData(7)]
-        [InlineData(8)]
-        [InlineData(9)]
-        [InlineData(10)]
-        [InlineData(11)]
-        [InlineData(12)]
-        [InlineData(13)]
-        public void Level_LeftToTheMenu_GivesBackTheTooltipSetting(int level)
+        [InlineData("btn_SinglePlayerOpenLevel", "btn_Level1")]
+        [InlineData("btn_SinglePlayerOpenLevel", "btn_Level2")]
+        [InlineData("btn_SinglePlayerOpenLevel", "btn_Level3")]
+        [InlineData("btn_SinglePlayerOpenLevel", "btn_Level4")]
+        [InlineData("btn_SinglePlayerCampaignLevel", "btn_Campaign1")]
+        [InlineData("btn_SinglePlayerCampaignLevel", "btn_Campaign2")]
+        [InlineData("btn_SinglePlayerCampaignLevel", "btn_Campaign3")]
+        [InlineData("btn_SinglePlayerCampaignLevel", "btn_Campaign4")]
+        [InlineData("btn_SinglePlayerCampaignLevel", "btn_Campaign5")]
+        [InlineData("btn_SinglePlayerCampaignLevel", "btn_Campaign6")]
+        [InlineData("btn_SinglePlayerCampaignLevel", "btn_Campaign7")]
+        [InlineData("btn_SinglePlayerCampaignLevel", "btn_Campaign8")]
+        [InlineData("btn_SinglePlayerCampaignLevel", "btn_Campaign9")]
+        [InlineData("btn_SinglePlayerCampaignLevel", "btn_Campaign10")]
+        [InlineData("btn_SinglePlayerCampaignLevel", "btn_Campaign11")]
+        [InlineData("btn_SinglePlayerCampaignLevel", "btn_Campaign12")]
+        [InlineData("btn_SinglePlayerCampaignLevel", "btn_Campaign13")]
+        public void Level_LeftToTheMenu_GivesBackTheTooltipSetting(string open, string level)
         {
             PlayerPrefs.SetInt("showToolTips", 1);
             PlayerPrefs.SetInt("Campaign_Level11", 1); // levels 12 and 13 open
             PlayerPrefs.SetInt("Campaign_Level12", 1);
             Start();
-            Click("btn_SinglePlayerCampaignLevel");
-            Click("btn_Campaign" + level);
+            Click(open);
+            Click(level);
             Wait(2);
             Assert.Equal(0, PlayerPrefs.GetInt("showToolTips"));
             BackToMenu();
@@ -310,23 +314,6 @@ namespace Game.Tests
             BackToMenu();
             Click("btn_SinglePlayerChallengeLevel");
             Assert.Equal("Your best time: " + best + " seconds", TextOf("txt_WideOpen_CrushTheFortTimer"));
-        }
-
-        [Theory]
-        [InlineData("btn_Level1")]
-        [InlineData("btn_Level2")]
-        [InlineData("btn_Level3")]
-        [InlineData("btn_Level4")]
-        public void Tutorial_LeftToTheMenu_GivesBackTheTooltipSetting(string level)
-        {
-            Start();
-            Assert.Equal(1, PlayerPrefs.GetInt("showToolTips"));
-            Click("btn_SinglePlayerOpenLevel");
-            Click(level);
-            Wait(2);
-            Assert.Equal(0, PlayerPrefs.GetInt("showToolTips")); // off while the tutorial runs
-            BackToMenu();
-            Assert.Equal(1, PlayerPrefs.GetInt("showToolTips"));
         }
 
         [Fact]
