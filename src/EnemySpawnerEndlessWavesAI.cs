@@ -139,9 +139,9 @@ public class EnemySpawnerEndlessWavesAI : NetworkBehaviour {
 			  currentSpawner.CallCmd_RequestMedic();
 			  lastMedicTime = Time.time;
 			} else {
-			  // A failed roll backdates the timer by 45 seconds so the next try comes about 15
-			  // seconds later instead of a full interval.
-			  lastMedicTime = Time.time - 45;
+			  // A failed roll backdates the timer by the interval less 15 seconds, so the next try
+			  // comes 15 seconds later instead of a full interval.
+			  lastMedicTime = Time.time - (45 - Mathf.Round(Time.time - startTime) / 15);
 			}
 		  }
 		  if(currentSpawner.spawnedSoldiers.Count > 2 &&
@@ -150,7 +150,7 @@ public class EnemySpawnerEndlessWavesAI : NetworkBehaviour {
 			  currentSpawner.CallCmd_RequestTransport();
 			  lastTransportTime = Time.time;
 			} else {
-			  lastTransportTime = Time.time - 45;
+			  lastTransportTime = Time.time - (45 - Mathf.Round(Time.time - startTime) / 15);
 			}
 		  }
 	      // Medic and transport checks sit inside the per-soldier loop, so they can be tried once

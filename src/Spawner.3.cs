@@ -428,6 +428,10 @@ public partial class Spawner : NetworkBehaviour {
             cancelSpawn();
         }
     }
+    // Set only while the server's own code places a structure built at once (a scripted level, or
+    // the first fort in setup), so a client's place command cannot ask for an instant build.
+    private bool serverInstantBuild;
+
     public void placeFort(bool instantBuild = false)
     {
 
@@ -438,7 +442,9 @@ public partial class Spawner : NetworkBehaviour {
 
         cancelSpawn();
 
+        serverInstantBuild = instantBuild;
         CallCmd_PlaceFort(storePosition, storeLane, instantBuild, storeLevel);
+        serverInstantBuild = false;
 
         if (isLocalPlayer)
         {
@@ -458,7 +464,7 @@ public partial class Spawner : NetworkBehaviour {
 
             newFort.GetComponent<SnowFort>().NetworkcurrentPosition = position;
             newFort.GetComponent<SnowFort>().Networkplaced = true;
-            newFort.GetComponent<SnowFort>().Networklevel = level;
+            newFort.GetComponent<SnowFort>().Networklevel = fortPrefab.GetComponent<SnowFort>().level;//a new fort starts at the prefab's level, whatever the client sends
             newFort.GetComponent<SnowFort>().NetworkcurrentLane = lane;//variable between 1-30, multiplied by level of the slots, affects innacuracy
             newFort.GetComponent<SnowFort>().Networkfaction = faction;
 
@@ -466,7 +472,7 @@ public partial class Spawner : NetworkBehaviour {
             CallRpc_RegisterSnowFort(newFort.GetComponent<SnowFort>().netId);
             Networkcredits = credits - 250;
 
-            if (instantBuild){
+            if (instantBuild && serverInstantBuild){
                 newFort.GetComponent<SnowFort>().spawnBlocks();
                 SnowFort sfort = newFort.GetComponent<SnowFort>();
                 sfort.updateFortToLevel();
@@ -546,7 +552,9 @@ public partial class Spawner : NetworkBehaviour {
 
         cancelSpawn();
         
+        serverInstantBuild = instantBuild;
         CallCmd_PlaceSnowman(storePosition, storeLane, instantBuild);
+        serverInstantBuild = false;
 
         if (isLocalPlayer){
             playSoundClick (1);
@@ -572,7 +580,7 @@ public partial class Spawner : NetworkBehaviour {
             CallRpc_RegisterSnowman(newSnowman.GetComponent<Snowman>().netId);
             Networkcredits = credits - 250;
 
-            if (instantBuild){
+            if (instantBuild && serverInstantBuild){
                 newSnowman.GetComponent<Snowman>().spawnBlocks();
                 Snowman smen = newSnowman.GetComponent<Snowman>();
                 smen.top.Networkplaced = true;
@@ -638,7 +646,9 @@ public partial class Spawner : NetworkBehaviour {
 
         cancelSpawn();
 
+        serverInstantBuild = instantBuild;
         CallCmd_PlaceBarrier(storePosition, storeLane, instantBuild);
+        serverInstantBuild = false;
 
         if (isLocalPlayer){
             playSoundClick(1);
@@ -664,7 +674,7 @@ public partial class Spawner : NetworkBehaviour {
             CallRpc_RegisterBarrier(newBarrier.GetComponent<Barrier>().netId);
             Networkcredits = credits - 150;
 
-            if (instantBuild){
+            if (instantBuild && serverInstantBuild){
                 newBarrier.GetComponent<Barrier>().spawnBlocks();
                 Barrier b = newBarrier.GetComponent<Barrier>();
                 b.top.Networkplaced = true;

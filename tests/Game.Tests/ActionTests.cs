@@ -213,7 +213,7 @@ namespace Game.Tests
             Game(energy: 30);
             Tap(-38.5f, 1.5f); // the first fort has no detonate button
             Assert.NotEqual(At<SnowFort>(-37).netId, GameObject.Find("btn_Detonate").GetComponent<DetonateButton>().currentNetID);
-            Me.CallCmd_PlaceFort(new Vector3(-25, 0.1f, -10), 0, true, 1); // a second fort, built
+            PlaceBuilt(Me, Me.fortPrefab, -25); // a second fort, built
             Wait(0.5f);
             SnowFort fort = At<SnowFort>(-25);
             Assert.True(fort.built);
@@ -233,7 +233,7 @@ namespace Game.Tests
             Assert.Equal(0, enemy.health);
             Assert.InRange(Me.currentEnergy, 10, 11);
 
-            Me.CallCmd_PlaceSnowman(new Vector3(-30, 0.1f, -10), 0, true);
+            PlaceBuilt(Me, Me.snowmanPrefab, -30);
             Wait(0.5f);
             Snowman snowman = At<Snowman>(-30);
             Assert.True(snowman.built);
@@ -540,7 +540,7 @@ namespace Game.Tests
             Assert.Equal(-shovels[0].transform.localScale.x, shovels[1].transform.localScale.x);
 
             Assert.False(Interactable("btn_EquippedItem1")); // the toque needs a snowman selected
-            Me.CallCmd_PlaceSnowman(new Vector3(-30, 0.1f, -10), 0, true);
+            PlaceBuilt(Me, Me.snowmanPrefab, -30);
             Wait(0.5f);
             Snowman snowman = At<Snowman>(-30);
             Tap(-30, 1.5f);

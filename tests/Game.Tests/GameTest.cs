@@ -53,6 +53,19 @@ namespace Game.Tests
 
         protected static Spawner Ai => UnityEngine.Object.FindObjectsOfType<Spawner>().Single(s => !s.isLocalPlayer);
 
+        /// <summary>Places a fort, snowman or barrier built at once, as the scripted levels do.</summary>
+        protected static void PlaceBuilt(Spawner side, GameObject prefab, float x)
+        {
+            side.currentSelection = UnityEngine.Object.Instantiate(prefab, new Vector3(x, 0.1f, -10), Quaternion.identity);
+            side.placing = true;
+            if (prefab == side.fortPrefab)
+                side.placeFort(true);
+            else if (prefab == side.snowmanPrefab)
+                side.placeSnowman(true);
+            else
+                side.placeBarrier(true);
+        }
+
         /// <summary>Runs the game until done holds, failing past the given game time.</summary>
         protected static void Until(Func<bool> done, float seconds)
         {

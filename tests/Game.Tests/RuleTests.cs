@@ -289,7 +289,7 @@ namespace Game.Tests
             Catapult catapult = Spawn<Catapult>(Me, 3);
             catapult.NetworkholdingPosition = true;
             Place(catapult, -20);
-            Ai.CallCmd_PlaceBarrier(new Vector3(0, 0.1f, -10), 0, true);
+            PlaceBuilt(Ai, Ai.barrierPrefab, 0);
             Wait(0.5f);
             Barrier barrier = (Barrier)Ai.spawnedBarriers[0];
             barrier.top.Networkhealth = 0; // its top already knocked down
@@ -302,8 +302,8 @@ namespace Game.Tests
         {
             Skirmish();
             Me.Networkcredits = 2000;
-            Me.CallCmd_PlaceSnowman(new Vector3(-30, 0.1f, -10), 0, true);
-            Me.CallCmd_PlaceBarrier(new Vector3(-25, 0.1f, -10), 0, true);
+            PlaceBuilt(Me, Me.snowmanPrefab, -30);
+            PlaceBuilt(Me, Me.barrierPrefab, -25);
             Me.CallCmd_PlaceSnowman(new Vector3(-20, 0.1f, -10), 0, false); // for a builder to build
             Wait(0.5f);
             Snowman snowman = (Snowman)Me.spawnedSnowmen[0], unbuilt = (Snowman)Me.spawnedSnowmen[1];
@@ -323,7 +323,7 @@ namespace Game.Tests
         {
             Skirmish();
             Me.Networkcredits = 2000;
-            Me.CallCmd_PlaceFort(new Vector3(-10, 0.1f, -10), 0, true, 1);
+            PlaceBuilt(Me, Me.fortPrefab, -10);
             Wait(0.5f);
             SnowFort fort = (SnowFort)Me.spawnedSnowForts[1];
             Hurler enemy = Spawn<Hurler>(Ai, 0);

@@ -154,6 +154,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PlaceCommands_AsAClientSendsThem_BuildNothingAtOnce_AndAFortStartsAtLevel1()
+        {
+            Skirmish();
+            Me.Networkcredits = 1000;
+            Me.CallCmd_PlaceFort(new Vector3(-25, 0.33f, 0), 0, true, 3);
+            Me.CallCmd_PlaceSnowman(new Vector3(-28, 0.5f, 0), 0, true);
+            Wait(0.5f);
+            SnowFort fort = Object.FindObjectsOfType<SnowFort>().Single(f => f.transform.position.x == -25);
+            Assert.Equal((1, false), (fort.level, fort.built));
+            Assert.False(Object.FindObjectsOfType<Snowman>().Single().built);
+        }
+
+        [Fact]
         public void Soldiers_WalkTheirLane_ThrowSnowballsThatHitAndDamage_AndTheDeadGoAsKills()
         {
             Skirmish();
