@@ -433,8 +433,7 @@ public class Campaign_Level4 : SinglePlayerScenario {
 
 				}
 				// Soldiers 0 to 3 go to fort 1 and soldiers 4 to 19 go four per fort to forts 0,
-				// 2, 3 and 4. Each one is offset 1 to 2 units right of its slot. Fort 0 uses slot
-				// 0 twice and never slot 1.
+				// 2, 3 and 4. Each one is offset 1 to 2 units right of its slot.
 				Soldier sol1 = (Soldier)sp.spawnedSoldiers[0];
 				SnowFort sFort1 = (SnowFort)sp.spawnedSnowForts[1];
 				SnowFortSlot theSlot1 = sFort1.slots[0];
@@ -463,7 +462,7 @@ public class Campaign_Level4 : SinglePlayerScenario {
 
 				sol1 = (Soldier)sp.spawnedSoldiers[5];
 				sFort1 = (SnowFort)sp.spawnedSnowForts[0];
-				theSlot1 = sFort1.slots[0];
+				theSlot1 = sFort1.slots[1];
 				sol1.transform.position = new Vector3(theSlot1.transform.position.x + 1.5f, 1.0f, sol1.currentPosition.y);
 
 				sol1 = (Soldier)sp.spawnedSoldiers[6];
