@@ -1011,7 +1011,7 @@ public class SnowFort : NetworkBehaviour
                 }
                 if (this.faction == 0)
                 {
-                    slot.gameObject.transform.localScale = new Vector3(slot.gameObject.transform.localScale.x, slot.gameObject.transform.localScale.y, slot.gameObject.transform.localScale.z);
+                    slot.gameObject.transform.localScale = new Vector3(Mathf.Abs(slot.gameObject.transform.localScale.x), slot.gameObject.transform.localScale.y, slot.gameObject.transform.localScale.z);
                 }
                 else
                 {
