@@ -619,16 +619,18 @@ public class Campaign_Level12 : SinglePlayerScenario {
 	public void step10()
 	{
 	
-		Soldier primaryBuilder = (Soldier)playerSpawner.spawnedSoldiers [0];
-		// The dialog anchors on the first soldier past x -20, falling back to index 0 if none has
-		// passed it.
-		foreach (Soldier s in playerSpawner.spawnedSoldiers) {
-			if (s.transform.position.x > -20) {
-				primaryBuilder = s;
-				break;
+		if (playerSpawner.spawnedSoldiers.Count > 0) {
+			Soldier primaryBuilder = (Soldier)playerSpawner.spawnedSoldiers [0];
+			// The dialog anchors on the first soldier past x -20, falling back to index 0 if none has
+			// passed it; with no soldier left it stays where it was.
+			foreach (Soldier s in playerSpawner.spawnedSoldiers) {
+				if (s.transform.position.x > -20) {
+					primaryBuilder = s;
+					break;
+				}
 			}
+			pnl_CampaignDialogRed.transform.localPosition = new Vector3 (primaryBuilder.currentPosition.x, primaryBuilder.currentPosition.y + 4, primaryBuilder.currentPosition.z);
 		}
-		pnl_CampaignDialogRed.transform.localPosition = new Vector3 (primaryBuilder.currentPosition.x, primaryBuilder.currentPosition.y + 4, primaryBuilder.currentPosition.z);
 		txt_CampaignDialogRed.text ="That snowman seems to be generating more energy than usual!";
 
 		pnl_CampaignDialogRed.SetActive (true);
@@ -640,14 +642,16 @@ public class Campaign_Level12 : SinglePlayerScenario {
 	}
 	public void step11()
 	{
-		Soldier primaryBuilder = (Soldier)playerSpawner.spawnedSoldiers [0];
-		foreach (Soldier s in playerSpawner.spawnedSoldiers) {
-			if (s.transform.position.x > -20) {
-				primaryBuilder = s;
-				break;
+		if (playerSpawner.spawnedSoldiers.Count > 0) {
+			Soldier primaryBuilder = (Soldier)playerSpawner.spawnedSoldiers [0];
+			foreach (Soldier s in playerSpawner.spawnedSoldiers) {
+				if (s.transform.position.x > -20) {
+					primaryBuilder = s;
+					break;
+				}
 			}
+			pnl_CampaignDialogRed.transform.localPosition = new Vector3 (primaryBuilder.currentPosition.x, primaryBuilder.currentPosition.y + 4, primaryBuilder.currentPosition.z);
 		}
-		pnl_CampaignDialogRed.transform.localPosition = new Vector3 (primaryBuilder.currentPosition.x, primaryBuilder.currentPosition.y + 4, primaryBuilder.currentPosition.z);
 		txt_CampaignDialogRed.text ="If it has anything to do with that hat, we should try to get our hands on it!";
 
 		pnl_CampaignDialogRed.SetActive (true);
@@ -666,14 +670,16 @@ public class Campaign_Level12 : SinglePlayerScenario {
 	}
 	public void step13()
 	{
-		Soldier primaryBuilder = (Soldier)playerSpawner.spawnedSoldiers [0];
-		foreach (Soldier s in playerSpawner.spawnedSoldiers) {
-			if (s.transform.position.x > -20) {
-				primaryBuilder = s;
-				break;
+		if (playerSpawner.spawnedSoldiers.Count > 0) {
+			Soldier primaryBuilder = (Soldier)playerSpawner.spawnedSoldiers [0];
+			foreach (Soldier s in playerSpawner.spawnedSoldiers) {
+				if (s.transform.position.x > -20) {
+					primaryBuilder = s;
+					break;
+				}
 			}
+			pnl_CampaignDialogRed.transform.localPosition = new Vector3 (primaryBuilder.currentPosition.x, primaryBuilder.currentPosition.y + 4, primaryBuilder.currentPosition.z);
 		}
-		pnl_CampaignDialogRed.transform.localPosition = new Vector3 (primaryBuilder.currentPosition.x, primaryBuilder.currentPosition.y + 4, primaryBuilder.currentPosition.z);
 		txt_CampaignDialogRed.text =  "This toque has strange properties that appear to greatly increase energy generation!";
 
 		pnl_CampaignDialogRed.SetActive (true);
@@ -681,14 +687,16 @@ public class Campaign_Level12 : SinglePlayerScenario {
 	}
 	public void step14()
 	{
-		Soldier primaryBuilder = (Soldier)playerSpawner.spawnedSoldiers [0];
-		foreach (Soldier s in playerSpawner.spawnedSoldiers) {
-			if (s.transform.position.x > -20) {
-				primaryBuilder = s;
-				break;
+		if (playerSpawner.spawnedSoldiers.Count > 0) {
+			Soldier primaryBuilder = (Soldier)playerSpawner.spawnedSoldiers [0];
+			foreach (Soldier s in playerSpawner.spawnedSoldiers) {
+				if (s.transform.position.x > -20) {
+					primaryBuilder = s;
+					break;
+				}
 			}
+			pnl_CampaignDialogRed.transform.localPosition = new Vector3 (primaryBuilder.currentPosition.x, primaryBuilder.currentPosition.y + 4, primaryBuilder.currentPosition.z);
 		}
-		pnl_CampaignDialogRed.transform.localPosition = new Vector3 (primaryBuilder.currentPosition.x, primaryBuilder.currentPosition.y + 4, primaryBuilder.currentPosition.z);
 		txt_CampaignDialogRed.text =  "The builders should be able to start replicating these soon.";
 
 		pnl_CampaignDialogRed.SetActive (true);
