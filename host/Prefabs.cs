@@ -135,7 +135,7 @@ namespace GameHost
             Player.AddComponent<NetworkIdentity>();
             Player.AddComponent<AudioSource>();
             Spawner sp = Player.AddComponent<Spawner>();
-            // Spawner.3.cs: 0 Hurler, 1 Builder, 2 Defender, 3 Catapult.
+            // Spawner.SpawnAndBuild.cs: 0 Hurler, 1 Builder, 2 Defender, 3 Catapult.
             sp.soldiers = new[] { Hurler, Builder, Defender, Catapult };
             sp.fortPrefab = SnowFort;
             sp.snowmanPrefab = Snowman;

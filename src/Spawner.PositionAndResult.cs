@@ -151,7 +151,7 @@ public partial class Spawner : NetworkBehaviour
 		Cmd_Surrender();
 	}
 
-	// Callers for the commands of Spawner.3 and Spawner.4 that only the new classes send.
+	// Callers for the commands of Spawner.SpawnAndBuild and Spawner.PowersAndItems that only the new classes send.
 	public void CallCmd_UpgradeSoldier(NetworkInstanceId id, int upgradeIndex)
 	{
 		Cmd_UpgradeSoldier(id, upgradeIndex);
