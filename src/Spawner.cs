@@ -200,10 +200,10 @@ public partial class Spawner : NetworkBehaviour {
 			CameraControl camControl = (CameraControl)FindObjectOfType(typeof(CameraControl));
 			noConstructionZoneGOs = GameObject.FindGameObjectsWithTag ("NoConstructionZone");
 
-			Spawner tmpSpawner2;
+			Spawner faction0Spawner;
 			Spawner[] spawnerArray = (Spawner[])FindObjectsOfType(typeof(Spawner));
 			// check sides
-			tmpSpawner2 = this;
+			faction0Spawner = this;
 			// With exactly two spawners this leaves otherSpawner as the single spawner that is not
 			// this one.
 			foreach (Spawner spawn in spawnerArray) {
@@ -211,14 +211,14 @@ public partial class Spawner : NetworkBehaviour {
 			}
 			foreach (Spawner spawn in spawnerArray) {
 				if (spawn.faction <= 0) {
-					tmpSpawner2 = spawn;
+					faction0Spawner = spawn;
 					break;
 				}
 			}
 			// Faction 0 goes to the first spawner in FindObjectsOfType order whose faction is
 			// still 0 or less; the other spawner gets 1. Run by both spawners on the server, each
 			// sees the other already set once it has run, so the two end up on opposite sides.
-			if (tmpSpawner2 == this) {
+			if (faction0Spawner == this) {
 				// Network-prefixed setters write the SyncVar so the value reaches clients;
 				// assigning the field directly would change it only on the server.
 				Networkfaction = 0;
