@@ -238,14 +238,13 @@ public partial class Spawner : NetworkBehaviour {
 		//select a soldier
 		if (isLocalPlayer && !placing && Input.GetMouseButtonDown (0)) {
 
-			// This local shadows the field, so the field is read through this.faction.
-			string faction = "Faction0Soldiers";
+			string soldierLayer = "Faction0Soldiers";
 			if (this.faction == 1)
-				faction = "Faction1Soldiers";
+				soldierLayer = "Faction1Soldiers";
 
 			// A ray with zero direction tests only the point under the cursor. The layer mask
 			// limits hits to this player's own soldier layer.
-			RaycastHit2D hit = Physics2D.Raycast (Camera.main.ScreenToWorldPoint (new Vector3 (Input.mousePosition.x, Input.mousePosition.y, 0f)), Vector3.zero, 100f, 1 << LayerMask.NameToLayer (faction));
+			RaycastHit2D hit = Physics2D.Raycast (Camera.main.ScreenToWorldPoint (new Vector3 (Input.mousePosition.x, Input.mousePosition.y, 0f)), Vector3.zero, 100f, 1 << LayerMask.NameToLayer (soldierLayer));
 
 			if (hit != null && hit.transform != null && hit.transform.GetComponent<Soldier> () != null) {
 
