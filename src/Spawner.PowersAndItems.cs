@@ -12,9 +12,9 @@ public partial class Spawner : NetworkBehaviour
     {
         if (medicReady)
         {
-            GameObject sled = Instantiate(medicPrefab, transform.position, transform.rotation);
+            GameObject medic = Instantiate(medicPrefab, transform.position, transform.rotation);
             cooldown_Global = Time.time;
-            NetworkServer.Spawn(sled);
+            NetworkServer.Spawn(medic);
             Networkcredits = credits - medicCost;
             NetworkcurrentEnergy = currentEnergy - medicEnergyCost;
             List<int> itemsToActivate = new List<int>();
@@ -22,16 +22,16 @@ public partial class Spawner : NetworkBehaviour
             {
                 if (value == "4")
                 {
-                    sled.GetComponent<Medic>().medicLevel = 2;
+                    medic.GetComponent<Medic>().medicLevel = 2;
                     break;
                 }
                 else if (value == "400")
                 {
-                    sled.GetComponent<Medic>().medicLevel = 3;
+                    medic.GetComponent<Medic>().medicLevel = 3;
                     break;
                 }
             }
-            CallRpc_SendRequestedMedic(sled.GetComponent<Medic>().netId);
+            CallRpc_SendRequestedMedic(medic.GetComponent<Medic>().netId);
         }
     }
     #endregion
@@ -287,9 +287,9 @@ public partial class Spawner : NetworkBehaviour
         if (btn_Hurler != null && btn_Barrier != null)
         {
             btn_Barrier.gameObject.SetActive(false);
-            foreach (string value0 in activeRelics.Split(','))
+            foreach (string relic in activeRelics.Split(','))
             {
-                if (value0 == "2" || value0 == "200")
+                if (relic == "2" || relic == "200")
                 {
                     btn_Barrier.gameObject.SetActive(true);
                 }
@@ -524,11 +524,11 @@ public partial class Spawner : NetworkBehaviour
     [ClientRpc]
     public void Rpc_UpdateItemCharges(float[] charges)
     {
-        int lsIndex = 0;
-        foreach (float lsvalue in charges)
+        int index = 0;
+        foreach (float charge in charges)
         {
-            ItemEnergyBarCharges[lsIndex] = lsvalue;
-            lsIndex++;
+            ItemEnergyBarCharges[index] = charge;
+            index++;
         }
     }
     [ClientRpc]
