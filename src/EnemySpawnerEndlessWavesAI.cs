@@ -95,33 +95,33 @@ public class EnemySpawnerEndlessWavesAI : NetworkBehaviour {
 		  // Random.Range(1f,10f) is never below 1, so the 0.95 test always passes; upgrades are
 		  // gated only by the 5 second cooldown and soldier state.
 		  if(Time.time - lastSoldierUpgradeTime > 5 && s.level < 4 && s.health < s.maxHealth && s.health > 0 && !s.dieing && Random.Range(1f,10f) > 0.95) {
-		    int newType = 0;
-			float rando = Random.Range(0f, 1f);
+		    int promotionPath = 0;
+			float pRand = Random.Range(0f, 1f);
 			if(s.GetType().ToString() == "Hurler") {
 			  if(s.level == 1) {
-			    if(rando < 0.5) { newType = 2; } else if(rando < 0.8) { newType = 1; } else { newType = 0; }
+			    if(pRand < 0.5) { promotionPath = 2; } else if(pRand < 0.8) { promotionPath = 1; } else { promotionPath = 0; }
 			  } else if(s.level == 2) {
-			    if(rando < 0.66) { newType = 2; } else if(rando < 0.9) { newType = 1; } else { newType = 3; }
+			    if(pRand < 0.66) { promotionPath = 2; } else if(pRand < 0.9) { promotionPath = 1; } else { promotionPath = 3; }
 			  } else {  // Level 3
-			    if(rando < 0.66) { newType = 2; } else if(rando < 0.9) { newType = 1; } else { newType = 3; }
+			    if(pRand < 0.66) { promotionPath = 2; } else if(pRand < 0.9) { promotionPath = 1; } else { promotionPath = 3; }
 			  }
 			}
 			if(s.GetType().ToString() == "Defender") {
 			  if(s.level == 1) {
-			    if(rando < 0.5) { newType = 2; } else if(rando < 0.9) { newType = 0; } else { newType = 3; }
+			    if(pRand < 0.5) { promotionPath = 2; } else if(pRand < 0.9) { promotionPath = 0; } else { promotionPath = 3; }
 			  } else if(s.level == 2) {
-			    if(rando < 0.6) { newType = 2; } else { newType = 0; }
+			    if(pRand < 0.6) { promotionPath = 2; } else { promotionPath = 0; }
 			  } else {  // Level 3
-			    if(rando < 0.6) { newType = 2; } else { newType = 0; }
+			    if(pRand < 0.6) { promotionPath = 2; } else { promotionPath = 0; }
 			  }
 			}
 			if(s.GetType().ToString() == "Builder") {
 			  if(s.level == 1) {
-			    if(rando < 0.4) { newType = 0; } else if(rando < 0.8) { newType = 3; } else { newType = 4; }
+			    if(pRand < 0.4) { promotionPath = 0; } else if(pRand < 0.8) { promotionPath = 3; } else { promotionPath = 4; }
 			  } else if(s.level == 2) {
-			    if(rando < 0.4) { newType = 0; } else if(rando < 0.8) { newType = 3; } else { newType = 4; }
+			    if(pRand < 0.4) { promotionPath = 0; } else if(pRand < 0.8) { promotionPath = 3; } else { promotionPath = 4; }
 			  } else {  // Level 3
-			    if(rando < 0.4) { newType = 0; } else if(rando < 0.8) { newType = 3; } else { newType = 4; }
+			    if(pRand < 0.4) { promotionPath = 0; } else if(pRand < 0.8) { promotionPath = 3; } else { promotionPath = 4; }
 			  }
 			}
 			if(s.GetType().ToString() == "Catapult") {
@@ -130,7 +130,7 @@ public class EnemySpawnerEndlessWavesAI : NetworkBehaviour {
 		    // Upgrading also resets the spawn timer, delaying the next new soldier.
 		    lastSoldierTime = Time.time;
     		lastSoldierUpgradeTime = Time.time;
-			currentSpawner.upgradeSoldier(s.gameObject, newType);
+			currentSpawner.upgradeSoldier(s.gameObject, promotionPath);
 		  }
 		  if(currentSpawner.spawnedSoldiers.Count > 2 &&
 		     currentSpawner.currentEnergy > currentSpawner.medicEnergyCost &&
