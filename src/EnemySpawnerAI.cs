@@ -399,15 +399,15 @@ public class EnemySpawnerAI : NetworkBehaviour {
                 // A new builder is sent only when no builder stands to the right of the last
                 // unfinished structure.
                 if (buildingCount > 1) {
-                    bool notBuilding = false;
+                    bool builderToTheRight = false;
                     foreach (Soldier s in currentSpawner.spawnedSoldiers) {
                         if (s.GetComponent<Builder>() != null) {
                             if (s.transform.position.x > lastSpawnedPos.x) {
-                                notBuilding = true;
+                                builderToTheRight = true;
                             }
                         }
                     }
-                    if (!notBuilding) {
+                    if (!builderToTheRight) {
                         currentSpawner.NetworkbuilderReady = true;
                         currentSpawner.spawnSoldier(1);
                         lastSoldierTime = Time.time;
