@@ -67,8 +67,8 @@ namespace Prototype.NetworkLobby
             GameRunning = reader.ReadBoolean();
             return;
           }
-          int num = (int)reader.ReadPackedUInt32();
-          if ((num & 1) != 0)
+          int dirtyBits = (int)reader.ReadPackedUInt32();
+          if ((dirtyBits & 1) != 0)
           {
             GameRunning = reader.ReadBoolean();
           }
