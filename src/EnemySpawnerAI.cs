@@ -94,9 +94,9 @@ public class EnemySpawnerAI : NetworkBehaviour {
             availableLaneCount = 1;
             GameObject[] paths = GameObject.FindGameObjectsWithTag("PathControlMarker");
             foreach (GameObject go in paths) {
-                PathControlBoundaryMarker lbm = go.GetComponent<PathControlBoundaryMarker>();
-                if (lbm.startMarker && lbm.faction == currentSpawner.faction && lbm.numberOfDirections > 1) {
-                    controllablePaths.Add(lbm);
+                PathControlBoundaryMarker marker = go.GetComponent<PathControlBoundaryMarker>();
+                if (marker.startMarker && marker.faction == currentSpawner.faction && marker.numberOfDirections > 1) {
+                    controllablePaths.Add(marker);
                     availableLaneCount++;
                 }
             }
