@@ -94,9 +94,9 @@ public class EnemySpawnerAI : NetworkBehaviour {
             availableLaneCount = 1;
             GameObject[] paths = GameObject.FindGameObjectsWithTag("PathControlMarker");
             foreach (GameObject go in paths) {
-                PathControlBoundaryMarker lbm = go.GetComponent<PathControlBoundaryMarker>();
-                if (lbm.startMarker && lbm.faction == currentSpawner.faction && lbm.numberOfDirections > 1) {
-                    controllablePaths.Add(lbm);
+                PathControlBoundaryMarker marker = go.GetComponent<PathControlBoundaryMarker>();
+                if (marker.startMarker && marker.faction == currentSpawner.faction && marker.numberOfDirections > 1) {
+                    controllablePaths.Add(marker);
                     availableLaneCount++;
                 }
             }
@@ -399,15 +399,15 @@ public class EnemySpawnerAI : NetworkBehaviour {
                 // A new builder is sent only when no builder stands to the right of the last
                 // unfinished structure.
                 if (buildingCount > 1) {
-                    bool notBuilding = false;
+                    bool builderToTheRight = false;
                     foreach (Soldier s in currentSpawner.spawnedSoldiers) {
                         if (s.GetComponent<Builder>() != null) {
                             if (s.transform.position.x > lastSpawnedPos.x) {
-                                notBuilding = true;
+                                builderToTheRight = true;
                             }
                         }
                     }
-                    if (!notBuilding) {
+                    if (!builderToTheRight) {
                         currentSpawner.NetworkbuilderReady = true;
                         currentSpawner.spawnSoldier(1);
                         lastSoldierTime = Time.time;
