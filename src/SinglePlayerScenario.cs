@@ -24,7 +24,7 @@ public class SinglePlayerScenario : NetworkBehaviour {
 
 	protected bool loaded_enemy;
 	protected bool scenario_firstMinutePassed;
-	protected bool scenario_singlePlayerGameLoss;
+	protected bool scenario_singlePlayerGameEnded;
 
 	//High score stats
 	public DateTime startTime;
@@ -105,7 +105,7 @@ public class SinglePlayerScenario : NetworkBehaviour {
 
 
 	/// <summary>
-	/// Ends the match as a win; the shared scenario_singlePlayerGameLoss flag makes the stats, the
+	/// Ends the match as a win; the shared scenario_singlePlayerGameEnded flag makes the stats, the
 	/// score and the AI shutdown happen only once, whether win or loss is logged first.
 	/// </summary>
 	public virtual void logSinglePlayerWin()
@@ -119,10 +119,10 @@ public class SinglePlayerScenario : NetworkBehaviour {
 		}
 
 
-		if(!scenario_singlePlayerGameLoss)
+		if(!scenario_singlePlayerGameEnded)
 		{
 			//Game has ended. Log
-			scenario_singlePlayerGameLoss = true;
+			scenario_singlePlayerGameEnded = true;
 			PlayerPrefs.SetInt("SinglePlayerGameWins", PlayerPrefs.GetInt("SinglePlayerGameWins") + 1);
 			PlayerPrefs.SetInt("enemySoldiersKilled", PlayerPrefs.GetInt("enemySoldiersKilled") + enemySoldiersKilled);
 
@@ -216,10 +216,10 @@ public class SinglePlayerScenario : NetworkBehaviour {
 			_spawner.hideGUI();
 		}
 
-		if(!scenario_singlePlayerGameLoss)
+		if(!scenario_singlePlayerGameEnded)
 		{
 			//Game has ended. Log
-			scenario_singlePlayerGameLoss = true;
+			scenario_singlePlayerGameEnded = true;
 
 			PlayerPrefs.SetInt("enemySoldiersKilled", PlayerPrefs.GetInt("enemySoldiersKilled") + enemySoldiersKilled);
 
@@ -268,33 +268,33 @@ public class SinglePlayerScenario : NetworkBehaviour {
 		int basePoints = 0;
 
 
-		int spotCycle = 1;
+		int pointsPerMinute = 1;
 		int pointsForTime = 0;
 
 		//Points for remaining base and time.
 		if(minutes > 15)
 		{
 			//Negative points. -1 to this unit per three minutes of extended time
-			for(int t_i = 15; t_i < minutes; t_i++)
+			for(int minute = 15; minute < minutes; minute++)
 			{
-				if(t_i % 3 ==0)
+				if(minute % 3 ==0)
 				{
-					spotCycle--;
+					pointsPerMinute--;
 				}
 
-				pointsForTime += spotCycle;
+				pointsForTime += pointsPerMinute;
 			}
 		} else {
 
 			//Bonus points. +1 to this unit per three minutes remaining
-			for(int t_i = 15; minutes <= t_i; t_i--)
+			for(int minute = 15; minutes <= minute; minute--)
 			{
-				if(t_i %3  == 0)
+				if(minute %3  == 0)
 				{
-					spotCycle++;
+					pointsPerMinute++;
 				}
 				
-				pointsForTime += spotCycle;
+				pointsForTime += pointsPerMinute;
 			}
 		}
 			
