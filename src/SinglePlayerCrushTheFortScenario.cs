@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public class SinglePlayerCrushTheFortScenario : SinglePlayerScenario
 {
-    private bool gi, gj, loss;
+    private bool enemySetUp, gameCounted, resultLogged;
     public float startTimeTick;//We use this instead of Time.time, because time.time doesn't sync across the network unless the scene loads after GameManager.
     private bool AIStarted;
     private bool positionsSet;
@@ -49,9 +49,9 @@ public class SinglePlayerCrushTheFortScenario : SinglePlayerScenario
         Spawner[] spawners = FindObjectsOfType(typeof(Spawner)) as Spawner[];
 
         //Spawn an AI.
-        if (!gi)
+        if (!enemySetUp)
         {
-            // Setup waits until both spawners exist and the first one reports setupComplete. gi
+            // Setup waits until both spawners exist and the first one reports setupComplete. enemySetUp
             // then keeps it from running a second time.
             if (spawners.Length == 2 && spawners[0].setupComplete)
             {
@@ -86,7 +86,7 @@ public class SinglePlayerCrushTheFortScenario : SinglePlayerScenario
 
                         sp.AI = true;
                         sp.gameObject.AddComponent<EnemySpawnerCrushTheFortAI>();
-                        gi = true;
+                        enemySetUp = true;
 
                         //Set the instance to use the economy override.
                         sp.economyOverride = true;
@@ -120,7 +120,7 @@ public class SinglePlayerCrushTheFortScenario : SinglePlayerScenario
                         // get the same raised, level 3 fort.
                         sf.NetworkcurrentPosition = new Vector3(sf.currentPosition.x, -0.5f, sf.currentPosition.z);
                         positionsSet = true;
-                        sf.Networklevel = 3;
+                        sf.Networklevel = (int)Level.ice;
 
                         foreach (SnowBlock block in sf.blocks)
                         {
@@ -214,7 +214,7 @@ public class SinglePlayerCrushTheFortScenario : SinglePlayerScenario
         }
 
         //Screen Animation.
-        if (!gj)
+        if (!gameCounted)
         {
 
 
@@ -228,7 +228,7 @@ public class SinglePlayerCrushTheFortScenario : SinglePlayerScenario
 
         }
 
-        if (!gj)
+        if (!gameCounted)
         {
             // This runs once at 8 seconds. It sends one type 3 unit, resets the enemy's credits to
             // 3000, clears the warning, and counts the game.
@@ -254,7 +254,7 @@ public class SinglePlayerCrushTheFortScenario : SinglePlayerScenario
 
 
 
-                gj = true;
+                gameCounted = true;
 
                 //Count games
                 PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
@@ -420,17 +420,17 @@ public class SinglePlayerCrushTheFortScenario : SinglePlayerScenario
     {
 
         //Update Death Counts.
-        if (!loss)
+        if (!resultLogged)
         {
             PlayerPrefs.SetInt("enemySoldiersKilled", PlayerPrefs.GetInt("enemySoldiersKilled") + enemySoldiersKilled);
 
-            loss = true;
+            resultLogged = true;
             gameOver = true;
 
             //Count games, unless the 8 second mark has counted this one.
-            if (!gj)
+            if (!gameCounted)
             {
-                gj = true;
+                gameCounted = true;
                 PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
             }
 
@@ -446,16 +446,16 @@ public class SinglePlayerCrushTheFortScenario : SinglePlayerScenario
     public override void logSinglePlayerWin()
     {
         //Update Death Counts.
-        if (!loss)
+        if (!resultLogged)
         {
             PlayerPrefs.SetInt("enemySoldiersKilled", PlayerPrefs.GetInt("enemySoldiersKilled") + enemySoldiersKilled);
-            loss = true;
+            resultLogged = true;
             gameOver = true;
 
             //Count games, unless the 8 second mark has counted this one.
-            if (!gj)
+            if (!gameCounted)
             {
-                gj = true;
+                gameCounted = true;
                 PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
             }
 
