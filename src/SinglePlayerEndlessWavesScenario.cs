@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public class SinglePlayerEndlessWavesScenario : SinglePlayerScenario
 {
-    private bool gi, gj, loss;
+    private bool enemySetUp, gameCounted, loss;
     public float startTimeTick;//We use this instead of Time.time, because time.time doesn't sync across the network unless the scene loads after GameManager.
     private bool AIStarted;
     private bool positionsSet;
@@ -76,7 +76,7 @@ public class SinglePlayerEndlessWavesScenario : SinglePlayerScenario
 
 
             //Spawn an AI.
-            if (!gi)
+            if (!enemySetUp)
             {
                 if (spawners.Length == 2)
                 {
@@ -89,7 +89,7 @@ public class SinglePlayerEndlessWavesScenario : SinglePlayerScenario
                             // controlled but stays idle until 60 seconds have passed.
                             sp.AI = true;
                             sp.gameObject.AddComponent<EnemySpawnerEndlessWavesAI>();
-                            gi = true;
+                            enemySetUp = true;
                             sp.GetComponent<EnemySpawnerEndlessWavesAI>().activeAI = false;
                         }
                         else
@@ -142,11 +142,11 @@ public class SinglePlayerEndlessWavesScenario : SinglePlayerScenario
         {
             txt_Warning.text = "";
         }
-        if (!gj)
+        if (!gameCounted)
         {
             if (Time.time - startTimeTick > 60.0f)
             {
-                gj = true;
+                gameCounted = true;
 
                 //Count games
                 PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
@@ -292,9 +292,9 @@ public class SinglePlayerEndlessWavesScenario : SinglePlayerScenario
                 gameOver = true;
 
                 //Count games, unless the first minute has counted this one.
-                if (!gj)
+                if (!gameCounted)
                 {
-                    gj = true;
+                    gameCounted = true;
                     PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
                 }
 
