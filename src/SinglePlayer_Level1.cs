@@ -176,7 +176,7 @@ public class SinglePlayer_Level1 : SinglePlayerScenario
 			}
 			if (currentStep == 1)
 			{
-				(AISpawner as Spawner).GetComponent<AudioSource>().volume = 0;
+				AISpawner.GetComponent<AudioSource>().volume = 0;
 				
 				// Two enemy soldiers, types 0 and 2, become the "two defenders" that the text in
 				// step 4 mentions. The slots are reopened afterwards in case spawning changed
@@ -244,15 +244,15 @@ public class SinglePlayer_Level1 : SinglePlayerScenario
 				// twice a second at 60 fps rather than flickering every frame.
 				if (Time.frameCount % 30 == 0)
 				{
-					GameObject newgameObjectsFound = GameObject.Find("txt_Credits");
-					Outline mat = newgameObjectsFound.GetComponent<Outline>();
-					if (mat.enabled)
+					GameObject hudElement = GameObject.Find("txt_Credits");
+					Outline outline = hudElement.GetComponent<Outline>();
+					if (outline.enabled)
 					{
-						mat.enabled = false;
+						outline.enabled = false;
 					}
 					else
 					{
-						mat.enabled = true;
+						outline.enabled = true;
 					}
 				}
 			}
@@ -263,15 +263,15 @@ public class SinglePlayer_Level1 : SinglePlayerScenario
 				txt_Tutorial.text = "Credits go up over time based on how many snowforts and snowmen you have.";
 				if (Time.frameCount % 30 == 0)
 				{
-					GameObject newgameObjectsFound = GameObject.Find("txt_Credits");
-					Outline mat = newgameObjectsFound.GetComponent<Outline>();
-					if (mat.enabled)
+					GameObject hudElement = GameObject.Find("txt_Credits");
+					Outline outline = hudElement.GetComponent<Outline>();
+					if (outline.enabled)
 					{
-						mat.enabled = false;
+						outline.enabled = false;
 					}
 					else
 					{
-						mat.enabled = true;
+						outline.enabled = true;
 					}
 				}
 			}
@@ -282,20 +282,20 @@ public class SinglePlayer_Level1 : SinglePlayerScenario
 				txt_Tutorial.text = "This indicator shows the number of soldiers you have and the maximum number of soldiers you can currently field.";
 				if (Time.frameCount % 30 == 0)
 				{
-					GameObject newgameObjectsFound = GameObject.Find("txt_Credits");
-					Outline mat = newgameObjectsFound.GetComponent<Outline>();
+					GameObject hudElement = GameObject.Find("txt_Credits");
+					Outline outline = hudElement.GetComponent<Outline>();
 					// Before blinking the next indicator, the previous highlight is forced back on
 					// so it does not stay stuck in the off state.
-					mat.enabled = true;
-					newgameObjectsFound = GameObject.Find("txt_SoldierCount");
-					mat = newgameObjectsFound.GetComponent<Outline>();
-					if (mat.enabled)
+					outline.enabled = true;
+					hudElement = GameObject.Find("txt_SoldierCount");
+					outline = hudElement.GetComponent<Outline>();
+					if (outline.enabled)
 					{
-						mat.enabled = false;
+						outline.enabled = false;
 					}
 					else
 					{
-						mat.enabled = true;
+						outline.enabled = true;
 					}
 					
 				}
@@ -307,15 +307,15 @@ public class SinglePlayer_Level1 : SinglePlayerScenario
 				txt_Tutorial.text = "The number and size of snowforts determines the maximum number of soldiers that can be brought out at one time. So build and upgrade those snowforts!";
 				if (Time.frameCount % 30 == 0)
 				{
-					GameObject newgameObjectsFound = GameObject.Find("txt_SoldierCount");
-					Outline mat = newgameObjectsFound.GetComponent<Outline>();
-					if (mat.enabled)
+					GameObject hudElement = GameObject.Find("txt_SoldierCount");
+					Outline outline = hudElement.GetComponent<Outline>();
+					if (outline.enabled)
 					{
-						mat.enabled = false;
+						outline.enabled = false;
 					}
 					else
 					{
-						mat.enabled = true;
+						outline.enabled = true;
 					}
 				}
 			}
@@ -326,11 +326,11 @@ public class SinglePlayer_Level1 : SinglePlayerScenario
 				txt_Tutorial.text = "This is your energy bar. Energy goes up over time and is based on the number of snowmen you have made.";
 				if (Time.frameCount % 30 == 0)
 				{
-					GameObject newgameObjectsFound = GameObject.Find("txt_SoldierCount");
-					Outline mat = newgameObjectsFound.GetComponent<Outline>();
-					mat.enabled = true;
-					newgameObjectsFound = GameObject.Find("HUDEnergyBar");
-					Image img = newgameObjectsFound.GetComponent<Image>();
+					GameObject hudElement = GameObject.Find("txt_SoldierCount");
+					Outline outline = hudElement.GetComponent<Outline>();
+					outline.enabled = true;
+					hudElement = GameObject.Find("HUDEnergyBar");
+					Image img = hudElement.GetComponent<Image>();
 					// The pulse toggles on exact colour equality, so the colour written in the
 					// other branch must compare equal to be recognised on the next pass.
 					if (img.color == (Color)new Color32(0,0,0,100))
@@ -341,8 +341,8 @@ public class SinglePlayer_Level1 : SinglePlayerScenario
 					{
 						img.color = new Color32(0,0,0,100);
 					}
-					newgameObjectsFound = GameObject.Find("CurrentEnergy");
-					img = newgameObjectsFound.GetComponent<Image>();
+					hudElement = GameObject.Find("CurrentEnergy");
+					img = hudElement.GetComponent<Image>();
 					// This one toggles between cyan (135,225,255) and white; step 106 restores
 					// cyan and the dark bar colour.
 					if (img.color == (Color)new Color32(135,225,255,255))
@@ -362,11 +362,11 @@ public class SinglePlayer_Level1 : SinglePlayerScenario
 				txt_Tutorial.text = "Energy can be used for a number of special abilities.";
 				if (Time.frameCount % 30 == 0)
 				{
-					GameObject newgameObjectsFound = GameObject.Find("HUDEnergyBar");
-					Image img = newgameObjectsFound.GetComponent<Image>();
+					GameObject hudElement = GameObject.Find("HUDEnergyBar");
+					Image img = hudElement.GetComponent<Image>();
 					img.color = new Color32(0,0,0,100);
-					newgameObjectsFound = GameObject.Find("CurrentEnergy");
-					img = newgameObjectsFound.GetComponent<Image>();
+					hudElement = GameObject.Find("CurrentEnergy");
+					img = hudElement.GetComponent<Image>();
 					img.color = new Color32(135,225,255,255);
 				}
 				// Step 106 jumps straight to 109, and no branch here handles 107 through 110. Only
