@@ -72,14 +72,14 @@ public class SinglePlayer_Level2 : SinglePlayerScenario {
 		if(!AISet){
 			Spawner[] spawners = FindObjectsOfType(typeof(Spawner)) as Spawner[];
 			if(spawners.Length == 2){
-				foreach(Spawner builder in spawners){
-					if(builder.faction == 1){
-						builder.AI = true;
+				foreach(Spawner spawner in spawners){
+					if(spawner.faction == 1){
+						spawner.AI = true;
 						// The AI component is added inactive so the enemy does nothing during the
 						// scripted steps. Step 14 turns it on.
-						builder.gameObject.AddComponent<EnemySpawnerAI>();
+						spawner.gameObject.AddComponent<EnemySpawnerAI>();
 						AISet = true;
-						builder.gameObject.GetComponent<EnemySpawnerAI>().activeAI = false;
+						spawner.gameObject.GetComponent<EnemySpawnerAI>().activeAI = false;
 					}
 				}
 			}
@@ -87,9 +87,9 @@ public class SinglePlayer_Level2 : SinglePlayerScenario {
 		// The player's spawner may appear after Start, so it is looked up each frame until found.
 		if(playerSpawner == null){
 			Spawner[] spawners = FindObjectsOfType(typeof(Spawner)) as Spawner[];
-			foreach(Spawner builder in spawners){
-				if(builder.faction == 0){
-					playerSpawner = builder;	
+			foreach(Spawner spawner in spawners){
+				if(spawner.faction == 0){
+					playerSpawner = spawner;	
 				}
 			}	
 		}
@@ -323,10 +323,10 @@ public class SinglePlayer_Level2 : SinglePlayerScenario {
 				
 				
 				Spawner[] spawners = FindObjectsOfType(typeof(Spawner)) as Spawner[];
-				foreach(Spawner builder in spawners){
-					if(builder.faction == 1){
-						builder.gameObject.GetComponent<EnemySpawnerAI>().activeAI = true;	
-						builder.gameObject.GetComponent<EnemySpawnerAI>().allowCatapults = false;
+				foreach(Spawner spawner in spawners){
+					if(spawner.faction == 1){
+						spawner.gameObject.GetComponent<EnemySpawnerAI>().activeAI = true;	
+						spawner.gameObject.GetComponent<EnemySpawnerAI>().allowCatapults = false;
 					}
 				}
 				
