@@ -36,14 +36,14 @@ public class SinglePlayer_Level3 : SinglePlayerScenario
 
         // The spawned player prefab becomes the opponent; Update later turns the faction 1 spawner
         // into the AI once two spawners exist.
-        GameObject temp = Instantiate(currentNetworkManager.playerPrefab, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
-        NetworkServer.Spawn(temp);
-        temp.GetComponent<Spawner>().Networkfaction = 1;
-        temp.GetComponent<Spawner>().AI = false;
-        temp.GetComponent<Spawner>().Networkcredits = 2000;
+        GameObject AIplayer = Instantiate(currentNetworkManager.playerPrefab, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
+        NetworkServer.Spawn(AIplayer);
+        AIplayer.GetComponent<Spawner>().Networkfaction = 1;
+        AIplayer.GetComponent<Spawner>().AI = false;
+        AIplayer.GetComponent<Spawner>().Networkcredits = 2000;
         // The player's tooltip setting is read before Update starts forcing it to 0 every frame.
         prevToolTipSetting = PlayerPrefs.GetInt("showToolTips");
-        AISpawner = temp.GetComponent<Spawner>();
+        AISpawner = AIplayer.GetComponent<Spawner>();
 
     }
 
@@ -193,23 +193,23 @@ public class SinglePlayer_Level3 : SinglePlayerScenario
                 playerSpawner.transform.position = new Vector3(-36, playerSpawner.transform.position.y, playerSpawner.transform.position.z);
                 // In every AI fort only slots 0 and 1 are open; steps up to 10 apply this again
                 // each frame, so it also covers the fort placed below.
-                foreach (SnowFort temp in AISpawner.spawnedSnowForts)
+                foreach (SnowFort fort in AISpawner.spawnedSnowForts)
                 {
-                    temp.slots[0].Networkclosed = false;
-                    temp.slots[1].Networkclosed = false;
-                    temp.slots[2].Networkclosed = true;
-                    temp.slots[3].Networkclosed = true;
+                    fort.slots[0].Networkclosed = false;
+                    fort.slots[1].Networkclosed = false;
+                    fort.slots[2].Networkclosed = true;
+                    fort.slots[3].Networkclosed = true;
                 }
 
                 SnowFort cFort = (SnowFort)AISpawner.spawnedSnowForts[0];
-                GameObject temp2 = Instantiate(AISpawner.fortPrefab, new Vector3(0, 0, -10), new Quaternion(0, 0, 0, 0));
-                SnowFort testFort = temp2.GetComponent<SnowFort>();
-                testFort.GetComponent<SnowFort>().Networkfaction = AISpawner.faction;
+                GameObject fortObject = Instantiate(AISpawner.fortPrefab, new Vector3(0, 0, -10), new Quaternion(0, 0, 0, 0));
+                SnowFort newFort = fortObject.GetComponent<SnowFort>();
+                newFort.GetComponent<SnowFort>().Networkfaction = AISpawner.faction;
                 // placeFort(true) uses the spawner's selection and placing flags, so both are set
                 // before the call.
-                AISpawner.currentSelection = temp2;
+                AISpawner.currentSelection = fortObject;
                 AISpawner.placing = true;
-                testFort.NetworkcurrentPosition = new Vector3(0, AISpawner.transform.position.y, -10);
+                newFort.NetworkcurrentPosition = new Vector3(0, AISpawner.transform.position.y, -10);
                 AISpawner.placeFort(true);
                 camera_Main.maxX = 25;
                 currentStep++;
@@ -217,12 +217,12 @@ public class SinglePlayer_Level3 : SinglePlayerScenario
             if (currentStep <= 10)
             {
                 btn_PathController.interactable = false;
-                foreach (SnowFort temp in AISpawner.spawnedSnowForts)
+                foreach (SnowFort fort in AISpawner.spawnedSnowForts)
                 {
-                    temp.slots[0].Networkclosed = false;
-                    temp.slots[1].Networkclosed = false;
-                    temp.slots[2].Networkclosed = true;
-                    temp.slots[3].Networkclosed = true;
+                    fort.slots[0].Networkclosed = false;
+                    fort.slots[1].Networkclosed = false;
+                    fort.slots[2].Networkclosed = true;
+                    fort.slots[3].Networkclosed = true;
                 }
             }
             // Step 1 spawns two AI soldiers of type 0 and one player soldier of type 1; the
@@ -340,11 +340,11 @@ public class SinglePlayer_Level3 : SinglePlayerScenario
                 btn_PathController.interactable = true;
                 hideContinueButton();
 
-                GameObject temp2 = GameObject.Find("pathControlStartMarker0-0");
-                if (temp2 != null)
+                GameObject marker = GameObject.Find("pathControlStartMarker0-0");
+                if (marker != null)
                 {
-                    if (temp2.GetComponent<PathControlBoundaryMarker>() != null &&
-                   temp2.GetComponent<PathControlBoundaryMarker>().currentDirection == PathControlBoundaryMarker.Direction.UP)
+                    if (marker.GetComponent<PathControlBoundaryMarker>() != null &&
+                   marker.GetComponent<PathControlBoundaryMarker>().currentDirection == PathControlBoundaryMarker.Direction.UP)
                     {
 
                         currentStep = 15;
@@ -364,11 +364,11 @@ public class SinglePlayer_Level3 : SinglePlayerScenario
 
                 // spawnedSoldiers[0] is the builder. When it passes x -22 the panel returns, and
                 // currentLane shows whether it took the other route.
-                Soldier testSoldier = (Soldier)playerSpawner.spawnedSoldiers[0];
-                if (testSoldier.currentPosition.x > -22)
+                Soldier builder = (Soldier)playerSpawner.spawnedSoldiers[0];
+                if (builder.currentPosition.x > -22)
                 {
                     pnl_Tutorial.gameObject.SetActive(true);
-                    if (testSoldier.currentLane != 0)
+                    if (builder.currentLane != 0)
                     {
                         txt_Tutorial.text = "Looks like that builder will make it.  Let's speed things up, there's a rocket sled available. Send it and it'll quickly bring that builder forward.";
                     }
@@ -431,14 +431,14 @@ public class SinglePlayer_Level3 : SinglePlayerScenario
                 if (AISpawner.spawnedSnowForts.Count <= 1)
                 {
                     PlayerPrefs.SetInt("SP_Level3Completed", 1);
-                    foreach (SnowFort temp in AISpawner.spawnedSnowForts)
+                    foreach (SnowFort fort in AISpawner.spawnedSnowForts)
                     {
-                        temp.destroy();
+                        fort.destroy();
                     }
-                    foreach (Soldier temp in AISpawner.spawnedSoldiers)
+                    foreach (Soldier soldier in AISpawner.spawnedSoldiers)
                     {
-                        if(temp!=null)
-                         temp.Networkhealth = 0;
+                        if(soldier!=null)
+                         soldier.Networkhealth = 0;
                     }
 
                     Social.ReportProgress(achievementID, 100.0, (success) => { });
@@ -448,9 +448,9 @@ public class SinglePlayer_Level3 : SinglePlayerScenario
                 // soldier, so losing the builder, or spawning more soldiers, ends in loss.
                 if (playerSpawner.spawnedSoldiers.Count != 1)
                 {
-                    foreach (SnowFort temp in playerSpawner.spawnedSnowForts)
+                    foreach (SnowFort fort in playerSpawner.spawnedSnowForts)
                     {
-                        temp.destroy();
+                        fort.destroy();
                     }
                 }
             }
