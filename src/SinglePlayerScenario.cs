@@ -263,8 +263,8 @@ public class SinglePlayerScenario : NetworkBehaviour {
 		// All the minutes the game took, whole hours included.
 		int minutes = (int)difference.TotalMinutes;
 		int playerCredits = 0;
-		int startingBase = 0;
-		int remainingBase = 0;
+		int snowmenAndForts = 0;
+		int creditThousands = 0;
 		int basePoints = 0;
 
 
@@ -305,14 +305,14 @@ public class SinglePlayerScenario : NetworkBehaviour {
 			{
 				playerCredits = _spawner.credits;
 				// Forts and snowmen of the faction-0 Spawner are worth 2 points each.
-				startingBase = _spawner.spawnedSnowForts.Count + _spawner.spawnedSnowmen.Count;
+				snowmenAndForts = _spawner.spawnedSnowForts.Count + _spawner.spawnedSnowmen.Count;
 			}
 		}
 
 		//Base Health Points		
-		basePoints = startingBase*2; 
+		basePoints = snowmenAndForts*2; 
 		
-		remainingBase = Mathf.RoundToInt(playerCredits/1000);
+		creditThousands = Mathf.RoundToInt(playerCredits/1000);
 		
 		// The +1 terms keep the ratio defined when no soldiers have been killed; with no kills the
 		// ratio is 1.
