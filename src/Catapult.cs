@@ -25,11 +25,11 @@ public class Catapult : Soldier {
 			if(spawner.faction == faction){
 				// activeRelics is a comma list of ids; the first matching id sets walkForce and
 				// ends the search for that spawner.
-				foreach(string prid in spawner.activeRelics.Split(',')){
-					if(prid == "4"){//speed boost
+				foreach(string relic in spawner.activeRelics.Split(',')){
+					if(relic == "4"){//speed boost
 						walkForce = 0.9f;
 						break;
-					}else if(prid == "400"){//speed boost
+					}else if(relic == "400"){//speed boost
 						walkForce = 1.0f;
 						break;
 					}
@@ -280,20 +280,20 @@ public class Catapult : Soldier {
 					}
 				}
 			} 
-			GameObject soldier = getNearestEnemyOrStructure ();
-			if (soldier != null) {
+			GameObject target = getNearestEnemyOrStructure ();
+			if (target != null) {
 				// Attacks only targets within 125% of throwingPower in x, a wider window than the
 				// range check that set attacking.
-				if (Mathf.Abs (soldier.transform.position.x - transform.position.x) < throwingPower * 1.25) {
+				if (Mathf.Abs (target.transform.position.x - transform.position.x) < throwingPower * 1.25) {
 					Vector3 startPosition = transform.position;
 					if (faction == 1) {
 						startPosition = new Vector3 (transform.position.x + 2, transform.position.y, transform.position.z);
 					}
-					Vector3 targetLocation = new Vector3 ((soldier.transform.position.x + Random.Range (-2.0f, 2.0f)), (soldier.transform.position.y + 2), soldier.transform.position.z);
+					Vector3 targetLocation = new Vector3 ((target.transform.position.x + Random.Range (-2.0f, 2.0f)), (target.transform.position.y + 2), target.transform.position.z);
 					// Soldiers are aimed 2 above their origin with ±2 spread; anything without a
 					// Soldier component is aimed at its origin with ±2.5 spread.
-					if (soldier.GetComponent<Soldier> () == null) {
-						targetLocation = new Vector3 ((soldier.transform.position.x + Random.Range (-2.5f, 2.5f)), (soldier.transform.position.y), soldier.transform.position.z);
+					if (target.GetComponent<Soldier> () == null) {
+						targetLocation = new Vector3 ((target.transform.position.x + Random.Range (-2.5f, 2.5f)), (target.transform.position.y), target.transform.position.z);
 					}
 					ammunition.lane = currentLane;
 					ammunition.startPosition = getDescendant (transform, "Ammo").transform.position;
@@ -378,40 +378,40 @@ public class Catapult : Soldier {
 	}
 
 	public GameObject getNearestEnemyOrStructure(){
-		GameObject soldier = null;
+		GameObject target = null;
 		// Markers are looked up per faction by tag; with none found, checkAttackSiteLine never
 		// passes a target from lane 1 to a lower lane.
 		GameObject[] minRangeMarkers = GameObject.FindGameObjectsWithTag("highGroundTargetMinimumLimit_Faction" + faction);
 		foreach(Spawner spawner in spawners){
 			if(spawner.faction != faction){
-				foreach(Soldier solider in spawner.spawnedSoldiers){
-					if (solider != null && solider != this && solider.faction != faction && checkAttackSiteLine (solider, minRangeMarkers)) {
+				foreach(Soldier soldier in spawner.spawnedSoldiers){
+					if (soldier != null && soldier != this && soldier.faction != faction && checkAttackSiteLine (soldier, minRangeMarkers)) {
 						// The first live target in front becomes the candidate, and after that
 						// only nearer ones in the same lane replace it.
-						if (!soldier && solider != null && solider.health > 0) {
-							if (faction == 0 && solider.transform.position.x > transform.position.x || faction == 1 && solider.transform.position.x < transform.position.x) {
-								soldier = solider.gameObject;
+						if (!target && soldier != null && soldier.health > 0) {
+							if (faction == 0 && soldier.transform.position.x > transform.position.x || faction == 1 && soldier.transform.position.x < transform.position.x) {
+								target = soldier.gameObject;
 							}
 						}
-						if (soldier != null && solider != null && solider.health > 0) {
-							if (Mathf.Abs (solider.currentLane - currentLane) < 1) {
-								if ((faction == 0 && solider.transform.position.x > transform.position.x) || (faction == 1 && solider.transform.position.x < transform.position.x)) {
-									if (Vector3.Distance (solider.gameObject.transform.position, transform.position) < Vector3.Distance (soldier.transform.position, transform.position)) {
-										soldier = solider.gameObject;
+						if (target != null && soldier != null && soldier.health > 0) {
+							if (Mathf.Abs (soldier.currentLane - currentLane) < 1) {
+								if ((faction == 0 && soldier.transform.position.x > transform.position.x) || (faction == 1 && soldier.transform.position.x < transform.position.x)) {
+									if (Vector3.Distance (soldier.gameObject.transform.position, transform.position) < Vector3.Distance (target.transform.position, transform.position)) {
+										target = soldier.gameObject;
 									}
 								}
 							}
 						}
 					}
 				}
-				if (soldier == null) {
-					soldier = null;
-				} else if (Mathf.Abs (soldier.transform.position.x - transform.position.x) > throwingPower * 1.25) {
-					soldier = null;
+				if (target == null) {
+					target = null;
+				} else if (Mathf.Abs (target.transform.position.x - transform.position.x) > throwingPower * 1.25) {
+					target = null;
 				}
 				// Structures are considered only when no soldier qualifies, so soldiers always
 				// take priority.
-				if (soldier == null) {
+				if (target == null) {
 					List<GameObject> structures = new List<GameObject> ();
 					foreach (SnowFort snowFort in spawner.spawnedSnowForts) {
 						if (snowFort != null && snowFort.faction != faction && Mathf.Abs (snowFort.currentLane - currentLane) < 1 && snowFort.built) {
@@ -427,15 +427,15 @@ public class Catapult : Soldier {
 					}
 					foreach (GameObject structure in structures) {
 						if (structure != null) {
-							if (soldier == null) {
+							if (target == null) {
 								if (faction == 0 && structure.transform.position.x > transform.position.x || faction == 1 && structure.transform.position.x < transform.position.x) {
-									soldier = structure;
+									target = structure;
 								}
 							} 
-							if (soldier != null) {
+							if (target != null) {
 								if ((faction == 0 && structure.transform.position.x > transform.position.x) || (faction == 1 && structure.transform.position.x < transform.position.x)) {
-									if (Vector3.Distance (structure.transform.position, transform.position) < Vector3.Distance (soldier.transform.position, transform.position)) {
-										soldier = structure;
+									if (Vector3.Distance (structure.transform.position, transform.position) < Vector3.Distance (target.transform.position, transform.position)) {
+										target = structure;
 									}
 								}
 							}
@@ -444,7 +444,7 @@ public class Catapult : Soldier {
 				}
 			}
 		}
-		return soldier;
+		return target;
 	}
 
 	//Signed angle when viewed from normal to v1->v2
