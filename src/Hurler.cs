@@ -371,7 +371,7 @@ public class Hurler : Soldier {
 						// Horizontal distance is shortened by the height gap: standing 2 units
 						// above a target 10 units away gives 10 - 2 = 8, so higher ground extends
 						// reach.
-						float hypotenuse = difference.magnitude - (transform.position.y - enemy.transform.position.y);
+						float distance = difference.magnitude - (transform.position.y - enemy.transform.position.y);
 						// Only the sign of x is used, so the horizontal offset is normalized, not
 						// divided by the height-adjusted value, which can be zero or negative.
 						Vector3 direction = difference.normalized; 
@@ -381,7 +381,7 @@ public class Hurler : Soldier {
 						float searchRadius = throwingPower * 1.1f;
 						if(inSlot == true){ searchRadius = throwingPower * 1.25f; }
 						
-						if(hypotenuse < searchRadius){ //Target is close enoguh
+						if(distance < searchRadius){ //Target is close enoguh
 							
 							
 							// Faction 0 only targets enemies to its right and faction 1 only to
@@ -573,14 +573,14 @@ public class Hurler : Soldier {
 						if(enemy != null && Mathf.Abs(enemy.currentPosition.x - currentPosition.x) < 10f){
 							
 
-							foreach(SnowBlock c in enemy.blocks){
+							foreach(SnowBlock block in enemy.blocks){
 
-								if(Vector2.Distance(c.transform.position, obstacleDestroyingContact.transform.position) < 2.25f){
+								if(Vector2.Distance(block.transform.position, obstacleDestroyingContact.transform.position) < 2.25f){
 
 
 									// Each kick removes 0 or 1 plus the wingedBoots bonus;
 									// Random.Range with integers excludes the upper bound of 2.
-									c.health = c.health - (Random.Range(0,2) + wingedBoots);
+									block.health = block.health - (Random.Range(0,2) + wingedBoots);
 									hit = true;
 
 								}
@@ -601,20 +601,20 @@ public class Hurler : Soldier {
 
 
 
-							if(Vector2.Distance(((Vector2)enemy.top.block.transform.position), ((Vector2)obstacleDestroyingContact.transform.position)) < 3f){
+							if(Vector2.Distance(enemy.top.block.transform.position, obstacleDestroyingContact.transform.position) < 3f){
 
 								enemy.top.health = enemy.top.health -  (Random.Range(0,2) + wingedBoots);
 								hit = true;
 
 							}
 							
-							if(Vector2.Distance(((Vector2)enemy.middle.block.transform.position), ((Vector2)obstacleDestroyingContact.transform.position )) < 3f){
+							if(Vector2.Distance(enemy.middle.block.transform.position, obstacleDestroyingContact.transform.position) < 3f){
 
 								enemy.middle.health = enemy.middle.health -  (Random.Range(0,2) + wingedBoots);
 								hit = true;
 
 							}
-							if(Vector2.Distance(((Vector2)enemy.bottom.block.transform.position), ((Vector2)obstacleDestroyingContact.transform.position)) < 3f){
+							if(Vector2.Distance(enemy.bottom.block.transform.position, obstacleDestroyingContact.transform.position) < 3f){
 
 								enemy.bottom.health = enemy.bottom.health -  (Random.Range(0,2) + wingedBoots);
 								hit = true;
@@ -634,14 +634,14 @@ public class Hurler : Soldier {
 							
 							
 							
-							if(Vector2.Distance(((Vector2)enemy.top.block.transform.position), ((Vector2)obstacleDestroyingContact.transform.position)) < 3f){
+							if(Vector2.Distance(enemy.top.block.transform.position, obstacleDestroyingContact.transform.position) < 3f){
 								
 								enemy.top.health = enemy.top.health - (Random.Range(0,2) + wingedBoots);
 								hit = true;
 
 							}
 							
-							if(Vector2.Distance(((Vector2)enemy.bottom.block.transform.position), ((Vector2)obstacleDestroyingContact.transform.position)) < 3f){
+							if(Vector2.Distance(enemy.bottom.block.transform.position, obstacleDestroyingContact.transform.position) < 3f){
 								
 								enemy.bottom.health = enemy.bottom.health - (Random.Range(0,2) + wingedBoots);
 								hit = true;
@@ -679,7 +679,7 @@ public class Hurler : Soldier {
 
 
 
-		GameObject darts = Instantiate((GameObject)snowImpactPrefab, obstacleDestroyingContact.transform.position, obstacleDestroyingContact.transform.rotation);
+		GameObject snowImpact = Instantiate(snowImpactPrefab, obstacleDestroyingContact.transform.position, obstacleDestroyingContact.transform.rotation);
 
 
 
