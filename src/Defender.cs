@@ -17,7 +17,7 @@ public class Defender : Soldier
     /// Relic tier applied in setFaction: 0 means none, 1 is relic "1" and 2 is relic "100". It
     /// raises throwing range and launch speed, but only while in a slot.
     /// </summary>
-    private int buffed;
+    private int relicTier;
 
     private void Start()
     {
@@ -111,7 +111,7 @@ public class Defender : Soldier
                     {
                         throwingPower = Random.Range(10f, 12f);
                         walkForce = 1f;
-                        buffed = 1;
+                        relicTier = 1;
                     }
                     else
                     if (stringRelic == "100")
@@ -120,7 +120,7 @@ public class Defender : Soldier
                         walkForce = 1.1f;
                         // Tier 2 sets the ammo cap to exactly 2 rather than adding to it.
                         maxAmmo = 2;
-                        buffed = 2;
+                        relicTier = 2;
                     }
                 }
             }
@@ -412,11 +412,11 @@ public class Defender : Soldier
                         if (inSlot)
                         {
                             throwingFactor = (this.throwingPower * 1.25f);
-                            if (buffed == 1)
+                            if (relicTier == 1)
                             {
                                 throwingFactor = (this.throwingPower * 1.3f);
                             }
-                            if (buffed == 2)
+                            if (relicTier == 2)
                             {
                                 throwingFactor = (this.throwingPower * 1.5f);
                             }
@@ -494,29 +494,29 @@ public class Defender : Soldier
 
                     float distance = Vector3.Distance(targetPos, srcPos); // distance between 2 points, used to adjust the angle
                     Vector3 normal = Vector3.Cross(targetPos - srcPos, Vector3.up);
-                    // Aim ratio = distance / (adHeight − height drop). With power 10, adHeight is
+                    // Aim ratio = distance / (throwPower − height drop). With power 10, throwPower is
                     // 11.5. A target 9 away at equal height gives 9 / 11.5 ≈ 0.78, which adds 2 to
                     // 5 units of lift to the aim point.
-                    float adHeight = (throwingPower * 1.15f);
+                    float throwPower = (throwingPower * 1.15f);
 
                     if (inSlot)
                     {
-                        adHeight *= 1.33f;
+                        throwPower *= 1.33f;
                     }
 
-                    if ((distance / (adHeight - (srcPos.y - targetPos.y))) > 0.9)
+                    if ((distance / (throwPower - (srcPos.y - targetPos.y))) > 0.9)
                     {
                         targetPos += Vector3.up * Random.Range(3f, 7f);
                     }
-                    else if ((distance / (adHeight - (srcPos.y - targetPos.y))) > 0.75)
+                    else if ((distance / (throwPower - (srcPos.y - targetPos.y))) > 0.75)
                     {
                         targetPos += Vector3.up * Random.Range(2f, 5f);
                     }
-                    else if ((distance / (adHeight - (srcPos.y - targetPos.y))) > 0.5)
+                    else if ((distance / (throwPower - (srcPos.y - targetPos.y))) > 0.5)
                     {
                         targetPos += Vector3.up * Random.Range(2.5f, 3.5f);
                     }
-                    else if ((distance / (adHeight - (srcPos.y - targetPos.y))) > 0.33)
+                    else if ((distance / (throwPower - (srcPos.y - targetPos.y))) > 0.33)
                     {
                         targetPos += Vector3.up * Random.Range(2f, 3f);
                     }
@@ -525,20 +525,20 @@ public class Defender : Soldier
                         targetPos += Vector3.up * Random.Range(1f, 2f);
                     }
 
-                    float heightGain = (adHeight - (srcPos.y - targetPos.y) * 0.5f); // to make the ball reach higher if target is lower than defender
+                    float heightGain = (throwPower - (srcPos.y - targetPos.y) * 0.5f); // to make the ball reach higher if target is lower than defender
 
-                    float v0Min = (adHeight * 0.9f);
-                    float v0Max = (adHeight * 1.1f);
+                    float v0Min = (throwPower * 0.9f);
+                    float v0Max = (throwPower * 1.1f);
 
                     if (inSlot)
                     {
-                        if (buffed == 1)
+                        if (relicTier == 1)
                         {
-                            v0Max = (adHeight * 1.2f);
+                            v0Max = (throwPower * 1.2f);
                         }
-                        if (buffed == 2)
+                        if (relicTier == 2)
                         {
-                            v0Max = (adHeight * 1.35f);
+                            v0Max = (throwPower * 1.35f);
                         }
                     }
 
@@ -554,7 +554,7 @@ public class Defender : Soldier
 
                     this.ammunition.startPosition = getDescendant(transform, "gloveF").transform.position;
                     this.ammunition.direction = dir;
-                    this.ammunition.power = adHeight;
+                    this.ammunition.power = throwPower;
                     this.ammunition.faction = this.faction;
                     this.ammunition.CallRpc_SetInitialLaunch();
                     // The lane is assigned after the launch RPC is sent.
