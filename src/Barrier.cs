@@ -91,7 +91,7 @@ public partial class Barrier : NetworkBehaviour
             {
                 // The barrier counts as built unless the top block is active and below 75% of its
                 // max health.
-                bool isNotBuilt = true;
+                bool isBuilt = true;
                 SnowBlock topScript1 = top.GetComponent<SnowBlock>();
 
                 setFaction(faction);
@@ -99,10 +99,10 @@ public partial class Barrier : NetworkBehaviour
 
                 if (topScript1.active && topScript1.health < (topScript1.maxHealth * 0.75f))
                 {
-                    isNotBuilt = false;
+                    isBuilt = false;
                 }
 
-                built = isNotBuilt;
+                built = isBuilt;
 
                 SnowBlock topScript = top.GetComponent<SnowBlock>();
                 SnowBlock bottomScript = bottom.GetComponent<SnowBlock>();
@@ -207,7 +207,7 @@ public partial class Barrier : NetworkBehaviour
     public void setPosition(Vector3 pos) {
 
         // Casts 50 units down from the cursor's world point.
-        Vector2 mousepos = (Vector2)Camera.main.ScreenToWorldPoint(pos);
+        Vector2 mousepos = Camera.main.ScreenToWorldPoint(pos);
         RaycastHit2D[] hit = Physics2D.RaycastAll(new Vector2(mousepos.x, mousepos.y), Vector2.down, 50f);
 
         foreach (RaycastHit2D h in hit)
