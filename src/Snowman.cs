@@ -94,7 +94,7 @@ public class Snowman : NetworkBehaviour {
 		// While unplaced the snowman tracks the pointer each frame; setFaction runs first so the
 		// yellow placeholder tint is back before an invalid spot greys it.
 		if(!placed) {
-			Vector2 mousePos = (Vector2)Input.mousePosition;
+			Vector2 mousePos = Input.mousePosition;
 			//adjust position of snowman
 			setFaction(faction);
 			setPosition(mousePos);
@@ -109,15 +109,15 @@ public class Snowman : NetworkBehaviour {
 		} else {
 			// Runs once every 10 frames to cut the cost of GetComponent and the colour resets.
 			if(placed && top != null && middle != null && bottom != null && Time.frameCount % 10 == 0) {
-				bool defaultActiveState = true;
+				bool isBuilt = true;
 				SnowBlock topSB = top.GetComponent<SnowBlock>();
 				setFaction(faction);
 				// The snowman counts as built only while an active top block keeps at least 75%
 				// health; e.g. max 100 needs 75 or more.
 				if(topSB.active && topSB.health < topSB.maxHealth * 0.75f) {
-					defaultActiveState = false;
+					isBuilt = false;
 				}
-				built = defaultActiveState; 
+				built = isBuilt; 
 
 				SnowBlock topBlock = top.GetComponent<SnowBlock>();
 				SnowBlock middleBlock = middle.GetComponent<SnowBlock>();
@@ -299,7 +299,7 @@ public class Snowman : NetworkBehaviour {
 	public void setPosition(Vector3 pos) {
 		// Casts straight down up to 50 units from the pointer's world point; a NoConstructionZone
 		// hit moves the snowman but keeps looking for ground.
-		Vector2 mousePos = (Vector2)Camera.main.ScreenToWorldPoint(pos);
+		Vector2 mousePos = Camera.main.ScreenToWorldPoint(pos);
 		RaycastHit2D[] hits = Physics2D.RaycastAll(new Vector2(mousePos.x,mousePos.y), Vector2.down, 50f);
 		foreach (RaycastHit2D hit in hits) {
 			//can't build here floating rock
@@ -330,11 +330,11 @@ public class Snowman : NetworkBehaviour {
 	public void setPositionAI(Vector3 pos, int lane) {
 		// For lane 1 the cast starts at y 50 and reaches 100 units so it can land on the upper
 		// ground.
-		Vector2 mousePos = new Vector2(pos.x, pos.y);
+		Vector2 checkPos = new Vector2(pos.x, pos.y);
 		if(lane == 1) {
-			mousePos.y = 50f;
+			checkPos.y = 50f;
 		}
-		RaycastHit2D[] hits = Physics2D.RaycastAll(new Vector2(mousePos.x,mousePos.y), Vector2.down, 100f);
+		RaycastHit2D[] hits = Physics2D.RaycastAll(new Vector2(checkPos.x,checkPos.y), Vector2.down, 100f);
 		foreach (RaycastHit2D hit in hits) {
 			//can't build here floating rock
 			if (hit.transform.tag == "NoConstructionZone") {
@@ -456,9 +456,9 @@ public class Snowman : NetworkBehaviour {
 
 	private Transform[] getChildren(Transform t) {
 		ArrayList list = new ArrayList();
-		foreach(Transform childChild in t) {
-			list.Add(childChild);
-			list.AddRange(getChildren(childChild));
+		foreach(Transform child in t) {
+			list.Add(child);
+			list.AddRange(getChildren(child));
 		}
 		Transform[] childrenArray = new Transform[list.Count];
 		list.CopyTo(childrenArray);
@@ -475,10 +475,10 @@ public class Snowman : NetworkBehaviour {
 			Spawner[] spawners = (Spawner[])FindObjectsOfType(typeof(Spawner));
 			foreach(Spawner spawner in spawners) {
 				if(spawner.isLocalPlayer) {
-					foreach(Soldier child in spawner.spawnedSoldiers) {
+					foreach(Soldier soldier in spawner.spawnedSoldiers) {
 						// If one of the local player's soldiers is within 0.5 units, the hover is
 						// taken as aimed at that soldier.
-						if(Mathf.Abs(child.transform.position.x - transform.position.x) < 0.5) {
+						if(Mathf.Abs(soldier.transform.position.x - transform.position.x) < 0.5) {
 							pressedSelf = true;
 							break;
 						} 
