@@ -93,11 +93,11 @@ public class SnowFort : NetworkBehaviour
         {
             block.GetComponentInChildren<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
         }
-        foreach (Transform q in list)
+        foreach (Transform child in list)
         {
-            if (q.name == "Blocks")
+            if (child.name == "Blocks")
             {
-                q.localPosition = new Vector3(q.localPosition.x, 0.5f, q.localPosition.z);
+                child.localPosition = new Vector3(child.localPosition.x, 0.5f, child.localPosition.z);
                 break;
             }
         }
@@ -194,10 +194,10 @@ public class SnowFort : NetworkBehaviour
             blocks[9].active = true;
             blocks[9].faction = faction;
             blocks[9].currentLane = Mathf.RoundToInt(currentLane);
-            foreach (SnowBlock q in blocks)
+            foreach (SnowBlock snowBlock in blocks)
             {
-                q.health = 0f;
-                q.GetComponentInChildren<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionY;
+                snowBlock.health = 0f;
+                snowBlock.GetComponentInChildren<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionY;
             }
         }
     }
@@ -362,10 +362,10 @@ public class SnowFort : NetworkBehaviour
             blocks[17].currentLane = Mathf.RoundToInt(currentLane);
             // Every block starts at zero health with its Y position frozen, so the fort begins as
             // an unbuilt outline.
-            foreach (SnowBlock q in blocks)
+            foreach (SnowBlock snowBlock in blocks)
             {
-                q.health = 0f;
-                q.GetComponentInChildren<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionY;
+                snowBlock.health = 0f;
+                snowBlock.GetComponentInChildren<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionY;
             }
             // Assigning FreezeRotation one second later replaces the FreezePositionY set just
             // above, so blocks stop being pinned vertically but can no longer rotate.
@@ -415,9 +415,9 @@ public class SnowFort : NetworkBehaviour
             if (!placed)
             {
                 flag.SetActive(false);
-                Vector2 temp = Input.mousePosition;
+                Vector2 mousePos = Input.mousePosition;
                 setFaction(faction);
-                setPosition(temp);
+                setPosition(mousePos);
                 // While the fort follows the cursor, its placeholders turn translucent grey where
                 // it cannot be built and yellow where it can.
                 if (!checkIfValidBuildPosition())
@@ -445,7 +445,7 @@ public class SnowFort : NetworkBehaviour
             {
                 // The fort counts as built only when every active, non-null block is built.
                 // Inactive upper-level blocks do not hold it back.
-                bool updated = true;
+                bool allBuilt = true;
                 if (slots[0] != null)
                     slots[0].GetComponent<SnowFortSlot>().active = false;
                 if (slots[1] != null)
@@ -460,17 +460,17 @@ public class SnowFort : NetworkBehaviour
                     {
                         if (block.active && !block.built)
                         {
-                            updated = false;
+                            allBuilt = false;
                         }
                     }
                 }
-                if (updated)
+                if (allBuilt)
                 {
                     setBuilt();
                 }
                 // This is written on every step until the fort is built, so a block that is still
                 // unbuilt keeps it false.
-                built = updated;
+                built = allBuilt;
             }
             // Time.time minus timeSinceLevelLoad is the moment the current scene loaded. While
             // that moment is under 10 s, this block re-pins every block and slot to its layout
@@ -532,15 +532,15 @@ public class SnowFort : NetworkBehaviour
             flag.GetComponent<SpriteRenderer>().sortingLayerName = "Midbackground";
         }
         SpriteRenderer[] list = flag.GetComponentsInChildren<SpriteRenderer>();
-        foreach (SpriteRenderer q in list)
+        foreach (SpriteRenderer sprite in list)
         {
             if (currentLane == 0)
             {
-                q.sortingLayerName = "Midforeground";
+                sprite.sortingLayerName = "Midforeground";
             }
             else
             {
-                q.sortingLayerName = "Midbackground";
+                sprite.sortingLayerName = "Midbackground";
             }
         }
         // The slot count grows with level: two slots at level 1, a third at level 2 and the fourth
@@ -594,8 +594,8 @@ public class SnowFort : NetworkBehaviour
     /// </summary>
     public void setPosition(Vector3 pos)
     {
-        Vector2 temp = Camera.main.ScreenToWorldPoint(pos);
-        RaycastHit2D[] hit = Physics2D.RaycastAll(new Vector2(temp.x,temp.y), Vector2.down, 50f);
+        Vector2 worldPos = Camera.main.ScreenToWorldPoint(pos);
+        RaycastHit2D[] hit = Physics2D.RaycastAll(new Vector2(worldPos.x,worldPos.y), Vector2.down, 50f);
         foreach(RaycastHit2D tempHit in hit)
         {
             if(tempHit.transform.tag == "NoConstructionZone")
@@ -625,12 +625,12 @@ public class SnowFort : NetworkBehaviour
     /// </summary>
     public void setPositionAI(Vector3 pos, int lane)
     {
-        Vector2 temp = new Vector2(pos.x, pos.y);
+        Vector2 checkPos = new Vector2(pos.x, pos.y);
         if (lane == 1)
         {
-            temp.y = 50f;
+            checkPos.y = 50f;
         }
-        RaycastHit2D[] hit = Physics2D.RaycastAll(new Vector2(temp.x, temp.y), Vector2.down, 100f);
+        RaycastHit2D[] hit = Physics2D.RaycastAll(new Vector2(checkPos.x, checkPos.y), Vector2.down, 100f);
         foreach (RaycastHit2D tempHit in hit)
         {
             if (tempHit.transform.tag == "NoConstructionZone")
@@ -734,15 +734,15 @@ public class SnowFort : NetworkBehaviour
                 }
                 // The detonate button is brought in only when this fort is not the first entry of
                 // any spawner's spawnedSnowForts.
-                bool IsMyNexus = true;
+                bool canDetonate = true;
                 foreach (Spawner spawner in FindObjectsOfType(typeof(Spawner)) as Spawner[])
                 {
                     if (spawner.spawnedSnowForts.Count > 0 && spawner.spawnedSnowForts[0] == this)
                     {
-                        IsMyNexus = false;
+                        canDetonate = false;
                     }
                 }
-                if (IsMyNexus)
+                if (canDetonate)
                 {
                     btn_Detonate.GetComponent<DetonateButton>().currentNetID = netId;
                     btn_Detonate.transform.position = new Vector3(transform.position.x - buttonOffset, transform.position.y + 2f, -10f);
