@@ -75,9 +75,9 @@ public class Sled : NetworkBehaviour
         {
             // Passengers are offboarded by server only; every client still stops the sled and
             // destroys it after one second.
-            foreach (NetworkInstanceId IDs in passengerIDs)
+            foreach (NetworkInstanceId passengerID in passengerIDs)
             {
-                GameObject target = ClientScene.FindLocalObject(IDs) as GameObject;
+                GameObject target = ClientScene.FindLocalObject(passengerID);
                 Soldier soldier = target.GetComponent<Soldier>();
                 soldier.Rpc_Offboard();
             }
@@ -116,9 +116,9 @@ public class Sled : NetworkBehaviour
 
             
                     //Move riders
-                    foreach(NetworkInstanceId IDs in passengerIDs)
+                    foreach(NetworkInstanceId passengerID in passengerIDs)
                     {
-                        GameObject target = ClientScene.FindLocalObject(IDs) as GameObject;
+                        GameObject target = ClientScene.FindLocalObject(passengerID);
                         Soldier soldier = target.GetComponent<Soldier>();
                         if (soldier.ridingSled)
                         {
@@ -148,9 +148,9 @@ public class Sled : NetworkBehaviour
                 {
                     //Passenger cap - currently 3
                     bool alreadyBoarded = false;
-                    foreach (NetworkInstanceId IDs in passengerIDs)
+                    foreach (NetworkInstanceId passengerID in passengerIDs)
                     {
-                        if (IDs == _soldier.netId)
+                        if (passengerID == _soldier.netId)
                         {
                             alreadyBoarded = true;
                         }
@@ -194,9 +194,9 @@ public class Sled : NetworkBehaviour
                     {
                         //Passenger cap - currently 3
                         bool alreadyBoarded = false;
-                        foreach (NetworkInstanceId IDs in passengerIDs)
+                        foreach (NetworkInstanceId passengerID in passengerIDs)
                         {
-                            if (IDs == _soldier.netId)
+                            if (passengerID == _soldier.netId)
                             {
                                 alreadyBoarded = true;
                             }
