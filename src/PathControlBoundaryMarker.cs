@@ -62,7 +62,7 @@ public class PathControlBoundaryMarker : MonoBehaviour {
 					float chosenLane = mySoldier.currentLane;
 					// The unit's current lane is ignored here; every unit leaving the path goes to
 					// toLane.
-					chosenLane = (float)toLane;
+					chosenLane = toLane;
 				
 					foreach (Spawner spawner in spawners){
 				
@@ -100,7 +100,7 @@ public class PathControlBoundaryMarker : MonoBehaviour {
 					
 					Spawner[] spawners = FindObjectsOfType(typeof(Spawner)) as Spawner[];
 					float chosenLane = mySled.currentLane;
-					chosenLane = (float)toLane;
+					chosenLane = toLane;
 					
 					foreach (Spawner spawner in spawners){
 						
@@ -138,7 +138,7 @@ public class PathControlBoundaryMarker : MonoBehaviour {
 					
 					Spawner[] spawners = FindObjectsOfType(typeof(Spawner)) as Spawner[];
 					float chosenLane = myMedic.currentLane;
-					chosenLane = (float)toLane;
+					chosenLane = toLane;
 					
 					foreach (Spawner spawner in spawners){
 						
@@ -179,7 +179,7 @@ public class PathControlBoundaryMarker : MonoBehaviour {
 					
 					Spawner[] spawners = FindObjectsOfType(typeof(Spawner)) as Spawner[];
 					float chosenLane = myShovel.currentLane;
-					chosenLane = (float)toLane;
+					chosenLane = toLane;
 					
 					foreach (Spawner spawner in spawners){
 						
