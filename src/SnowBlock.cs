@@ -281,14 +281,14 @@ public class SnowBlock : NetworkBehaviour {
     /// Returns all descendants depth-first, not only the direct children.
     /// </summary>
     public Transform[] getChildren(Transform t) {
-        System.Collections.ArrayList children1 = new System.Collections.ArrayList();
+        System.Collections.ArrayList list = new System.Collections.ArrayList();
         foreach (Transform child in t) {
-            children1.Add(child);
-            children1.AddRange(getChildren(child));
+            list.Add(child);
+            list.AddRange(getChildren(child));
         }
-        Transform[] children2 = new Transform[children1.Count];
-        children1.CopyTo(children2);
-        return children2;
+        Transform[] result = new Transform[list.Count];
+        list.CopyTo(result);
+        return result;
     }
     public float Networkhealth { get { return health; } set { if (NetworkServer.localClientActive && !syncVarHookGuard) { syncVarHookGuard = true; onHealth(value); syncVarHookGuard = false; } SetSyncVar(value, ref health, 4u); } }
     public bool Networkplaced { get { return placed; } set { SetSyncVar(value, ref placed, 16u); } }
