@@ -104,9 +104,9 @@ public class Builder : Soldier {
 			if(ridingSled){
 				anim.SetBool("ridingSled",ridingSled);
 			}else{
-				string materialPath = "Faction0Barriers";
+				string barrierLayerName = "Faction0Barriers";
 				if(faction==1){
-					materialPath="Faction1Barriers";
+					barrierLayerName="Faction1Barriers";
 				}
 				currentStatus = 0;
 				// Ground, state and animator-input updates run only on even frames; the animator
@@ -142,7 +142,7 @@ public class Builder : Soldier {
 					}
 
 					bool enemyInRange = checkForEnemyInRange ();
-					SnowFortSlot seek = checkForSlotWithinRange ();
+					SnowFortSlot slot = checkForSlotWithinRange ();
 					SnowBlock[] blocksToBuildOnTheFly = checkForBuildableBlocksInRange ();
 
 
@@ -165,11 +165,11 @@ public class Builder : Soldier {
 						} else {
 							// A unit becomes inSlot only after the slot reports it as occupant;
 							// until then it asks for the slot each even frame and keeps walking.
-							if (seek != null) {
-								if (seek.occupant == this) {
+							if (slot != null) {
+								if (slot.occupant == this) {
 									inSlot = true;
 								} else {
-									seek.Rpc_SetOccupant (this.netId);
+									slot.Rpc_SetOccupant (this.netId);
 								}
 							} else {
 								inSlot = false;
@@ -523,7 +523,7 @@ public class Builder : Soldier {
 
 	public SnowBlock[] checkForBuildableBlocksInRange(){
 
-		ArrayList bs = new ArrayList ();
+		ArrayList blocksInRange = new ArrayList ();
 		foreach (Spawner spawner in spawners) {
 			if (spawner.faction == faction) {
 				foreach (SnowFort snowFort in spawner.spawnedSnowForts) {
@@ -533,7 +533,7 @@ public class Builder : Soldier {
 							// of this faction and closer to the shovel contact than
 							// detectBlockRange (1.4 to 1.8).
 							if (block.active && block.placed && block.health < block.maxHealth && block.faction == faction && Vector2.Distance (obstacleDestroyingContact.transform.position, block.gameObject.transform.position) < detectBlockRange) {
-								bs.Add (block);
+								blocksInRange.Add (block);
 							}
 						}
 					}
@@ -541,38 +541,38 @@ public class Builder : Soldier {
 				foreach (Snowman snowman in spawner.spawnedSnowmen) {
 					if (snowman.bottom != null) {
 						if (snowman.bottom.active && snowman.bottom.placed && snowman.bottom.health < snowman.bottom.maxHealth && snowman.faction == faction && Vector2.Distance (obstacleDestroyingContact.transform.position, snowman.bottom.gameObject.transform.position) < detectBlockRange) {
-							bs.Add (snowman.bottom);
+							blocksInRange.Add (snowman.bottom);
 						}
 					}
 
 					if (snowman.middle != null) {
 						if (snowman.middle.active && snowman.middle.placed && snowman.middle.health < snowman.middle.maxHealth && snowman.faction == faction && Vector2.Distance (obstacleDestroyingContact.transform.position, snowman.middle.gameObject.transform.position) < detectBlockRange) {
-							bs.Add (snowman.middle);
+							blocksInRange.Add (snowman.middle);
 						}
 					}
 
 					if (snowman.top != null) {
 						if (snowman.top.active && snowman.top.placed && snowman.top.health < snowman.top.maxHealth && snowman.faction == faction && Vector2.Distance (obstacleDestroyingContact.transform.position, snowman.top.gameObject.transform.position) < detectBlockRange) {
-							bs.Add (snowman.top);
+							blocksInRange.Add (snowman.top);
 						}
 					}
 				}
 				foreach (Barrier barrier in spawner.spawnedBarriers) {
 					if (barrier.bottom != null) {
 						if (barrier.bottom.active && barrier.bottom.placed && barrier.bottom.health < barrier.bottom.maxHealth && barrier.faction == faction && Vector2.Distance (obstacleDestroyingContact.transform.position, barrier.bottom.gameObject.transform.position) < detectBlockRange) {
-							bs.Add (barrier.bottom);
+							blocksInRange.Add (barrier.bottom);
 						}
 					}
 					if (barrier.top != null) {
 						if (barrier.top.active && barrier.top.placed && barrier.top.health < barrier.top.maxHealth && barrier.faction == faction && Vector2.Distance (obstacleDestroyingContact.transform.position, barrier.top.gameObject.transform.position) < detectBlockRange) {
-							bs.Add (barrier.top);
+							blocksInRange.Add (barrier.top);
 						}
 					}
 				}
 			}
 		}
-		SnowBlock[] newBlocks = new SnowBlock[bs.Count];
-		bs.CopyTo (newBlocks);
+		SnowBlock[] newBlocks = new SnowBlock[blocksInRange.Count];
+		blocksInRange.CopyTo (newBlocks);
 		return newBlocks;
 	}
 
