@@ -596,14 +596,14 @@ public class Soldier : NetworkBehaviour
 				}
 				bool didBlock = false;
 				if (!didBlock) {
-					didBlock = (bool)Physics2D.Linecast (fromPosition, blockCheck1.position, 1 << LayerMask.NameToLayer (baseLayerName));
+					didBlock = Physics2D.Linecast (fromPosition, blockCheck1.position, 1 << LayerMask.NameToLayer (baseLayerName));
 				}
 				if (!didBlock) {
-					didBlock = (bool)Physics2D.Linecast (fromPosition, blockCheck2.position, 1 << LayerMask.NameToLayer (baseLayerName));
+					didBlock = Physics2D.Linecast (fromPosition, blockCheck2.position, 1 << LayerMask.NameToLayer (baseLayerName));
 				}
                 if (!didBlock)
                 {
-                    didBlock = (bool)Physics2D.Linecast(fromPosition, new Vector3(blockCheck1.position.x, blockCheck1.position.y + 1.5f, blockCheck1.position.z), 1 << LayerMask.NameToLayer(baseLayerName));
+                    didBlock = Physics2D.Linecast(fromPosition, new Vector3(blockCheck1.position.x, blockCheck1.position.y + 1.5f, blockCheck1.position.z), 1 << LayerMask.NameToLayer(baseLayerName));
                 }
 
                 // A second pass uses the own-faction layer that blocks soldiers of that faction
@@ -615,15 +615,15 @@ public class Soldier : NetworkBehaviour
                 }
                 if (!didBlock)
                 {
-                    didBlock = (bool)Physics2D.Linecast(fromPosition, blockCheck1.position, 1 << LayerMask.NameToLayer(baseLayerName));
+                    didBlock = Physics2D.Linecast(fromPosition, blockCheck1.position, 1 << LayerMask.NameToLayer(baseLayerName));
                 }
                 if (!didBlock)
                 {
-                    didBlock = (bool)Physics2D.Linecast(fromPosition, blockCheck2.position, 1 << LayerMask.NameToLayer(baseLayerName));
+                    didBlock = Physics2D.Linecast(fromPosition, blockCheck2.position, 1 << LayerMask.NameToLayer(baseLayerName));
                 }
                 if (!didBlock)
                 {
-                    didBlock = (bool)Physics2D.Linecast(fromPosition, new Vector3(blockCheck1.position.x, blockCheck1.position.y + 1.5f, blockCheck1.position.z), 1 << LayerMask.NameToLayer(baseLayerName));
+                    didBlock = Physics2D.Linecast(fromPosition, new Vector3(blockCheck1.position.x, blockCheck1.position.y + 1.5f, blockCheck1.position.z), 1 << LayerMask.NameToLayer(baseLayerName));
                 }
 				if(didBlock){
 					Debug.Log ("blocked!!!");
@@ -957,13 +957,13 @@ public class Soldier : NetworkBehaviour
 		if(this.faction==0){
 			enemyIndex = 1;
 		}
-		GameObject nearestEnemyMarker = null;
+		GameObject nearestEnemy = null;
 		foreach(Spawner spawner in this.spawners){
 			if(spawner.faction != this.faction){
 				foreach(Soldier soldier in spawner.spawnedSoldiers){
                     if (soldier!=null && soldier != this && soldier.faction != this.faction && Mathf.Abs(soldier.currentLane - this.currentLane) < 1)
                     {
-                        if (nearestEnemyMarker == null && soldier != null && soldier.health > 0)
+                        if (nearestEnemy == null && soldier != null && soldier.health > 0)
                         {
                             if ((this.faction == 0 && soldier.transform.position.x > this.transform.position.x) ||
                               (this.faction == 1 && soldier.transform.position.x < this.transform.position.x))
@@ -981,16 +981,16 @@ public class Soldier : NetworkBehaviour
                                    )
                                   ))
                                 {
-                                    nearestEnemyMarker = soldier.gameObject;
+                                    nearestEnemy = soldier.gameObject;
                                 }
                             }
                         }
-                        if (nearestEnemyMarker != null && soldier != null && soldier.health > 0 && Mathf.Abs(soldier.currentLane - this.currentLane) < 1)
+                        if (nearestEnemy != null && soldier != null && soldier.health > 0 && Mathf.Abs(soldier.currentLane - this.currentLane) < 1)
                         {
                             if ((this.faction == 0 && soldier.transform.position.x > this.transform.position.x) ||
                               (this.faction == 1 && soldier.transform.position.x < this.transform.position.x))
                             {
-                                if (Vector3.Distance(soldier.gameObject.transform.position, this.transform.position) < Vector3.Distance(nearestEnemyMarker.transform.position, this.transform.position))
+                                if (Vector3.Distance(soldier.gameObject.transform.position, this.transform.position) < Vector3.Distance(nearestEnemy.transform.position, this.transform.position))
                                 {
                                     if (this.rollingSnowball != null && this.faction == 0 &&
                                         (this.rollingSnowball.transform.position.x > this.transform.position.x) && (this.rollingSnowball.transform.position.x < soldier.gameObject.transform.position.x) &&
@@ -1006,7 +1006,7 @@ public class Soldier : NetworkBehaviour
                                     }
                                     else
                                     {
-                                        nearestEnemyMarker = soldier.gameObject;
+                                        nearestEnemy = soldier.gameObject;
                                     }
                                 }
                             }
@@ -1015,7 +1015,7 @@ public class Soldier : NetworkBehaviour
 				}
 			}
 		}
-		return nearestEnemyMarker;
+		return nearestEnemy;
 	}//getNearestEnemy
 
 	public GameObject[] getEnemiesWithinRange(float maxRange){
@@ -1050,9 +1050,9 @@ public class Soldier : NetworkBehaviour
 				}
 			}
 		}
-		GameObject[] ordered = new GameObject[list.Count];
-		list.CopyTo(ordered);
-		return ordered;
+		GameObject[] enemies = new GameObject[list.Count];
+		list.CopyTo(enemies);
+		return enemies;
 	}
 
 	//Gets the closest slot within specified range
