@@ -95,7 +95,7 @@ public class CameraControl : MonoBehaviour
 		Physics2D.IgnoreLayerCollision (LayerMask.NameToLayer ("Forts"), LayerMask.NameToLayer ("GroundCheck"), true);
 
 		currentCamera = gameObject.GetComponent<Camera> ();
-		GameObject left = GameObject.Find("Left") as GameObject;
+		GameObject left = GameObject.Find("Left");
 		// The button is optional, but if it exists it must have an EventTrigger component.
 		if (left != null) {
 			var ltoucheventpress = new EventTrigger.Entry();
@@ -115,7 +115,7 @@ public class CameraControl : MonoBehaviour
 			left.GetComponent<EventTrigger>().triggers.Add(ltoucheventrelease);
 		}
 
-		GameObject right = GameObject.Find("Right") as GameObject;
+		GameObject right = GameObject.Find("Right");
 		if (right != null) {
 			var rtoucheventpress = new EventTrigger.Entry();
 			rtoucheventpress.eventID = EventTriggerType.PointerDown;
