@@ -455,8 +455,7 @@ public class Catapult : Soldier {
 	private float FiringElevationAngle(float gravity, float distance, float initialVelocity){
 		// Range R = v²·sin(2θ)/g gives θ = ½·asin(g·R/v²). Example: g 9.81, R 20, v 18 gives
 		// g·R/v² ≈ 0.61 and θ ≈ 18.7°, the lower of the two angles that hit.
-		float angle = 0.5f * Mathf.Asin (gravity * distance / (initialVelocity * initialVelocity)) * Mathf.Rad2Deg;
-		return angle;
+		return 0.5f * Mathf.Asin (gravity * distance / (initialVelocity * initialVelocity)) * Mathf.Rad2Deg;
 	}
 
 	[ClientRpc]
