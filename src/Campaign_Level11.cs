@@ -7,7 +7,7 @@ using UnityEngine.SocialPlatforms;
 
 public class Campaign_Level11 : SinglePlayerScenario
 {
-    private bool gi, gj, gk;
+    private bool aiInitialized, gameCounted, winCounted;
     public Spawner AISpawner;
     public Spawner playerSpawner;
 
@@ -87,7 +87,7 @@ public class Campaign_Level11 : SinglePlayerScenario
     // Update is called once per frame
     void Update()
     {
-         if (!gi)
+         if (!aiInitialized)
         {
             // Grab any spawners, hide our old ones
             var spawners = FindObjectsOfType(typeof(Spawner)) as Spawner[];
@@ -103,7 +103,7 @@ public class Campaign_Level11 : SinglePlayerScenario
                         spawners[i].transform.position = new Vector3(spawners[i].transform.position.x + 5f, spawners[i].transform.position.y, spawners[i].transform.position.z);
                         spawners[i].AI = true;
                         spawners[i].gameObject.AddComponent<EnemySpawnerAI>();
-                        gi = true;
+                        aiInitialized = true;
                         // The AI component is added switched off, so enemy troops hold still
                         // during the scripted dialogue.
                         spawners[i].gameObject.GetComponent<EnemySpawnerAI>().activeAI = false;
@@ -134,9 +134,9 @@ public class Campaign_Level11 : SinglePlayerScenario
 
 
         // Count the game once the level has run for a minute
-        if (!gj && Time.timeSinceLevelLoad > 60)
+        if (!gameCounted && Time.timeSinceLevelLoad > 60)
         {
-            gj = true;
+            gameCounted = true;
             PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
             scenario_firstMinutePassed = true; // so a loss does not count it again
         }
@@ -835,10 +835,10 @@ public class Campaign_Level11 : SinglePlayerScenario
     public override void logSinglePlayerWin()
     {
 		pnl_CampaignDialogRed.SetActive(false);
-        // gk makes sure this win is counted only once.
-        if (gk == false)
+        // winCounted makes sure this win is counted only once.
+        if (winCounted == false)
         {
-            gk = true;
+            winCounted = true;
             PlayerPrefs.SetInt("SinglePlayerGameWins", PlayerPrefs.GetInt("SinglePlayerGameWins") + 1);
         }
     }

@@ -4,7 +4,7 @@ using UnityEngine.Networking;
 using UnityEngine.UI;
 
 public class Campaign_Level13 : SinglePlayerScenario {
-	private bool gi, gj, gk;
+	private bool aiInitialized, gameCounted, winCounted;
 	public Spawner AISpawner, playerSpawner;
 	public RectTransform pnl_Tutorial;
 	public Text txt_Tutorial;
@@ -60,7 +60,7 @@ public class Campaign_Level13 : SinglePlayerScenario {
 		float prevReward = 0;
 
 		//Stupid stuff to get around the fact that servers take a while to send data down to clients.
-		if (gi == false) {
+		if (aiInitialized == false) {
 			Spawner[] spawners = FindObjectsOfType(typeof(Spawner)) as Spawner[];
 			if (spawners.Length == 2) {
 				foreach (Spawner s in spawners) {
@@ -68,7 +68,7 @@ public class Campaign_Level13 : SinglePlayerScenario {
 						s.transform.position = new Vector3(s.transform.position.x + 5, s.transform.position.y, s.transform.position.z);
 						s.AI = true;
 						s.gameObject.AddComponent<EnemySpawnerEndlessWavesAI>();
-						gi = true;
+						aiInitialized = true;
 						s.gameObject.GetComponent<EnemySpawnerEndlessWavesAI>().activeAI = false;
 						s.gameObject.GetComponent<EnemySpawnerEndlessWavesAI>().allowCatapults = true;
 						s.NetworkactiveRelics = "600,100";
@@ -92,8 +92,8 @@ public class Campaign_Level13 : SinglePlayerScenario {
 		}
 
 		// Counts the game as played once, and only after it has lasted more than 60 seconds.
-		if (gj == false && Time.timeSinceLevelLoad > 60) {
-			gj = true;
+		if (gameCounted == false && Time.timeSinceLevelLoad > 60) {
+			gameCounted = true;
 			PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
 			scenario_firstMinutePassed = true; // so a loss does not count it again
 		}
@@ -720,9 +720,9 @@ public class Campaign_Level13 : SinglePlayerScenario {
 
 	public override void logSinglePlayerWin() {
 		pnl_CampaignDialogRed.SetActive(false);
-		// gk makes sure a win is counted only once.
-		if (gk == false) {
-			gk = true;
+		// winCounted makes sure a win is counted only once.
+		if (winCounted == false) {
+			winCounted = true;
 			PlayerPrefs.SetInt("SinglePlayerGameWins", PlayerPrefs.GetInt("SinglePlayerGameWins") + 1);
 		}
 	}

@@ -5,7 +5,7 @@ using UnityEngine.Networking;
 
 public class Campaign_Level2 : SinglePlayerScenario
 {
-	private bool gi, gj, gk;
+	private bool aiInitialized, gameCounted, winCounted;
 	public Spawner AISpawner;
 	public Spawner playerSpawner;
 	public RectTransform pnl_Tutorial;
@@ -63,7 +63,7 @@ public class Campaign_Level2 : SinglePlayerScenario
 		// A one-time setup that waits until exactly two spawners exist. It then turns the faction
 		// 1 spawner into a passive AI, with activeAI off and catapults off. The AI is switched on
 		// later by step14.
-		if(!gi)
+		if(!aiInitialized)
 		{
 			Spawner[] spawners = (Spawner[])Object.FindObjectsOfType(typeof(Spawner));
 			if(spawners.Length == 2)
@@ -74,7 +74,7 @@ public class Campaign_Level2 : SinglePlayerScenario
 					{
 						spawner.AI = true;
 						spawner.gameObject.AddComponent<EnemySpawnerAI>();
-						gi = true;
+						aiInitialized = true;
 						spawner.gameObject.GetComponent<EnemySpawnerAI>().activeAI = false;
 						spawner.GetComponent<EnemySpawnerAI>().allowCatapults = false;
 					}
@@ -96,9 +96,9 @@ public class Campaign_Level2 : SinglePlayerScenario
 		}
 		// The counter bumps once per level load and only after a minute of play, so levels quit in
 		// the first 60 seconds are not counted as games.
-		if(!gj && Time.timeSinceLevelLoad > 60)
+		if(!gameCounted && Time.timeSinceLevelLoad > 60)
 		{
-			gj = true;
+			gameCounted = true;
 			PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
 			scenario_firstMinutePassed = true; // so a loss does not count it again
 		}
@@ -816,10 +816,10 @@ public class Campaign_Level2 : SinglePlayerScenario
 	public override void logSinglePlayerWin()
 	{
 		pnl_CampaignDialogRed.SetActive(false);
-		// gk limits the win count to one increment per level load.
-		if (!gk)
+		// winCounted limits the win count to one increment per level load.
+		if (!winCounted)
 		{
-			gk = true;
+			winCounted = true;
 			PlayerPrefs.SetInt("SinglePlayerGameWins", PlayerPrefs.GetInt("SinglePlayerGameWins") + 1);
 		}
 	}

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.Networking;
 
 public class Campaign_Level4 : SinglePlayerScenario {
-	private bool gi, gj, gk;
+	private bool aiInitialized, gameCounted, winCounted;
 
 	public Spawner AISpawner;
 	public Spawner playerSpawner;
@@ -72,14 +72,14 @@ public class Campaign_Level4 : SinglePlayerScenario {
 		// Waits until exactly two Spawners exist. The faction 1 spawner gets an EnemySpawnerAI
 		// that starts inactive and is not allowed catapults. The other spawner skips its initial
 		// camera placement.
-		if(!gi) { //establish which spawner is player and which is AI
+		if(!aiInitialized) { //establish which spawner is player and which is AI
 			Spawner[] allSpawners = FindObjectsOfType(typeof(Spawner)) as Spawner[];
 			if(allSpawners.Length == 2) {
 				foreach(Spawner spawn in allSpawners) {
 					if(spawn.faction == 1) {
 						spawn.AI= true;
 						spawn.gameObject.AddComponent<EnemySpawnerAI>();
-						gi = true;
+						aiInitialized = true;
 						spawn.gameObject.GetComponent<EnemySpawnerAI>().activeAI = false;
 						spawn.GetComponent<EnemySpawnerAI>().allowCatapults = false;
 
@@ -102,8 +102,8 @@ public class Campaign_Level4 : SinglePlayerScenario {
 			}
 		}
 		//Time Played condition
-		if (!gj && Time.timeSinceLevelLoad > 60) {
-			gj = true;
+		if (!gameCounted && Time.timeSinceLevelLoad > 60) {
+			gameCounted = true;
 			PlayerPrefs.SetInt("SinglePlayerGameCount",PlayerPrefs.GetInt("SinglePlayerGameCount")+1);
 			scenario_firstMinutePassed = true; // so a loss does not count it again
 		}
@@ -709,9 +709,9 @@ public class Campaign_Level4 : SinglePlayerScenario {
 
 	public override void logSinglePlayerWin () {
 		pnl_CampaignDialogRed.SetActive(false);
-		// The check on gk keeps the win count to one increment per level.
-		if(!gk) {
-			gk = true;
+		// The check on winCounted keeps the win count to one increment per level.
+		if(!winCounted) {
+			winCounted = true;
 			PlayerPrefs.SetInt("SinglePlayerGameWins",PlayerPrefs.GetInt("SinglePlayerGameWins")+1);
 		}
 		

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// every enemy soldier is gone.
 /// </summary>
 public class Campaign_Level6 : SinglePlayerScenario {
-	private bool gi, gj, gk;
+	private bool aiInitialized, gameCounted, winCounted;
 
 	public Spawner AISpawner;
 	public Spawner playerSpawner;
@@ -85,7 +85,7 @@ public class Campaign_Level6 : SinglePlayerScenario {
 		
 		float totalTimeSincePausing = 0;
 		
-		if(!gi){
+		if(!aiInitialized){
 			Spawner[] spawners = FindObjectsOfType(typeof(Spawner)) as Spawner[];
 			// Waits until both spawners exist, the local player's and the one from Start. The
 			// faction 1 spawner gets the waves AI, which stays inactive until step7 switches it
@@ -95,7 +95,7 @@ public class Campaign_Level6 : SinglePlayerScenario {
 					if(current.faction==1){
 						current.AI=true;
 						current.gameObject.AddComponent<EnemySpawnerEndlessWavesAI>();
-						gi=true;
+						aiInitialized=true;
 						current.gameObject.GetComponent<EnemySpawnerEndlessWavesAI>().activeAI=false;
 						current.GetComponent<EnemySpawnerEndlessWavesAI>().allowCatapults=true;
 					}else{
@@ -118,8 +118,8 @@ public class Campaign_Level6 : SinglePlayerScenario {
 			}
 		}
 
-		if(!gj && Time.timeSinceLevelLoad>60){
-			gj=true;
+		if(!gameCounted && Time.timeSinceLevelLoad>60){
+			gameCounted=true;
 			PlayerPrefs.SetInt("SinglePlayerGameCount",PlayerPrefs.GetInt("SinglePlayerGameCount")+1);
 			scenario_firstMinutePassed = true; // so a loss does not count it again
 		}
@@ -733,9 +733,9 @@ public class Campaign_Level6 : SinglePlayerScenario {
 	public override void logSinglePlayerWin(){
 		pnl_CampaignDialogRed.SetActive(false);
 		
-		// gk limits the win counter to a single increment.
-		if(!gk){
-			gk=true;
+		// winCounted limits the win counter to a single increment.
+		if(!winCounted){
+			winCounted=true;
 			PlayerPrefs.SetInt("SinglePlayerGameWins",PlayerPrefs.GetInt("SinglePlayerGameWins")+1);
 		}
 	}

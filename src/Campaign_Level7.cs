@@ -5,7 +5,7 @@ using UnityEngine.Networking;
 using UnityEngine.Advertisements;
 
 public class Campaign_Level7 : SinglePlayerScenario {
-	private bool gi, gj, gk;
+	private bool aiInitialized, gameCounted, winCounted;
 
 
 	public Spawner AISpawner;
@@ -78,9 +78,9 @@ public class Campaign_Level7 : SinglePlayerScenario {
 	/// </summary>
 	void Update() 
 	{
-		if(!gi)
+		if(!aiInitialized)
 		{
-			// Setup waits until exactly two spawners are present. Until then gi stays false and
+			// Setup waits until exactly two spawners are present. Until then aiInitialized stays false and
 			// the search repeats on every frame.
 			Spawner[] spawners = GameObject.FindObjectsOfType(typeof(Spawner)) as Spawner[];
 			if(spawners.Length == 2)
@@ -90,7 +90,7 @@ public class Campaign_Level7 : SinglePlayerScenario {
 					if(spawner.faction == 1)
 					{
 						spawner.AI = true;
-						gi = true;
+						aiInitialized = true;
 						// The enemy AI may use catapults but may not build new structures, so the
 						// base stays as step0 and step1 lay it out.
 						spawner.gameObject.AddComponent<EnemySpawnerAI>();
@@ -121,9 +121,9 @@ public class Campaign_Level7 : SinglePlayerScenario {
 
 		// Counts the game as played only once, and only after 60 seconds, so an early quit does
 		// not count.
-		if(!gj && Time.timeSinceLevelLoad > 60)
+		if(!gameCounted && Time.timeSinceLevelLoad > 60)
 		{
-			gj = true;
+			gameCounted = true;
 			PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
 			scenario_firstMinutePassed = true; // so a loss does not count it again
 		}
@@ -787,9 +787,9 @@ public class Campaign_Level7 : SinglePlayerScenario {
 		pnl_CampaignDialogRed.SetActive(false);
 
 		// Counts the win only once per mission, even if this method is called again.
-		if(gk == false)
+		if(winCounted == false)
 		{
-			gk = true;
+			winCounted = true;
 			PlayerPrefs.SetInt("SinglePlayerGameWins", PlayerPrefs.GetInt("SinglePlayerGameWins") + 1);
 		}
 	}

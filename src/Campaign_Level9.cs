@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class Campaign_Level9 : SinglePlayerScenario
 {
-    private bool gi, gj, gk;
+    private bool aiInitialized, gameCounted, winCounted;
 
     public Spawner AISpawner;
     public Spawner playerSpawner;
@@ -74,7 +74,7 @@ public class Campaign_Level9 : SinglePlayerScenario
     {
         // Runs until two spawners exist. Faction 1, created in Start, becomes the wave AI but
         // stays inactive until step6. The other spawner keeps its own camera start.
-        if (gi == false)
+        if (aiInitialized == false)
         {
             Spawner[] spawnerArray;
             spawnerArray = Object.FindObjectsOfType(typeof(Spawner)) as Spawner[];
@@ -86,7 +86,7 @@ public class Campaign_Level9 : SinglePlayerScenario
                     {
                         currentSpawner.AI = true;
                         currentSpawner.gameObject.AddComponent<EnemySpawnerEndlessWavesAI>();
-                        gi = true;
+                        aiInitialized = true;
                         currentSpawner.gameObject.GetComponent<EnemySpawnerEndlessWavesAI>().activeAI = false;
                         currentSpawner.GetComponent<EnemySpawnerEndlessWavesAI>().allowCatapults = true;
                     }
@@ -113,11 +113,11 @@ public class Campaign_Level9 : SinglePlayerScenario
             }
         }
 
-        // A game counts as played only after 60 s in the level, and gj makes sure it is counted
+        // A game counts as played only after 60 s in the level, and gameCounted makes sure it is counted
         // once.
-        if (gj == false && Time.timeSinceLevelLoad > 60)
+        if (gameCounted == false && Time.timeSinceLevelLoad > 60)
         {
-            gj = true;
+            gameCounted = true;
             PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
             scenario_firstMinutePassed = true; // so a loss does not count it again
         }
@@ -629,10 +629,10 @@ public class Campaign_Level9 : SinglePlayerScenario
         pnl_CampaignDialogRed.SetActive(false);
 
 
-        // gk makes sure the win is counted only once, even if this method is called again.
-        if (gk == false)
+        // winCounted makes sure the win is counted only once, even if this method is called again.
+        if (winCounted == false)
         {
-            gk = true;
+            winCounted = true;
             PlayerPrefs.SetInt("SinglePlayerGameWins", PlayerPrefs.GetInt("SinglePlayerGameWins") + 1);
         }
 
