@@ -7,7 +7,7 @@ using Random = UnityEngine.Random;
 
 public class Campaign_Level10 : SinglePlayerScenario
 {
-	private bool showPlayAgainOption, logGameCount, logWin;
+	private bool aiInitialized, logGameCount, logWin;
 	public Spawner AISpawner;
 	public Spawner playerSpawner;
 	public string achievementID=string.Empty;
@@ -75,7 +75,7 @@ public class Campaign_Level10 : SinglePlayerScenario
 	void Update()
 	{
 		float zCamPos = 0;
-		if(!showPlayAgainOption)
+		if(!aiInitialized)
 		{
 			Spawner[] spawns  = FindObjectsOfType(typeof(Spawner)) as Spawner[];
 			// Runs only while exactly two Spawner objects exist. The Blue one is handed to the AI,
@@ -93,7 +93,7 @@ public class Campaign_Level10 : SinglePlayerScenario
 						// Setting this flag makes the block run once, because the outer check then
 						// fails on every later frame. If there is no Blue spawner it keeps
 						// scanning every frame.
-						showPlayAgainOption = true;
+						aiInitialized = true;
 						thisSpawn.gameObject.GetComponent<EnemySpawnerCrushTheFortAI>().activeAI = false;
 						thisSpawn.GetComponent<EnemySpawnerCrushTheFortAI>().allowCatapults = true;
 					}else{

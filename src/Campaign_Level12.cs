@@ -9,7 +9,7 @@ using UnityEngine.Networking;
 /// themselves and wait for continueCampaign.
 /// </summary>
 public class Campaign_Level12 : SinglePlayerScenario {
-	private bool hasSetFriendlyAISettings, hasIncremented, hasIncrementedWins;
+	private bool aiInitialized, hasIncremented, hasIncrementedWins;
 
 	public string achievementID = "";
 	public Spawner AISpawner;
@@ -82,7 +82,7 @@ public class Campaign_Level12 : SinglePlayerScenario {
 		// Runs only once two spawners exist: the player's and the one spawned in Start. The
 		// faction-1 spawner is shifted 5 units along x and gets an EnemySpawnerAI that stays
 		// inactive until step8. The other spawner gets ignoreInitialCameraPosition.
-		if (!hasSetFriendlyAISettings) {
+		if (!aiInitialized) {
 			Spawner[] shSpawns = (Spawner[])GameObject.FindObjectsOfType (typeof(Spawner));
 			if(shSpawns.Length == 2){
 				foreach(Spawner s in shSpawns){
@@ -90,7 +90,7 @@ public class Campaign_Level12 : SinglePlayerScenario {
 						s.transform.position = new Vector3 (s.transform.position.x + 5, s.transform.position.y, s.transform.position.z);
 						s.AI = true;
 						s.gameObject.AddComponent<EnemySpawnerAI> ();
-						hasSetFriendlyAISettings = true;
+						aiInitialized = true;
 						s.gameObject.GetComponent<EnemySpawnerAI> ().activeAI = false;
 						s.GetComponent<EnemySpawnerAI> ().allowCatapults = true;
 						s.NetworkactiveRelics = "600,100";

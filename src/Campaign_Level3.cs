@@ -11,7 +11,7 @@ using UnityEngine.Analytics;
 /// 
 /// </summary>
 public class Campaign_Level3 : SinglePlayerScenario {
-	private bool setupMissionAI, incrementcampaignFinished, campaignFinished;
+	private bool setupMissionAI, gameCounted, winCounted;
 	public Spawner AISpawner;
 	public Spawner playerSpawner;
     
@@ -114,9 +114,9 @@ public class Campaign_Level3 : SinglePlayerScenario {
 
         // A game counts as played once it has run longer than 60 seconds, and only once per level
         // load.
-        if (!incrementcampaignFinished && Time.timeSinceLevelLoad > 60)
+        if (!gameCounted && Time.timeSinceLevelLoad > 60)
         {
-            incrementcampaignFinished = true;
+            gameCounted = true;
             PlayerPrefs.SetInt("SinglePlayerGameCount", PlayerPrefs.GetInt("SinglePlayerGameCount") + 1);
             scenario_firstMinutePassed = true; // so a loss does not count it again
         }
@@ -757,9 +757,9 @@ public class Campaign_Level3 : SinglePlayerScenario {
     {
         pnl_CampaignDialogRed.SetActive(false);
         // A single-player win is counted once per level load.
-        if (!campaignFinished)
+        if (!winCounted)
         {
-            campaignFinished = true;
+            winCounted = true;
             PlayerPrefs.SetInt("SinglePlayerGameWins", PlayerPrefs.GetInt("SinglePlayerGameWins") + 1);
         }
     }
