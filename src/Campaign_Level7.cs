@@ -140,44 +140,44 @@ public class Campaign_Level7 : SinglePlayerScenario {
 			if(currentStep < 4)
 			{
 				string k = "btn_Hurler";
-				GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10000, (float)-10000);	
+				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
 				
 				k = "btn_Defender";
-				GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10000, (float)-10000);	
+				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
 				
 				k = "btn_Builder";
-				GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10000, (float)-10000);	
+				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
 				
 				k = "btn_Catapult";
-				GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10000, (float)-10000);	
+				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
 				
 				k = "btn_Snowfort";
-				GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10000, (float)-10000);	
+				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
 				
 				k = "btn_Barrier";
 
 				if(GameObject.Find(k) != null)
 				{
-					GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10000, (float)-10000);		
+					GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);		
 				}
 				
 				k = "btn_Snowman";
-				GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10000, (float)-10000);	
+				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
 				
 				k = "btn_RequestMedic";
-				GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10000, (float)-10000);	
+				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
 				
 				k = "btn_RequestTransport";
-				GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10000, (float)-10000);	
+				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
 				
 				k = "btn_PiercingCold";
-				GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10000, (float)-10000);	
+				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
 				
 				k = "btn_FlashFreeze";
-				GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10000, (float)-10000);	
+				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
 				
 				k = "btn_EmergencyFieldPromotion";
-				GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10000, (float)-10000);										
+				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);										
 			}
 
 			// These are separate ifs, not else-ifs. A step that increments currentStep lets the
@@ -499,7 +499,7 @@ public class Campaign_Level7 : SinglePlayerScenario {
 	/// </summary>
 	public void step3()
 	{
-		AISpawner.NetworkcurrentPosition = new Vector3((float)(camera_Main.maxX + 8), (float)(AISpawner.currentPosition.y), (float)(AISpawner.currentPosition.z));
+		AISpawner.NetworkcurrentPosition = new Vector3(camera_Main.maxX + 8, AISpawner.currentPosition.y, AISpawner.currentPosition.z);
 
 		Soldier soldier = (Soldier) playerSpawner.spawnedSoldiers[0];
 		pnl_CampaignDialogRed.transform.localPosition = new Vector3(soldier.currentPosition.x, soldier.currentPosition.y + 4, soldier.currentPosition.z);
@@ -530,7 +530,7 @@ public class Campaign_Level7 : SinglePlayerScenario {
 		SnowFortSlot slot = fort.slots[0];
 		Soldier soldier = (Soldier) spawner.spawnedSoldiers[0];
 
-		soldier.transform.position = new Vector3((float) (fort.transform.position.x + 10), (float)fort.transform.position.y, (float)soldier.currentPosition.z);
+		soldier.transform.position = new Vector3(fort.transform.position.x + 10, fort.transform.position.y, soldier.currentPosition.z);
 		Catapult c = (Catapult) soldier;
 		c.NetworkholdingPosition = true;
 		// The float overload of Random.Range includes both ends, so throwing power lands between
@@ -538,55 +538,55 @@ public class Campaign_Level7 : SinglePlayerScenario {
 		c.NetworkthrowingPower = UnityEngine.Random.Range(38f,42);
 
 		soldier = (Soldier) spawner.spawnedSoldiers[1];
-		soldier.transform.position = new Vector3((float) (fort.transform.position.x + 8), (float)fort.transform.position.y, (float)soldier.currentPosition.z);
+		soldier.transform.position = new Vector3(fort.transform.position.x + 8, fort.transform.position.y, soldier.currentPosition.z);
 		c = (Catapult) soldier;
 		c.NetworkholdingPosition = true;
 		c.NetworkthrowingPower = UnityEngine.Random.Range(38f,42);
 
 		soldier = (Soldier) spawner.spawnedSoldiers[2];
-		soldier.transform.position = new Vector3((float) (fort.transform.position.x + 15), (float)fort.transform.position.y, (float)soldier.currentPosition.z);
+		soldier.transform.position = new Vector3(fort.transform.position.x + 15, fort.transform.position.y, soldier.currentPosition.z);
 		c = (Catapult) soldier;
 		c.NetworkholdingPosition = true;
 		c.NetworkthrowingPower = UnityEngine.Random.Range(38f,42);
 
 		soldier = (Soldier) spawner.spawnedSoldiers[3];
-		soldier.transform.position = new Vector3((float) (fort.transform.position.x + 5), (float)fort.transform.position.y, (float)soldier.currentPosition.z);
+		soldier.transform.position = new Vector3(fort.transform.position.x + 5, fort.transform.position.y, soldier.currentPosition.z);
 		c = (Catapult) soldier;
 		c.NetworkholdingPosition = true;
 		c.NetworkthrowingPower = UnityEngine.Random.Range(38f,42);
 
 		soldier = (Soldier) spawner.spawnedSoldiers[4];
-		soldier.transform.position = new Vector3((float) (slot.transform.position.x + 1), (float)fort.transform.position.y, (float)soldier.currentPosition.z);
+		soldier.transform.position = new Vector3(slot.transform.position.x + 1, fort.transform.position.y, soldier.currentPosition.z);
 
 		soldier = (Soldier) spawner.spawnedSoldiers[5];
 		slot = fort.slots[3];
-		soldier.transform.position = new Vector3((float) (slot.transform.position.x + 1), (float)fort.transform.position.y, (float)soldier.currentPosition.z);
+		soldier.transform.position = new Vector3(slot.transform.position.x + 1, fort.transform.position.y, soldier.currentPosition.z);
 
 		fort = (SnowFort) spawner.spawnedSnowForts[0];
 		slot = fort.slots[3];
 		soldier = (Soldier) spawner.spawnedSoldiers[6];
-		soldier.transform.position = new Vector3((float) (slot.transform.position.x + 1), (float)fort.transform.position.y, (float)soldier.currentPosition.z);
+		soldier.transform.position = new Vector3(slot.transform.position.x + 1, fort.transform.position.y, soldier.currentPosition.z);
 
 		slot = fort.slots[0];
 		soldier = (Soldier) spawner.spawnedSoldiers[7];
-		soldier.transform.position = new Vector3((float) (slot.transform.position.x + 1), (float)fort.transform.position.y, (float)soldier.currentPosition.z);
+		soldier.transform.position = new Vector3(slot.transform.position.x + 1, fort.transform.position.y, soldier.currentPosition.z);
 
 		fort = (SnowFort) spawner.spawnedSnowForts[0];
 
 		soldier = (Soldier) spawner.spawnedSoldiers[8];
-		soldier.transform.position = new Vector3((float) (fort.transform.position.x + 5), (float)fort.transform.position.y, (float)soldier.currentPosition.z);
+		soldier.transform.position = new Vector3(fort.transform.position.x + 5, fort.transform.position.y, soldier.currentPosition.z);
 		c = (Catapult) soldier;
 		c.NetworkholdingPosition = true;
 		c.NetworkthrowingPower = UnityEngine.Random.Range(38f,42);
 
 		soldier = (Soldier) spawner.spawnedSoldiers[9];
-		soldier.transform.position = new Vector3((float) (fort.transform.position.x + 7), (float)fort.transform.position.y, (float)soldier.currentPosition.z);
+		soldier.transform.position = new Vector3(fort.transform.position.x + 7, fort.transform.position.y, soldier.currentPosition.z);
 		c = (Catapult) soldier;
 		c.NetworkholdingPosition = true;
 		c.NetworkthrowingPower = UnityEngine.Random.Range(38f,42);
 
 		soldier = (Soldier) spawner.spawnedSoldiers[10];
-		soldier.transform.position = new Vector3((float) (fort.transform.position.x + 3), (float)fort.transform.position.y, (float)soldier.currentPosition.z);
+		soldier.transform.position = new Vector3(fort.transform.position.x + 3, fort.transform.position.y, soldier.currentPosition.z);
 		c = (Catapult) soldier;
 		c.NetworkholdingPosition = true;
 		
@@ -594,12 +594,12 @@ public class Campaign_Level7 : SinglePlayerScenario {
 		fort = (SnowFort) spawner.spawnedSnowForts[0];
 		slot = fort.slots[1];
 		soldier = (Soldier) spawner.spawnedSoldiers[11];
-		soldier.transform.position = new Vector3((float) (slot.transform.position.x + 1), (float)fort.transform.position.y, (float)soldier.currentPosition.z);
+		soldier.transform.position = new Vector3(slot.transform.position.x + 1, fort.transform.position.y, soldier.currentPosition.z);
 
 		fort = (SnowFort) spawner.spawnedSnowForts[1];
 		slot = fort.slots[1];
 		soldier = (Soldier) spawner.spawnedSoldiers[12];
-		soldier.transform.position = new Vector3((float) (slot.transform.position.x + 1), (float)fort.transform.position.y, (float)soldier.currentPosition.z);
+		soldier.transform.position = new Vector3(slot.transform.position.x + 1, fort.transform.position.y, soldier.currentPosition.z);
 
 		currentStep++;
 	}
@@ -610,7 +610,7 @@ public class Campaign_Level7 : SinglePlayerScenario {
 	/// </summary>
 	public void step5()
 	{
-		AISpawner.NetworkcurrentPosition = new Vector3((float)(camera_Main.maxX + 8), (float)(AISpawner.currentPosition.y), (float)(AISpawner.currentPosition.z));
+		AISpawner.NetworkcurrentPosition = new Vector3(camera_Main.maxX + 8, AISpawner.currentPosition.y, AISpawner.currentPosition.z);
 
 		Soldier soldier = (Soldier) playerSpawner.spawnedSoldiers[0];
 		pnl_CampaignDialogRed.transform.localPosition = new Vector3(soldier.currentPosition.x, soldier.currentPosition.y + 4, soldier.currentPosition.z);
@@ -645,19 +645,19 @@ public class Campaign_Level7 : SinglePlayerScenario {
 
 		if(camera_Main.transform.position.x < 25)
 		{
-			camera_Main.transform.position = Vector3.Lerp(camera_Main.transform.position, new Vector3((float)(camera_Main.transform.position.x + 0.33f), (float)(camera_Main.transform.position.y), (float)(camera_Main.transform.position.z)), Time.time);
+			camera_Main.transform.position = Vector3.Lerp(camera_Main.transform.position, new Vector3(camera_Main.transform.position.x + 0.33f, camera_Main.transform.position.y, camera_Main.transform.position.z), Time.time);
 		}
 		else if(camera_Main.transform.position.x < 36)
 		{
-			camera_Main.transform.position = Vector3.Lerp(camera_Main.transform.position, new Vector3((float)(camera_Main.transform.position.x + 0.1f), (float)(camera_Main.transform.position.y), (float)(camera_Main.transform.position.z)), Time.time);
+			camera_Main.transform.position = Vector3.Lerp(camera_Main.transform.position, new Vector3(camera_Main.transform.position.x + 0.1f, camera_Main.transform.position.y, camera_Main.transform.position.z), Time.time);
 		}
 		else if(camera_Main.transform.position.x < 38)
 		{
-			camera_Main.transform.position = Vector3.Lerp(camera_Main.transform.position, new Vector3((float)(camera_Main.transform.position.x + 0.04f), (float)(camera_Main.transform.position.y), (float)(camera_Main.transform.position.z)), Time.time);
+			camera_Main.transform.position = Vector3.Lerp(camera_Main.transform.position, new Vector3(camera_Main.transform.position.x + 0.04f, camera_Main.transform.position.y, camera_Main.transform.position.z), Time.time);
 		}
 		else if(camera_Main.transform.position.x < 40)
 		{
-			camera_Main.transform.position = Vector3.Lerp(camera_Main.transform.position, new Vector3((float)(camera_Main.transform.position.x + 0.025f), (float)(camera_Main.transform.position.y), (float)(camera_Main.transform.position.z)), Time.time);
+			camera_Main.transform.position = Vector3.Lerp(camera_Main.transform.position, new Vector3(camera_Main.transform.position.x + 0.025f, camera_Main.transform.position.y, camera_Main.transform.position.z), Time.time);
 		}
 		else
 		{
@@ -693,44 +693,44 @@ public class Campaign_Level7 : SinglePlayerScenario {
 		camera_Main.inputEnabled = true;
 
 		string k = "btn_Hurler";
-		GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10, (float)0);	
+		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
 		
 		k = "btn_Defender";
-		GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10, (float)0);	
+		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
 		
 		k = "btn_Builder";
-		GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10, (float)0);	
+		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
 		
 		k = "btn_Catapult";
-		GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10, (float)0);	
+		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
 		
 		k = "btn_Snowfort";
-		GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10, (float)0);	
+		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
 		
 		k = "btn_Barrier";
 
 		if(GameObject.Find(k) != null)
 		{
-			GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10, (float)0);		
+			GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);		
 		}
 		
 		k = "btn_Snowman";
-		GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10, (float)0);	
+		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
 		
 		k = "btn_RequestMedic";
-		GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10, (float)0);	
+		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
 		
 		k = "btn_RequestTransport";
-		GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10, (float)0);	
+		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
 		
 		k = "btn_PiercingCold";
-		GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10, (float)0);	
+		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
 		
 		k = "btn_FlashFreeze";
-		GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10, (float)0);	
+		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
 		
 		k = "btn_EmergencyFieldPromotion";
-		GameObject.Find(k).transform.position = new Vector3((float)GameObject.Find(k).transform.position.x, (float)10, (float)0);	
+		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
 		// The double increment moves from 8 to 10. Steps 9 through 16 do nothing, so the script
 		// stays at 10 while the win check keeps running.
 		currentStep++;
