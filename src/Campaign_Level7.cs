@@ -46,19 +46,19 @@ public class Campaign_Level7 : SinglePlayerScenario {
 	{
 		// Adds a second spawner that becomes the AI opponent. It is set to faction 1 with 2000
 		// credits, and the player keeps faction 0.
-		GameObject playerSpawnerObject = (GameObject) Instantiate(currentNetworkManager.playerPrefab, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
-		NetworkServer.Spawn(playerSpawnerObject);
+		GameObject aiSpawnerObject = (GameObject) Instantiate(currentNetworkManager.playerPrefab, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
+		NetworkServer.Spawn(aiSpawnerObject);
 
-		playerSpawnerObject.GetComponent<Spawner>().Networkfaction = 1;
-		playerSpawnerObject.GetComponent<Spawner>().AI = true;
-		playerSpawnerObject.GetComponent<Spawner>().Networkcredits = 2000;
+		aiSpawnerObject.GetComponent<Spawner>().Networkfaction = 1;
+		aiSpawnerObject.GetComponent<Spawner>().AI = true;
+		aiSpawnerObject.GetComponent<Spawner>().Networkcredits = 2000;
 
 
 		// Saves the player's tooltip setting, because Update forces it to 0 on every frame while
 		// this mission runs.
 		prevToolTipSetting = PlayerPrefs.GetInt("showToolTips");
 
-		AISpawner = playerSpawnerObject.GetComponent<Spawner>();
+		AISpawner = aiSpawnerObject.GetComponent<Spawner>();
 	}
 	
 	void showContinueButton()
@@ -139,45 +139,45 @@ public class Campaign_Level7 : SinglePlayerScenario {
 			//Hide unecessary buttons
 			if(currentStep < 4)
 			{
-				string k = "btn_Hurler";
-				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
+				string buttonName = "btn_Hurler";
+				GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10000, -10000);	
 				
-				k = "btn_Defender";
-				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
+				buttonName = "btn_Defender";
+				GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10000, -10000);	
 				
-				k = "btn_Builder";
-				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
+				buttonName = "btn_Builder";
+				GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10000, -10000);	
 				
-				k = "btn_Catapult";
-				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
+				buttonName = "btn_Catapult";
+				GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10000, -10000);	
 				
-				k = "btn_Snowfort";
-				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
+				buttonName = "btn_Snowfort";
+				GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10000, -10000);	
 				
-				k = "btn_Barrier";
+				buttonName = "btn_Barrier";
 
-				if(GameObject.Find(k) != null)
+				if(GameObject.Find(buttonName) != null)
 				{
-					GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);		
+					GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10000, -10000);		
 				}
 				
-				k = "btn_Snowman";
-				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
+				buttonName = "btn_Snowman";
+				GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10000, -10000);	
 				
-				k = "btn_RequestMedic";
-				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
+				buttonName = "btn_RequestMedic";
+				GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10000, -10000);	
 				
-				k = "btn_RequestTransport";
-				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
+				buttonName = "btn_RequestTransport";
+				GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10000, -10000);	
 				
-				k = "btn_PiercingCold";
-				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
+				buttonName = "btn_PiercingCold";
+				GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10000, -10000);	
 				
-				k = "btn_FlashFreeze";
-				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);	
+				buttonName = "btn_FlashFreeze";
+				GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10000, -10000);	
 				
-				k = "btn_EmergencyFieldPromotion";
-				GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10000, -10000);										
+				buttonName = "btn_EmergencyFieldPromotion";
+				GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10000, -10000);										
 			}
 
 			// These are separate ifs, not else-ifs. A step that increments currentStep lets the
@@ -354,13 +354,13 @@ public class Campaign_Level7 : SinglePlayerScenario {
 		}
 		else
 		{
-			GameObject fortG = (GameObject) Instantiate(AISpawner.fortPrefab, new Vector3(20, -0.5f, -10), new Quaternion(0, 0, 0, 0));
-			SnowFort fort = fortG.GetComponent<SnowFort>();
+			GameObject fortObject = (GameObject) Instantiate(AISpawner.fortPrefab, new Vector3(20, -0.5f, -10), new Quaternion(0, 0, 0, 0));
+			SnowFort fort = fortObject.GetComponent<SnowFort>();
 			fort.GetComponent<SnowFort>().Networkfaction = AISpawner.faction;
 
 			// placeFort and placeSnowman act on currentSelection with placing set. Both must be
 			// assigned before each call, or the wrong object would be placed.
-			AISpawner.currentSelection = fortG;
+			AISpawner.currentSelection = fortObject;
 			AISpawner.placing = true;
 
 			fort.NetworkcurrentPosition = new Vector3(20, -0.5f, -10);
@@ -692,45 +692,45 @@ public class Campaign_Level7 : SinglePlayerScenario {
 		pnl_CampaignDialogRed.SetActive(false);
 		camera_Main.inputEnabled = true;
 
-		string k = "btn_Hurler";
-		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
+		string buttonName = "btn_Hurler";
+		GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10, 0);	
 		
-		k = "btn_Defender";
-		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
+		buttonName = "btn_Defender";
+		GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10, 0);	
 		
-		k = "btn_Builder";
-		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
+		buttonName = "btn_Builder";
+		GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10, 0);	
 		
-		k = "btn_Catapult";
-		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
+		buttonName = "btn_Catapult";
+		GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10, 0);	
 		
-		k = "btn_Snowfort";
-		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
+		buttonName = "btn_Snowfort";
+		GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10, 0);	
 		
-		k = "btn_Barrier";
+		buttonName = "btn_Barrier";
 
-		if(GameObject.Find(k) != null)
+		if(GameObject.Find(buttonName) != null)
 		{
-			GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);		
+			GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10, 0);		
 		}
 		
-		k = "btn_Snowman";
-		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
+		buttonName = "btn_Snowman";
+		GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10, 0);	
 		
-		k = "btn_RequestMedic";
-		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
+		buttonName = "btn_RequestMedic";
+		GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10, 0);	
 		
-		k = "btn_RequestTransport";
-		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
+		buttonName = "btn_RequestTransport";
+		GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10, 0);	
 		
-		k = "btn_PiercingCold";
-		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
+		buttonName = "btn_PiercingCold";
+		GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10, 0);	
 		
-		k = "btn_FlashFreeze";
-		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
+		buttonName = "btn_FlashFreeze";
+		GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10, 0);	
 		
-		k = "btn_EmergencyFieldPromotion";
-		GameObject.Find(k).transform.position = new Vector3(GameObject.Find(k).transform.position.x, 10, 0);	
+		buttonName = "btn_EmergencyFieldPromotion";
+		GameObject.Find(buttonName).transform.position = new Vector3(GameObject.Find(buttonName).transform.position.x, 10, 0);	
 		// The double increment moves from 8 to 10. Steps 9 through 16 do nothing, so the script
 		// stays at 10 while the win check keeps running.
 		currentStep++;
