@@ -82,10 +82,10 @@ public class Campaign_Level13 : SinglePlayerScenario {
 
 		// Keeps searching each frame until the faction 0 spawner has arrived.
 		if (playerSpawner == null) {
-			Spawner[] s = FindObjectsOfType(typeof(Spawner)) as Spawner[];
-			foreach (Spawner ss in s) {
-				if (ss.faction == 0) {
-					playerSpawner = ss;
+			Spawner[] spawners = FindObjectsOfType(typeof(Spawner)) as Spawner[];
+			foreach (Spawner spawner in spawners) {
+				if (spawner.faction == 0) {
+					playerSpawner = spawner;
 				}
 
 			}
@@ -269,44 +269,44 @@ public class Campaign_Level13 : SinglePlayerScenario {
 		// Builds two forts and three snowmen only while the player has fewer than 3 forts. Each
 		// one is placed by selecting it and calling the spawner's own place method.
 		if (playerSpawner.spawnedSnowForts.Count < 3) {
-			GameObject sf = Instantiate(playerSpawner.fortPrefab, new Vector3(25, -0.5f, -10), new Quaternion(0,0,0,0));
-			SnowFort sff = sf.GetComponent<SnowFort>();
-			sff.GetComponent<SnowFort>().Networkfaction = playerSpawner.faction;
-			playerSpawner.currentSelection = sf;
+			GameObject fortObject = Instantiate(playerSpawner.fortPrefab, new Vector3(25, -0.5f, -10), new Quaternion(0,0,0,0));
+			SnowFort fort = fortObject.GetComponent<SnowFort>();
+			fort.GetComponent<SnowFort>().Networkfaction = playerSpawner.faction;
+			playerSpawner.currentSelection = fortObject;
 			playerSpawner.placing = true;
-			sff.NetworkcurrentPosition = new Vector3(25, -0.5f, -10);
+			fort.NetworkcurrentPosition = new Vector3(25, -0.5f, -10);
 			playerSpawner.placeFort(true);
 
-			sf = Instantiate(playerSpawner.fortPrefab, new Vector3(-26, -0.5f, -10), new Quaternion(0,0,0,0));
-			sff = sf.GetComponent<SnowFort>();
-			sff.GetComponent<SnowFort>().Networkfaction = playerSpawner.faction;
-			playerSpawner.currentSelection = sf;
+			fortObject = Instantiate(playerSpawner.fortPrefab, new Vector3(-26, -0.5f, -10), new Quaternion(0,0,0,0));
+			fort = fortObject.GetComponent<SnowFort>();
+			fort.GetComponent<SnowFort>().Networkfaction = playerSpawner.faction;
+			playerSpawner.currentSelection = fortObject;
 			playerSpawner.placing = true;
-			sff.NetworkcurrentPosition = new Vector3(-26, -0.5f, -10);
+			fort.NetworkcurrentPosition = new Vector3(-26, -0.5f, -10);
 			playerSpawner.placeFort(true);
 
-			GameObject sm = Instantiate(playerSpawner.snowmanPrefab, new Vector3(31, -0.5f, -10), new Quaternion(0,0,0,0));
-			Snowman sman = sm.GetComponent<Snowman>();
-			sman.Networkfaction = playerSpawner.faction;
-			playerSpawner.currentSelection = sm;
+			GameObject snowmanObject = Instantiate(playerSpawner.snowmanPrefab, new Vector3(31, -0.5f, -10), new Quaternion(0,0,0,0));
+			Snowman snowman = snowmanObject.GetComponent<Snowman>();
+			snowman.Networkfaction = playerSpawner.faction;
+			playerSpawner.currentSelection = snowmanObject;
 			playerSpawner.placing = true;
-			sman.NetworkcurrentPosition = new Vector3(31, playerSpawner.transform.position.y, -10);
+			snowman.NetworkcurrentPosition = new Vector3(31, playerSpawner.transform.position.y, -10);
 			playerSpawner.placeSnowman(true);
 
-			sm = Instantiate(playerSpawner.snowmanPrefab, new Vector3(18, -0.5f, -10), new Quaternion(0,0,0,0));
-			sman = sm.GetComponent<Snowman>();
-			sman.Networkfaction = playerSpawner.faction;
-			playerSpawner.currentSelection = sm;
+			snowmanObject = Instantiate(playerSpawner.snowmanPrefab, new Vector3(18, -0.5f, -10), new Quaternion(0,0,0,0));
+			snowman = snowmanObject.GetComponent<Snowman>();
+			snowman.Networkfaction = playerSpawner.faction;
+			playerSpawner.currentSelection = snowmanObject;
 			playerSpawner.placing = true;
-			sman.NetworkcurrentPosition = new Vector3(18, playerSpawner.transform.position.y, -10);
+			snowman.NetworkcurrentPosition = new Vector3(18, playerSpawner.transform.position.y, -10);
 			playerSpawner.placeSnowman(true);
 
-			sm = Instantiate(playerSpawner.snowmanPrefab, new Vector3(-20, -0.5f, -10), new Quaternion(0,0,0,0));
-			sman = sm.GetComponent<Snowman>();
-			sman.Networkfaction = playerSpawner.faction;
-			playerSpawner.currentSelection = sm;
+			snowmanObject = Instantiate(playerSpawner.snowmanPrefab, new Vector3(-20, -0.5f, -10), new Quaternion(0,0,0,0));
+			snowman = snowmanObject.GetComponent<Snowman>();
+			snowman.Networkfaction = playerSpawner.faction;
+			playerSpawner.currentSelection = snowmanObject;
 			playerSpawner.placing = true;
-			sman.NetworkcurrentPosition = new Vector3(-20, playerSpawner.transform.position.y, -10);
+			snowman.NetworkcurrentPosition = new Vector3(-20, playerSpawner.transform.position.y, -10);
 			playerSpawner.placeSnowman(true);
 		}
 
@@ -397,64 +397,64 @@ public class Campaign_Level13 : SinglePlayerScenario {
 
 			
 			
-			SnowFort sssff = (SnowFort)playerSpawner.spawnedSnowForts[0];
-			sssff.slots[1].Networkclosed = false;
+			SnowFort firstFort = (SnowFort)playerSpawner.spawnedSnowForts[0];
+			firstFort.slots[1].Networkclosed = false;
 
 			camera_Main.movetoXPosition(s.currentPosition.x + 6, Time.time, 0.0f);
 			
 
 			Spawner temp = playerSpawner;
-			SnowFort tsff = (SnowFort)temp.spawnedSnowForts[1];
-			SnowFortSlot slot = tsff.slots[3];
-			Soldier sold = (Soldier)temp.spawnedSoldiers[1];
+			SnowFort fort = (SnowFort)temp.spawnedSnowForts[1];
+			SnowFortSlot slot = fort.slots[3];
+			Soldier soldier = (Soldier)temp.spawnedSoldiers[1];
 			
-			slot = tsff.slots[3];
+			slot = fort.slots[3];
 			// Soldiers are placed next to specific forts by setting the transform directly.
-			sold.transform.position = new Vector3(25, tsff.transform.position.y, sold.currentPosition.z);
+			soldier.transform.position = new Vector3(25, fort.transform.position.y, soldier.currentPosition.z);
 			
 			
 			
-			sold = (Soldier)temp.spawnedSoldiers[4];
-			slot = tsff.slots[3];
-			sold.transform.position = new Vector3(22, tsff.transform.position.y, sold.currentPosition.z);
+			soldier = (Soldier)temp.spawnedSoldiers[4];
+			slot = fort.slots[3];
+			soldier.transform.position = new Vector3(22, fort.transform.position.y, soldier.currentPosition.z);
 			
-			tsff = (SnowFort)temp.spawnedSnowForts[1];
-			slot = tsff.slots[3];
+			fort = (SnowFort)temp.spawnedSnowForts[1];
+			slot = fort.slots[3];
 
 
-			sold = (Soldier)temp.spawnedSoldiers[2];
-			slot = tsff.slots[1];
-			sold.transform.position = new Vector3(tsff.transform.position.x - 2, tsff.transform.position.y, sold.currentPosition.z);
+			soldier = (Soldier)temp.spawnedSoldiers[2];
+			slot = fort.slots[1];
+			soldier.transform.position = new Vector3(fort.transform.position.x - 2, fort.transform.position.y, soldier.currentPosition.z);
 			
-			tsff = (SnowFort)temp.spawnedSnowForts[0];
+			fort = (SnowFort)temp.spawnedSnowForts[0];
 			
-			sold = (Soldier)temp.spawnedSoldiers[2];
-			slot = tsff.slots[0];
-			sold.transform.position = new Vector3(tsff.transform.position.x - 2, tsff.transform.position.y, sold.currentPosition.z);
+			soldier = (Soldier)temp.spawnedSoldiers[2];
+			slot = fort.slots[0];
+			soldier.transform.position = new Vector3(fort.transform.position.x - 2, fort.transform.position.y, soldier.currentPosition.z);
 			
 			
-			slot = tsff.slots[3];
+			slot = fort.slots[3];
 			
 			
 			
 			temp = playerSpawner;
-			tsff = (SnowFort)temp.spawnedSnowForts[2];
+			fort = (SnowFort)temp.spawnedSnowForts[2];
 			
-			sold = (Soldier)temp.spawnedSoldiers[2];
-			slot = tsff.slots[1];
-			sold.transform.position = new Vector3(tsff.transform.position.x - 3, tsff.transform.position.y, sold.currentPosition.z);
-			
-			slot.Networkclosed = false;
-			
-			
-			sold = (Soldier)temp.spawnedSoldiers[3];
-			slot = tsff.slots[0];
-			sold.transform.position = new Vector3(tsff.transform.position.x - 3, tsff.transform.position.y, sold.currentPosition.z);
+			soldier = (Soldier)temp.spawnedSoldiers[2];
+			slot = fort.slots[1];
+			soldier.transform.position = new Vector3(fort.transform.position.x - 3, fort.transform.position.y, soldier.currentPosition.z);
 			
 			slot.Networkclosed = false;
 			
 			
-			slot = tsff.slots[3];
+			soldier = (Soldier)temp.spawnedSoldiers[3];
+			slot = fort.slots[0];
+			soldier.transform.position = new Vector3(fort.transform.position.x - 3, fort.transform.position.y, soldier.currentPosition.z);
+			
+			slot.Networkclosed = false;
+			
+			
+			slot = fort.slots[3];
 			slot.Networkclosed = false;
 			
 
@@ -488,7 +488,7 @@ public class Campaign_Level13 : SinglePlayerScenario {
 					AISpawner.NetworkcurrentPosition = new Vector3(camera_Main.maxX + 8, AISpawner.currentPosition.y, AISpawner.currentPosition.z);
 
 			playerSpawner.Networkcredits = 2500;
-			SnowFort sff = (SnowFort)AISpawner.spawnedSnowForts[0];
+			SnowFort enemyFort = (SnowFort)AISpawner.spawnedSnowForts[0];
 			Soldier s = (Soldier)playerSpawner.spawnedSoldiers[0];
 			pnl_CampaignDialogRed.transform.localPosition = new Vector3(s.currentPosition.x, s.currentPosition.y + 4, s.currentPosition.z);
 			// The dialog is shown only once the lead soldier is past x = -70.
