@@ -44,15 +44,15 @@ public class Campaign_Level4 : SinglePlayerScenario {
 	void Start () {
 		// The player object is spawned on the server and given faction 1 with 2000 credits. It
 		// then becomes AISpawner, and Update later turns faction 1 into the AI.
-		GameObject player = Instantiate(currentNetworkManager.playerPrefab, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f)) as GameObject;
-		NetworkServer.Spawn(player);
-		player.GetComponent<Spawner>().Networkfaction = 1;
-		player.GetComponent<Spawner>().AI = false;
-		player.GetComponent<Spawner>().Networkcredits = 2000;
+		GameObject aiSpawnerObject = Instantiate(currentNetworkManager.playerPrefab, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f)) as GameObject;
+		NetworkServer.Spawn(aiSpawnerObject);
+		aiSpawnerObject.GetComponent<Spawner>().Networkfaction = 1;
+		aiSpawnerObject.GetComponent<Spawner>().AI = false;
+		aiSpawnerObject.GetComponent<Spawner>().Networkcredits = 2000;
 
 		// Saves the tooltip setting before Update forces it to 0 on every frame.
 		prevToolTipSetting = PlayerPrefs.GetInt ("showToolTips");
-		AISpawner = player.GetComponent<Spawner>();
+		AISpawner = aiSpawnerObject.GetComponent<Spawner>();
 		levelStartTime = Time.time;
 
 		camera_Main.orthographicSizeMin = 4;
@@ -283,13 +283,13 @@ public class Campaign_Level4 : SinglePlayerScenario {
 
 		// Moves the AI side's first fort 50 units to the right of AISpawner and places the player
 		// spawner and fort at x -42 and -35. The first slot of the player's fort is opened.
-		SnowFort sf1 = (SnowFort)AISpawner.spawnedSnowForts[0];
-		sf1.NetworkcurrentPosition = new Vector3(AISpawner.transform.position.x + 50, AISpawner.transform.position.y, AISpawner.transform.position.z);
+		SnowFort enemyFort = (SnowFort)AISpawner.spawnedSnowForts[0];
+		enemyFort.NetworkcurrentPosition = new Vector3(AISpawner.transform.position.x + 50, AISpawner.transform.position.y, AISpawner.transform.position.z);
 		
 		playerSpawner.NetworkcurrentPosition = new Vector3(-42.0f, playerSpawner.transform.position.y, playerSpawner.transform.position.z);
-		SnowFort sf = (SnowFort)playerSpawner.spawnedSnowForts[0];
-		sf.NetworkcurrentPosition = new Vector3(-35.0f, sf.transform.position.y, sf.transform.position.z);
-		sf.slots[0].Networkclosed = false;
+		SnowFort playerFort = (SnowFort)playerSpawner.spawnedSnowForts[0];
+		playerFort.NetworkcurrentPosition = new Vector3(-35.0f, playerFort.transform.position.y, playerFort.transform.position.z);
+		playerFort.slots[0].Networkclosed = false;
 	
 		pnl_CampaignDialogRed.SetActive(false);
 		
@@ -311,40 +311,40 @@ public class Campaign_Level4 : SinglePlayerScenario {
 		// The four forts stand at x -10, 5, 15 and 25 with z -10.
 		GameObject tempFort = Instantiate(AISpawner.fortPrefab, new Vector3(-10.0f, -0.5f, -10.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f)) as GameObject;
 
-		SnowFort ff = tempFort.GetComponent<SnowFort>();
-		ff.GetComponent<SnowFort>().Networkfaction = AISpawner.faction;
+		SnowFort fort = tempFort.GetComponent<SnowFort>();
+		fort.GetComponent<SnowFort>().Networkfaction = AISpawner.faction;
 		AISpawner.currentSelection = tempFort;
 		AISpawner.placing = true;
-		ff.NetworkcurrentPosition = new Vector3(-10.0f, -0.5f, -10.0f);
+		fort.NetworkcurrentPosition = new Vector3(-10.0f, -0.5f, -10.0f);
 
 		AISpawner.placeFort(true);
 
 		GameObject tempFort2 = Instantiate(AISpawner.fortPrefab, new Vector3(5.0f, -0.5f, -10.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f)) as GameObject;
 			
-		SnowFort ff2 = tempFort2.GetComponent<SnowFort>();
-		ff2.GetComponent<SnowFort>().Networkfaction = AISpawner.faction;
+		SnowFort fort2 = tempFort2.GetComponent<SnowFort>();
+		fort2.GetComponent<SnowFort>().Networkfaction = AISpawner.faction;
 		AISpawner.currentSelection = tempFort2;
 		AISpawner.placing = true;
-		ff2.NetworkcurrentPosition = new Vector3(5.0f, -0.5f, -10.0f);
+		fort2.NetworkcurrentPosition = new Vector3(5.0f, -0.5f, -10.0f);
 
 		AISpawner.placeFort(true);
 
 
 		GameObject tempFort3 = Instantiate(AISpawner.fortPrefab, new Vector3(15.0f, -0.5f, -10.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f)) as GameObject;
-		SnowFort ff3 = tempFort3.GetComponent<SnowFort>();
-		ff3.GetComponent<SnowFort>().Networkfaction = AISpawner.faction;
+		SnowFort fort3 = tempFort3.GetComponent<SnowFort>();
+		fort3.GetComponent<SnowFort>().Networkfaction = AISpawner.faction;
 		AISpawner.currentSelection = tempFort3;
 		AISpawner.placing = true;
-		ff3.NetworkcurrentPosition = new Vector3(15.0f, -0.5f, -10.0f);
+		fort3.NetworkcurrentPosition = new Vector3(15.0f, -0.5f, -10.0f);
 
 		AISpawner.placeFort(true);
 
 		GameObject tempFort4 = Instantiate(AISpawner.fortPrefab, new Vector3(25.0f, -0.5f, -10.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f)) as GameObject;
-		SnowFort ff4 = tempFort4.GetComponent<SnowFort>();
-		ff4.GetComponent<SnowFort>().Networkfaction = AISpawner.faction;
+		SnowFort fort4 = tempFort4.GetComponent<SnowFort>();
+		fort4.GetComponent<SnowFort>().Networkfaction = AISpawner.faction;
 		AISpawner.currentSelection = tempFort4;
 		AISpawner.placing = true;
-		ff4.NetworkcurrentPosition = new Vector3(25.0f, -0.5f, -10.0f);
+		fort4.NetworkcurrentPosition = new Vector3(25.0f, -0.5f, -10.0f);
 
 		AISpawner.placeFort(true);
 
@@ -379,12 +379,12 @@ public class Campaign_Level4 : SinglePlayerScenario {
 				primaryFortInstanceID = sf.netId;
 
 				GameObject tempSnowman = Instantiate(sp.snowmanPrefab, new Vector3(-10f, -0.5f, -10.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f)) as GameObject;
-				Snowman ff5 = tempSnowman.GetComponent<Snowman>();
-				ff5.Networkfaction = sp.faction;
+				Snowman snowman = tempSnowman.GetComponent<Snowman>();
+				snowman.Networkfaction = sp.faction;
 				sp.currentSelection = tempSnowman;
 				sp.placing = true;
 
-				ff5.NetworkcurrentPosition = new Vector3(-20, sp.transform.position.y, -10.0f);
+				snowman.NetworkcurrentPosition = new Vector3(-20, sp.transform.position.y, -10.0f);
 
 				sp.placeSnowman(true);
 
