@@ -58,13 +58,13 @@ public class Campaign_Level12 : SinglePlayerScenario {
 	/// activates it.
 	/// </summary>
 	void Start () {
-		GameObject shNetPlayer = (GameObject)GameObject.Instantiate(currentNetworkManager.playerPrefab, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
-		NetworkServer.Spawn (shNetPlayer);
-		shNetPlayer.GetComponent<Spawner>().Networkfaction = 1;
-		shNetPlayer.GetComponent<Spawner>().AI = false;
-		shNetPlayer.GetComponent<Spawner>().Networkcredits = 2000;
+		GameObject aiSpawnerObject = (GameObject)GameObject.Instantiate(currentNetworkManager.playerPrefab, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
+		NetworkServer.Spawn (aiSpawnerObject);
+		aiSpawnerObject.GetComponent<Spawner>().Networkfaction = 1;
+		aiSpawnerObject.GetComponent<Spawner>().AI = false;
+		aiSpawnerObject.GetComponent<Spawner>().Networkcredits = 2000;
 		prevToolTipSetting = PlayerPrefs.GetInt ("showToolTips");
-		AISpawner = shNetPlayer.GetComponent<Spawner>();
+		AISpawner = aiSpawnerObject.GetComponent<Spawner>();
 
 	}
 
@@ -83,9 +83,9 @@ public class Campaign_Level12 : SinglePlayerScenario {
 		// faction-1 spawner is shifted 5 units along x and gets an EnemySpawnerAI that stays
 		// inactive until step8. The other spawner gets ignoreInitialCameraPosition.
 		if (!aiInitialized) {
-			Spawner[] shSpawns = (Spawner[])GameObject.FindObjectsOfType (typeof(Spawner));
-			if(shSpawns.Length == 2){
-				foreach(Spawner s in shSpawns){
+			Spawner[] spawners = (Spawner[])GameObject.FindObjectsOfType (typeof(Spawner));
+			if(spawners.Length == 2){
+				foreach(Spawner s in spawners){
 					if(s.faction == 1){
 						s.transform.position = new Vector3 (s.transform.position.x + 5, s.transform.position.y, s.transform.position.z);
 						s.AI = true;
@@ -104,8 +104,8 @@ public class Campaign_Level12 : SinglePlayerScenario {
 		// playerSpawner is found lazily as the faction-0 spawner. If several match, the last one
 		// returned wins.
 		if (playerSpawner == null) {
-			Spawner[] shSpawns = (Spawner[])GameObject.FindObjectsOfType (typeof(Spawner));
-			foreach(Spawner s in shSpawns){
+			Spawner[] spawners = (Spawner[])GameObject.FindObjectsOfType (typeof(Spawner));
+			foreach(Spawner s in spawners){
 				if(s.faction == 0){
 					playerSpawner = s;
 				}
@@ -314,27 +314,27 @@ public class Campaign_Level12 : SinglePlayerScenario {
 			AISpawner.placeFort (true);
 
 			GameObject currentObject4 = Instantiate(AISpawner.snowmanPrefab, new Vector3 (4, -0.5f, -10), new Quaternion (0, 0, 0, 0));
-			Snowman sf4 = currentObject4.GetComponent<Snowman> ();
-			sf4.Networkfaction = AISpawner.faction;
+			Snowman snowman = currentObject4.GetComponent<Snowman> ();
+			snowman.Networkfaction = AISpawner.faction;
 			AISpawner.currentSelection = currentObject4;
 			AISpawner.placing = true;
-			sf4.NetworkcurrentPosition = new Vector3 (4, AISpawner.transform.position.y, -10);
+			snowman.NetworkcurrentPosition = new Vector3 (4, AISpawner.transform.position.y, -10);
 			AISpawner.placeSnowman (true);
 
 			currentObject4 = Instantiate(AISpawner.snowmanPrefab, new Vector3 (20, -0.5f, -10), new Quaternion (0, 0, 0, 0));
-			sf4 = currentObject4.GetComponent<Snowman> ();
-			sf4.Networkfaction = AISpawner.faction;
+			snowman = currentObject4.GetComponent<Snowman> ();
+			snowman.Networkfaction = AISpawner.faction;
 			AISpawner.currentSelection = currentObject4;
 			AISpawner.placing = true;
-			sf4.NetworkcurrentPosition = new Vector3 (20, AISpawner.transform.position.y, -10);
+			snowman.NetworkcurrentPosition = new Vector3 (20, AISpawner.transform.position.y, -10);
 			AISpawner.placeSnowman (true);
 
 			currentObject4 = Instantiate(AISpawner.snowmanPrefab, new Vector3 (-10, -0.5f, -10), new Quaternion (0, 0, 0, 0));
-			sf4 = currentObject4.GetComponent<Snowman> ();
-			sf4.Networkfaction = AISpawner.faction;
+			snowman = currentObject4.GetComponent<Snowman> ();
+			snowman.Networkfaction = AISpawner.faction;
 			AISpawner.currentSelection = currentObject4;
 			AISpawner.placing = true;
-			sf4.NetworkcurrentPosition = new Vector3 (-10, AISpawner.transform.position.y, -10);
+			snowman.NetworkcurrentPosition = new Vector3 (-10, AISpawner.transform.position.y, -10);
 			AISpawner.placeSnowman (true);
 		}
 
@@ -392,10 +392,10 @@ public class Campaign_Level12 : SinglePlayerScenario {
 					sfs.Networkclosed = false;
 				}
 			}
-			int IT = 0;
+			int fortIndex = 0;
 			foreach (SnowFort sf in AISpawner.spawnedSnowForts) {
 				// Only the first computer fort is moved 5 units left.
-				if (IT == 0) {
+				if (fortIndex == 0) {
 					sf.NetworkcurrentPosition = new Vector3 (sf.currentPosition.x - 5, sf.currentPosition.y, sf.currentPosition.z);
 				}
 				AISpawner.Networkcredits = 3000;
@@ -411,55 +411,55 @@ public class Campaign_Level12 : SinglePlayerScenario {
 					sfs.Networkactive = true;
 					sfs.Networkclosed = false;
 				}
-				IT++;
+				fortIndex++;
 			}
-			SnowFort lastTileSF = (SnowFort)playerSpawner.spawnedSnowForts [0];
-			lastTileSF.slots [1].Networkclosed = false;
+			SnowFort playerFort = (SnowFort)playerSpawner.spawnedSnowForts [0];
+			playerFort.slots [1].Networkclosed = false;
 
 			// The first soldier in the player's list is used as the anchor for the camera and the
 			// dialogs throughout the steps.
 			camera_Main.movetoXPosition (primaryBuilder.currentPosition.x + 6, Time.time, 0);
 
-			Spawner shSpawn = AISpawner;
+			Spawner spawner = AISpawner;
 
 	
-			SnowFort shSnowFort = (SnowFort)shSpawn.spawnedSnowForts [1];
-			SnowFortSlot shSLot = shSnowFort.slots [3];
+			SnowFort fort = (SnowFort)spawner.spawnedSnowForts [1];
+			SnowFortSlot slot = fort.slots [3];
 
-			Soldier shSoldier = (Soldier)shSpawn.spawnedSoldiers [0];
-			shSLot = shSnowFort.slots [0];
+			Soldier soldier = (Soldier)spawner.spawnedSoldiers [0];
+			slot = fort.slots [0];
 
-			shSoldier.transform.position = new Vector3(shSnowFort.transform.position.x + 2, shSnowFort.transform.position.y, shSoldier.currentPosition.z);
-			shSoldier = (Soldier)shSpawn.spawnedSoldiers [1];
-			shSLot = shSnowFort.slots [1];
-			shSoldier.transform.position = new Vector3(shSnowFort.transform.position.x + 2, shSnowFort.transform.position.y, shSoldier.currentPosition.z);
-			shSoldier = (Soldier)shSpawn.spawnedSoldiers [2];
-			shSLot = shSnowFort.slots [2];
-			shSoldier.transform.position = new Vector3(shSnowFort.transform.position.x + 2, shSnowFort.transform.position.y, shSoldier.currentPosition.z);
+			soldier.transform.position = new Vector3(fort.transform.position.x + 2, fort.transform.position.y, soldier.currentPosition.z);
+			soldier = (Soldier)spawner.spawnedSoldiers [1];
+			slot = fort.slots [1];
+			soldier.transform.position = new Vector3(fort.transform.position.x + 2, fort.transform.position.y, soldier.currentPosition.z);
+			soldier = (Soldier)spawner.spawnedSoldiers [2];
+			slot = fort.slots [2];
+			soldier.transform.position = new Vector3(fort.transform.position.x + 2, fort.transform.position.y, soldier.currentPosition.z);
 
 
-			shSLot = shSnowFort.slots [3];
+			slot = fort.slots [3];
 	
-			shSpawn = playerSpawner;
+			spawner = playerSpawner;
 
-			shSnowFort = (SnowFort)shSpawn.spawnedSnowForts [1];
+			fort = (SnowFort)spawner.spawnedSnowForts [1];
 
-			shSoldier = (Soldier)shSpawn.spawnedSoldiers [1];
-			shSLot = shSnowFort.slots [0];
-			shSoldier.transform.position = new Vector3 (shSnowFort.transform.position.x - 3, shSnowFort.transform.position.y, shSoldier.currentPosition.z);
-			shSLot.Networkclosed = false;
-			shSoldier = (Soldier)shSpawn.spawnedSoldiers [2];
-			shSLot = shSnowFort.slots [1];
-			shSoldier.transform.position = new Vector3 (shSnowFort.transform.position.x - 3, shSnowFort.transform.position.y, shSoldier.currentPosition.z);
-			shSLot.Networkclosed = false;
-			shSoldier = (Soldier)shSpawn.spawnedSoldiers [3];
-			shSLot = shSnowFort.slots [2];
-			shSoldier.transform.position = new Vector3 (shSnowFort.transform.position.x - 3, shSnowFort.transform.position.y, shSoldier.currentPosition.z);
-			shSLot.Networkclosed = false;
+			soldier = (Soldier)spawner.spawnedSoldiers [1];
+			slot = fort.slots [0];
+			soldier.transform.position = new Vector3 (fort.transform.position.x - 3, fort.transform.position.y, soldier.currentPosition.z);
+			slot.Networkclosed = false;
+			soldier = (Soldier)spawner.spawnedSoldiers [2];
+			slot = fort.slots [1];
+			soldier.transform.position = new Vector3 (fort.transform.position.x - 3, fort.transform.position.y, soldier.currentPosition.z);
+			slot.Networkclosed = false;
+			soldier = (Soldier)spawner.spawnedSoldiers [3];
+			slot = fort.slots [2];
+			soldier.transform.position = new Vector3 (fort.transform.position.x - 3, fort.transform.position.y, soldier.currentPosition.z);
+			slot.Networkclosed = false;
 
-			shSLot = shSnowFort.slots [3];
+			slot = fort.slots [3];
 
-			shSLot.Networkclosed = false;
+			slot.Networkclosed = false;
 
 			currentStep += 1;
 		}
