@@ -61,17 +61,17 @@ public class Campaign_Level6 : SinglePlayerScenario {
 	void Start () {
 		// The second player object is created here and made faction 1 with 2000 credits. It
 		// becomes AISpawner, so every later step depends on Start having run.
-		GameObject temp = (GameObject)Instantiate(currentNetworkManager.playerPrefab, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
-		NetworkServer.Spawn(temp);
+		GameObject aiSpawnerObject = (GameObject)Instantiate(currentNetworkManager.playerPrefab, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
+		NetworkServer.Spawn(aiSpawnerObject);
 		
 		
-		temp.GetComponent<Spawner>().Networkfaction=1;
-		temp.GetComponent<Spawner>().AI=false;
-		temp.GetComponent<Spawner>().Networkcredits=2000;
+		aiSpawnerObject.GetComponent<Spawner>().Networkfaction=1;
+		aiSpawnerObject.GetComponent<Spawner>().AI=false;
+		aiSpawnerObject.GetComponent<Spawner>().Networkcredits=2000;
 
 		prevToolTipSetting = PlayerPrefs.GetInt("showToolTips");
 		
-		AISpawner = temp.GetComponent<Spawner>();
+		AISpawner = aiSpawnerObject.GetComponent<Spawner>();
 	}
 
 	void showContinueButton(){
@@ -308,55 +308,55 @@ public class Campaign_Level6 : SinglePlayerScenario {
 		
 		//Create the player's forts
 		GameObject selection=(GameObject)Instantiate(playerSpawner.fortPrefab, new Vector3(-10, -0.5F,-10), new Quaternion(0, 0, 0, 0));
-		SnowFort comp = selection.GetComponent<SnowFort>();
+		SnowFort fort = selection.GetComponent<SnowFort>();
 		
-		comp.GetComponent<SnowFort>().Networkfaction = playerSpawner.faction;
+		fort.GetComponent<SnowFort>().Networkfaction = playerSpawner.faction;
 		playerSpawner.currentSelection = selection;
 		playerSpawner.placing=true;
-		comp.NetworkcurrentPosition= new Vector3(-10, -0.5F,-10);
+		fort.NetworkcurrentPosition= new Vector3(-10, -0.5F,-10);
 		playerSpawner.placeFort(true);
 		
 		
 		selection=(GameObject)Instantiate(playerSpawner.fortPrefab, new Vector3(5, -0.5F,-10), new Quaternion(0, 0, 0, 0));
-		comp = selection.GetComponent<SnowFort>();
+		fort = selection.GetComponent<SnowFort>();
 		
-		comp.GetComponent<SnowFort>().Networkfaction = playerSpawner.faction;
+		fort.GetComponent<SnowFort>().Networkfaction = playerSpawner.faction;
 		playerSpawner.currentSelection = selection;
 		playerSpawner.placing=true;
-		comp.NetworkcurrentPosition= new Vector3(5, -0.5F,-10);
+		fort.NetworkcurrentPosition= new Vector3(5, -0.5F,-10);
 		playerSpawner.placeFort(true);
 		
 		
 		
 		selection=(GameObject)Instantiate(playerSpawner.fortPrefab, new Vector3(15, -0.5F,-10), new Quaternion(0, 0, 0, 0));
-		comp = selection.GetComponent<SnowFort>();
+		fort = selection.GetComponent<SnowFort>();
 		
-		comp.GetComponent<SnowFort>().Networkfaction = playerSpawner.faction;
+		fort.GetComponent<SnowFort>().Networkfaction = playerSpawner.faction;
 		playerSpawner.currentSelection = selection;
 		playerSpawner.placing=true;
-		comp.NetworkcurrentPosition= new Vector3(15, -0.5F,-10);
+		fort.NetworkcurrentPosition= new Vector3(15, -0.5F,-10);
 		playerSpawner.placeFort(true);
 		
 		selection=(GameObject)Instantiate(playerSpawner.fortPrefab, new Vector3(25, -0.5F,-10), new Quaternion(0, 0, 0, 0));
-		comp = selection.GetComponent<SnowFort>();
+		fort = selection.GetComponent<SnowFort>();
 		
-		comp.GetComponent<SnowFort>().Networkfaction = playerSpawner.faction;
+		fort.GetComponent<SnowFort>().Networkfaction = playerSpawner.faction;
 		playerSpawner.currentSelection = selection;
 		playerSpawner.placing=true;
-		comp.NetworkcurrentPosition= new Vector3(25, -0.5F,-10);
+		fort.NetworkcurrentPosition= new Vector3(25, -0.5F,-10);
 		playerSpawner.placeFort(true);
 
 
 		// The fifth fort sits raised at y 6.25. setPositionAI is given a point 1 unit left and 1
 		// unit up from it.
 		selection=(GameObject)Instantiate(playerSpawner.fortPrefab, new Vector3(-5, (6.25f),-10), new Quaternion(0, 0, 0, 0));
-		comp = selection.GetComponent<SnowFort>();
+		fort = selection.GetComponent<SnowFort>();
 		
-		comp.GetComponent<SnowFort>().Networkfaction = playerSpawner.faction;
+		fort.GetComponent<SnowFort>().Networkfaction = playerSpawner.faction;
 		playerSpawner.currentSelection = selection;
 		playerSpawner.placing=true;
-		comp.NetworkcurrentPosition= new Vector3(-5, (6.25f),-10);
-		comp.setPositionAI(new Vector3(comp.transform.position.x-1.0f,comp.transform.position.y+1.00f,comp.transform.position.z), Mathf.RoundToInt(1.00f));
+		fort.NetworkcurrentPosition= new Vector3(-5, (6.25f),-10);
+		fort.setPositionAI(new Vector3(fort.transform.position.x-1.0f,fort.transform.position.y+1.00f,fort.transform.position.z), Mathf.RoundToInt(1.00f));
 		playerSpawner.placeFort(true);
 	}
 	
@@ -366,14 +366,14 @@ public class Campaign_Level6 : SinglePlayerScenario {
 		// main unit in every later step.
 		if(playerSpawner.spawnedSoldiers.Count>0){
 
-			Soldier temp = (Soldier)playerSpawner.spawnedSoldiers[0];
-			primaryBuilderInstanceID = temp.netId;
+			Soldier primaryBuilder = (Soldier)playerSpawner.spawnedSoldiers[0];
+			primaryBuilderInstanceID = primaryBuilder.netId;
 			
-			temp.NetworkwalkForce = 1.1f;
-			temp.Networklevel = 4;
-			temp.NetworkthrowingPower = 1.33f;//Increases the throwing distance
-			temp.NetworkmaxHealth = 4;//Increases maximum health. 
-			temp.Networkhealth = temp.maxHealth;//Heals to full.
+			primaryBuilder.NetworkwalkForce = 1.1f;
+			primaryBuilder.Networklevel = 4;
+			primaryBuilder.NetworkthrowingPower = 1.33f;//Increases the throwing distance
+			primaryBuilder.NetworkmaxHealth = 4;//Increases maximum health. 
+			primaryBuilder.Networkhealth = primaryBuilder.maxHealth;//Heals to full.
 
 			// The enemy spawner's audio stays muted until the invasion starts in step7.
 			AISpawner.GetComponent<AudioSource>().volume = 0.0f;
@@ -397,12 +397,12 @@ public class Campaign_Level6 : SinglePlayerScenario {
 				}
 			}
 			
-			SnowFort temp2 = (SnowFort)playerSpawner.spawnedSnowForts[0];
+			SnowFort playerFort = (SnowFort)playerSpawner.spawnedSnowForts[0];
 			// Only slot 1 of the first player fort is opened.
-			temp2.slots[1].Networkclosed=false;
+			playerFort.slots[1].Networkclosed=false;
 			
 			//Move the camera to the soldier
-			camera_Main.movetoXPosition(temp.currentPosition.x+6,Time.time,0);
+			camera_Main.movetoXPosition(primaryBuilder.currentPosition.x+6,Time.time,0);
 			currentStep+=1;
 		}
 	}
@@ -413,13 +413,13 @@ public class Campaign_Level6 : SinglePlayerScenario {
 			// These credits replace the 20000 given in step1.
 			playerSpawner.Networkcredits = 2500;
 			// The enemy must already own at least one fort. Its first fort is moved out to x 100.
-			SnowFort snowfortL = (SnowFort)AISpawner.spawnedSnowForts[0];
-			snowfortL.NetworkcurrentPosition = new Vector3(100, snowfortL.currentPosition.y, snowfortL.currentPosition.z);
+			SnowFort enemyFort = (SnowFort)AISpawner.spawnedSnowForts[0];
+			enemyFort.NetworkcurrentPosition = new Vector3(100, enemyFort.currentPosition.y, enemyFort.currentPosition.z);
 			
-			Soldier theMedic = (Soldier) playerSpawner.spawnedSoldiers[0];
+			Soldier primaryBuilder = (Soldier) playerSpawner.spawnedSoldiers[0];
 			// The dialog only appears once the soldier has moved past x -60.
-			if(theMedic.currentPosition.x > -60){
-				camera_Main.movetoXPosition(theMedic.currentPosition.x+6,Time.time,0);
+			if(primaryBuilder.currentPosition.x > -60){
+				camera_Main.movetoXPosition(primaryBuilder.currentPosition.x+6,Time.time,0);
 				
 				txt_CampaignDialogRed.text = "Sir! Scouts are reporting a massive force closing in on us.";
 				pnl_CampaignDialogRed.SetActive(true);
@@ -435,21 +435,21 @@ public class Campaign_Level6 : SinglePlayerScenario {
 		// Every frame, the enemy spawner is held 8 units beyond the camera's right limit.
 		AISpawner.NetworkcurrentPosition = new Vector3(camera_Main.maxX+8,AISpawner.currentPosition.y,AISpawner.currentPosition.z);
 		
-		Soldier theMedic = (Soldier) playerSpawner.spawnedSoldiers[0];
-		pnl_CampaignDialogRed.transform.localPosition = new Vector3(theMedic.currentPosition.x,theMedic.currentPosition.y+4,theMedic.currentPosition.z);
+		Soldier primaryBuilder = (Soldier) playerSpawner.spawnedSoldiers[0];
+		pnl_CampaignDialogRed.transform.localPosition = new Vector3(primaryBuilder.currentPosition.x,primaryBuilder.currentPosition.y+4,primaryBuilder.currentPosition.z);
 		
 		// The soldier is stopped from walking once it is past x -25.
-		if(theMedic.currentPosition.x > -25){
-			theMedic.Networkblocked=true;
+		if(primaryBuilder.currentPosition.x > -25){
+			primaryBuilder.Networkblocked=true;
 		}
 	}
 	
 	public void step4(){//STEP 4 -------------------------------
-		Soldier theMedic = (Soldier) playerSpawner.spawnedSoldiers[0];
-		pnl_CampaignDialogRed.transform.localPosition = new Vector3(theMedic.currentPosition.x,theMedic.currentPosition.y+4,theMedic.currentPosition.z);
+		Soldier primaryBuilder = (Soldier) playerSpawner.spawnedSoldiers[0];
+		pnl_CampaignDialogRed.transform.localPosition = new Vector3(primaryBuilder.currentPosition.x,primaryBuilder.currentPosition.y+4,primaryBuilder.currentPosition.z);
 		
-		if(theMedic.currentPosition.x > -25){
-			theMedic.Networkblocked=true;
+		if(primaryBuilder.currentPosition.x > -25){
+			primaryBuilder.Networkblocked=true;
 		}
 		
 		// The start time is recorded only on the first frame of this step.
@@ -466,14 +466,14 @@ public class Campaign_Level6 : SinglePlayerScenario {
 
 		}else{
 			//Pan back to the soldier
-			camera_Main.movetoXPosition(theMedic.currentPosition.x+6,Time.time,0);
+			camera_Main.movetoXPosition(primaryBuilder.currentPosition.x+6,Time.time,0);
 			currentStep+=1;
 		}
 	}
 	
 	public void step5(){//STEP 5 -------------------------------
-		Soldier theMedic = (Soldier) playerSpawner.spawnedSoldiers[0];
-		pnl_CampaignDialogRed.transform.localPosition = new Vector3(theMedic.currentPosition.x,theMedic.currentPosition.y+4,theMedic.currentPosition.z);
+		Soldier primaryBuilder = (Soldier) playerSpawner.spawnedSoldiers[0];
+		pnl_CampaignDialogRed.transform.localPosition = new Vector3(primaryBuilder.currentPosition.x,primaryBuilder.currentPosition.y+4,primaryBuilder.currentPosition.z);
 		
 		// The countdown clock starts the first time step5 runs. The <= 0 check keeps later steps
 		// from restarting it. step5 itself waits for continueCampaign.
@@ -483,8 +483,8 @@ public class Campaign_Level6 : SinglePlayerScenario {
 	}
 	
 	public void step6(){
-		Soldier theMedic = (Soldier) playerSpawner.spawnedSoldiers[0];
-		pnl_CampaignDialogRed.transform.localPosition = new Vector3(theMedic.currentPosition.x,theMedic.currentPosition.y+4,theMedic.currentPosition.z);
+		Soldier primaryBuilder = (Soldier) playerSpawner.spawnedSoldiers[0];
+		pnl_CampaignDialogRed.transform.localPosition = new Vector3(primaryBuilder.currentPosition.x,primaryBuilder.currentPosition.y+4,primaryBuilder.currentPosition.z);
 		
 		if(countdownStartTimer<=0){
 			countdownStartTimer = Time.time;
@@ -530,8 +530,8 @@ public class Campaign_Level6 : SinglePlayerScenario {
 		if(countdownStartTimer<=0){
 			countdownStartTimer = Time.time;
 		}
-		Soldier theMedic = (Soldier) playerSpawner.spawnedSoldiers[0];
-		pnl_CampaignDialogRed.transform.localPosition = new Vector3(theMedic.currentPosition.x,theMedic.currentPosition.y+4,theMedic.currentPosition.z);
+		Soldier primaryBuilder = (Soldier) playerSpawner.spawnedSoldiers[0];
+		pnl_CampaignDialogRed.transform.localPosition = new Vector3(primaryBuilder.currentPosition.x,primaryBuilder.currentPosition.y+4,primaryBuilder.currentPosition.z);
 		
 		// Times are measured from countdownStartTimer. For example, with a start at t = 100, the
 		// warning shows from 160 to 180, hides from 180 to 220, and the attack begins after 220.
@@ -571,8 +571,8 @@ public class Campaign_Level6 : SinglePlayerScenario {
 			if(Time.time - countdownStartTimer>7){
 				pnl_CampaignDialogRed.SetActive(false);
 			}else{
-				Soldier theMedic = (Soldier) playerSpawner.spawnedSoldiers[0];
-				pnl_CampaignDialogRed.transform.localPosition = new Vector3(theMedic.currentPosition.x,theMedic.currentPosition.y+4,theMedic.currentPosition.z);
+				Soldier primaryBuilder = (Soldier) playerSpawner.spawnedSoldiers[0];
+				pnl_CampaignDialogRed.transform.localPosition = new Vector3(primaryBuilder.currentPosition.x,primaryBuilder.currentPosition.y+4,primaryBuilder.currentPosition.z);
 			}
 		}else if(totalInvasionTime>(10*60)+20 && totalInvasionTime<(10*60)+30){
 
