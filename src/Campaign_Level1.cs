@@ -28,15 +28,15 @@ public class Campaign_Level1 : SinglePlayerScenario
 			// Spawns a second player object to act as the opponent: faction 1, 2000 credits, AI
 			// off until Update attaches the enemy AI. It is stored as AISpawner, and Update reads
 			// AISpawner every frame without a null check.
-			GameObject obj = (GameObject)Instantiate(this.currentNetworkManager.playerPrefab, new Vector3(0f, 0f, 0f), new Quaternion(0f, 0f, 0f, 0f));
-			NetworkServer.Spawn(obj);
-			obj.GetComponent<Spawner>().Networkfaction= 1;
-			obj.GetComponent<Spawner>().AI=false;
-			obj.GetComponent<Spawner>().Networkcredits=2000;
+			GameObject aiSpawnerObject = (GameObject)Instantiate(this.currentNetworkManager.playerPrefab, new Vector3(0f, 0f, 0f), new Quaternion(0f, 0f, 0f, 0f));
+			NetworkServer.Spawn(aiSpawnerObject);
+			aiSpawnerObject.GetComponent<Spawner>().Networkfaction= 1;
+			aiSpawnerObject.GetComponent<Spawner>().AI=false;
+			aiSpawnerObject.GetComponent<Spawner>().Networkcredits=2000;
 			// Saves the player's tooltip preference here because Update forces "showToolTips" to 0
 			// on every frame.
 			this.prevToolTipSetting = PlayerPrefs.GetInt("showToolTips");
-			this.AISpawner = obj.GetComponent<Spawner>();
+			this.AISpawner = aiSpawnerObject.GetComponent<Spawner>();
     }
 
     void showContinueButton()
@@ -49,16 +49,15 @@ public class Campaign_Level1 : SinglePlayerScenario
 
     void Update()
     {
-			float num = 0f;
 			// Runs only once exactly two Spawners exist, meaning the local player and the opponent
 			// spawned in Start. The faction 1 spawner gets EnemySpawnerAI with activeAI false, so
 			// the tutorial script drives its spawns instead.
 			if (!this.AISet)
 			{
-			Spawner[] array = UnityEngine.Object.FindObjectsOfType(typeof(Spawner)) as Spawner[];
-			if (array.Length == 2)
+			Spawner[] spawners = UnityEngine.Object.FindObjectsOfType(typeof(Spawner)) as Spawner[];
+			if (spawners.Length == 2)
 			{
-			foreach (Spawner current in array)
+			foreach (Spawner current in spawners)
 			{
 			if (current.faction == 1)
 			{
@@ -78,11 +77,10 @@ public class Campaign_Level1 : SinglePlayerScenario
 			}
 			if (this.playerSpawner == null)
 			{
-			Spawner[] array2 = UnityEngine.Object.FindObjectsOfType(typeof(Spawner)) as Spawner[];
-			Spawner[] array3 = array2;
-			for (int j = 0; j < array3.Length; j++)
+			Spawner[] spawners = UnityEngine.Object.FindObjectsOfType(typeof(Spawner)) as Spawner[];
+			for (int j = 0; j < spawners.Length; j++)
 			{
-			Spawner spawner = array3[j];
+			Spawner spawner = spawners[j];
 			// If several faction 0 spawners exist, the last one found wins.
 			if (spawner.faction == 0)
 			{
@@ -388,7 +386,7 @@ public class Campaign_Level1 : SinglePlayerScenario
         // show as ready for promotion. The escort stays blocked until it is at least 10 units
         // behind the foremost of them, or until the enemy has no soldiers. Types are compared by
         // the name that GetType().ToString() returns.
-        float num = -100f;
+        float foremostX = -100f;
         Soldier soldier = (Soldier)this.playerSpawner.spawnedSoldiers[0];
         soldier.Networkhealth = soldier.maxHealth;
         foreach (Soldier soldier2 in this.playerSpawner.spawnedSoldiers)
@@ -396,13 +394,13 @@ public class Campaign_Level1 : SinglePlayerScenario
             if (soldier2.GetType().ToString() != "Builder")
             {
                 soldier2.Networkexperience = 21;
-                if (soldier2.currentPosition.x > num)
+                if (soldier2.currentPosition.x > foremostX)
                 {
-                    num = soldier2.currentPosition.x;
+                    foremostX = soldier2.currentPosition.x;
                 }
             }
         }
-        if (soldier.currentPosition.x < num - 10f || this.AISpawner.spawnedSoldiers.Count == 0)
+        if (soldier.currentPosition.x < foremostX - 10f || this.AISpawner.spawnedSoldiers.Count == 0)
         {
             soldier.Networkblocked = false;
         }
@@ -421,7 +419,7 @@ public class Campaign_Level1 : SinglePlayerScenario
         // 1 or below are refilled to 21 experience, so a promoted hurler keeps its level.
         Builder builder = (Builder)this.playerSpawner.spawnedSoldiers[0];
         builder.Networkhealth = builder.maxHealth;
-        float num = -100f;
+        float foremostX = -100f;
         foreach (Soldier soldier in this.playerSpawner.spawnedSoldiers)
         {
             if (soldier.GetType().ToString() == "Hurler")
@@ -431,13 +429,13 @@ public class Campaign_Level1 : SinglePlayerScenario
                 {
                     hurler.Networkexperience = 21;
                 }
-                if (hurler.currentPosition.x > num)
+                if (hurler.currentPosition.x > foremostX)
                 {
-                    num = hurler.currentPosition.x;
+                    foremostX = hurler.currentPosition.x;
                 }
             }
         }
-        if (builder.currentPosition.x < num - 10f || this.AISpawner.spawnedSoldiers.Count == 0)
+        if (builder.currentPosition.x < foremostX - 10f || this.AISpawner.spawnedSoldiers.Count == 0)
         {
             builder.Networkblocked = false;
         }
@@ -462,7 +460,7 @@ public class Campaign_Level1 : SinglePlayerScenario
     {
         Builder builder = (Builder)this.playerSpawner.spawnedSoldiers[0];
         builder.Networkhealth = builder.maxHealth;
-        float num = -100f;
+        float foremostX = -100f;
         foreach (Soldier soldier in this.playerSpawner.spawnedSoldiers)
         {
             if (soldier.GetType().ToString() == "Hurler")
@@ -472,9 +470,9 @@ public class Campaign_Level1 : SinglePlayerScenario
                 {
                     hurler.Networkexperience = 21;
                 }
-                if (hurler.currentPosition.x > num)
+                if (hurler.currentPosition.x > foremostX)
                 {
-                    num = hurler.currentPosition.x;
+                    foremostX = hurler.currentPosition.x;
                 }
             }
         }
@@ -497,7 +495,7 @@ public class Campaign_Level1 : SinglePlayerScenario
         {
             this.pnl_CampaignDialogRed.SetActive(false);
         }
-        if (builder.currentPosition.x < num - 10f)
+        if (builder.currentPosition.x < foremostX - 10f)
         {
             builder.Networkblocked = false;
         }
