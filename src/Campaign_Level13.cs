@@ -57,7 +57,6 @@ public class Campaign_Level13 : SinglePlayerScenario {
 	}
 	void Update()
 	{
-		float prevReward = 0;
 
 		//Stupid stuff to get around the fact that servers take a while to send data down to clients.
 		if (aiInitialized == false) {
@@ -310,7 +309,6 @@ public class Campaign_Level13 : SinglePlayerScenario {
 			playerSpawner.placeSnowman(true);
 		}
 
-		Spawner temp = playerSpawner;
 		pnl_CampaignDialogRed.SetActive(false);
 		camera_Main.inputEnabled = false;
 		playerSpawner.CallCmd_SpawnSoldier(1);

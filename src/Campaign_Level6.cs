@@ -83,7 +83,6 @@ public class Campaign_Level6 : SinglePlayerScenario {
 	// Update is called once per frame
 	void Update () {
 		
-		float totalTimeSincePausing = 0;
 		
 		if(!aiInitialized){
 			Spawner[] spawners = FindObjectsOfType(typeof(Spawner)) as Spawner[];
