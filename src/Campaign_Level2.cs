@@ -35,14 +35,14 @@ public class Campaign_Level2 : SinglePlayerScenario
 	/// </summary>
 	void Start()
 	{
-		GameObject e = (GameObject)Instantiate(currentNetworkManager.playerPrefab, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
-		NetworkServer.Spawn(e);
-		e.GetComponent<Spawner>().Networkfaction = 1;
-		e.GetComponent<Spawner>().AI = false;
-		e.GetComponent<Spawner>().Networkcredits = 2000;
+		GameObject aiSpawnerObject = (GameObject)Instantiate(currentNetworkManager.playerPrefab, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
+		NetworkServer.Spawn(aiSpawnerObject);
+		aiSpawnerObject.GetComponent<Spawner>().Networkfaction = 1;
+		aiSpawnerObject.GetComponent<Spawner>().AI = false;
+		aiSpawnerObject.GetComponent<Spawner>().Networkcredits = 2000;
 
 		prevToolTipSetting = PlayerPrefs.GetInt("showToolTips");
-		AISpawner = e.GetComponent<Spawner>();
+		AISpawner = aiSpawnerObject.GetComponent<Spawner>();
 	}
 
 	public GameObject[] stars;

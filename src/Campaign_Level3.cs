@@ -47,14 +47,14 @@ public class Campaign_Level3 : SinglePlayerScenario {
     void Start () 
     {
         // Create a new Snow21Fort Network prefab and Spawn it. Serialized variables will be passed to all clients.
-        GameObject temp = (GameObject)GameObject.Instantiate(currentNetworkManager.playerPrefab, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
-		NetworkServer.Spawn(temp);
-        temp.GetComponent<Spawner>().Networkfaction = 1;
-        temp.GetComponent<Spawner>().AI = false;
-		temp.GetComponent<Spawner>().Networkcredits = 2000;
+        GameObject aiSpawnerObject = (GameObject)GameObject.Instantiate(currentNetworkManager.playerPrefab, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
+		NetworkServer.Spawn(aiSpawnerObject);
+        aiSpawnerObject.GetComponent<Spawner>().Networkfaction = 1;
+        aiSpawnerObject.GetComponent<Spawner>().AI = false;
+		aiSpawnerObject.GetComponent<Spawner>().Networkcredits = 2000;
 
         prevToolTipSetting = PlayerPrefs.GetInt("showToolTips");
-		AISpawner = temp.GetComponent<Spawner>();
+		AISpawner = aiSpawnerObject.GetComponent<Spawner>();
 
 	}
 
@@ -554,8 +554,8 @@ public class Campaign_Level3 : SinglePlayerScenario {
 
                 // This expects the player spawner to already own a fort at index 0, and opens its
                 // slot 1.
-                SnowFort intialFortPre3 = (SnowFort)playerSpawner.spawnedSnowForts[0];
-                intialFortPre3.slots[1].Networkclosed = false;
+                SnowFort playerFort = (SnowFort)playerSpawner.spawnedSnowForts[0];
+                playerFort.slots[1].Networkclosed = false;
 
                 currentStep++; //onto next step when AI has fort and field has been planted.
 
