@@ -14,14 +14,14 @@ public class Campaign_Level10 : SinglePlayerScenario
 
 	void Start()
 	{
-		GameObject playerSpawnerPrefab = (GameObject)GameObject.Instantiate(currentNetworkManager.playerPrefab,new Vector3(0,0,0),new Quaternion(0,0,0,0));
+		GameObject aiSpawnerObject = (GameObject)GameObject.Instantiate(currentNetworkManager.playerPrefab,new Vector3(0,0,0),new Quaternion(0,0,0,0));
 		
-		NetworkServer.Spawn(playerSpawnerPrefab);
-		playerSpawnerPrefab.GetComponent<Spawner>().Networkfaction=(int)Faction.Blue;
-		playerSpawnerPrefab.GetComponent<Spawner>().AI=false;
-		playerSpawnerPrefab.GetComponent<Spawner>().Networkcredits=2000;
+		NetworkServer.Spawn(aiSpawnerObject);
+		aiSpawnerObject.GetComponent<Spawner>().Networkfaction=(int)Faction.Blue;
+		aiSpawnerObject.GetComponent<Spawner>().AI=false;
+		aiSpawnerObject.GetComponent<Spawner>().Networkcredits=2000;
 		prevToolTipSetting = PlayerPrefs.GetInt("showToolTips");
-		AISpawner = playerSpawnerPrefab.GetComponent<Spawner>();
+		AISpawner = aiSpawnerObject.GetComponent<Spawner>();
 	}
 
 	public RectTransform pnl_Tutorial;
@@ -74,7 +74,6 @@ public class Campaign_Level10 : SinglePlayerScenario
 	public bool winnerwinner=false;
 	void Update()
 	{
-		float zCamPos = 0;
 		if(!aiInitialized)
 		{
 			Spawner[] spawns  = FindObjectsOfType(typeof(Spawner)) as Spawner[];
