@@ -64,16 +64,16 @@ public class Campaign_Level11 : SinglePlayerScenario
     private void Start()
     {
         // We run the Start method only once on a new client, so this will only appear once
-        GameObject player1 = (GameObject)Instantiate(currentNetworkManager.playerPrefab, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
-        NetworkServer.Spawn(player1);
+        GameObject aiSpawnerObject = (GameObject)Instantiate(currentNetworkManager.playerPrefab, new Vector3(0.0f, 0.0f, 0.0f), new Quaternion(0.0f, 0.0f, 0.0f, 0.0f));
+        NetworkServer.Spawn(aiSpawnerObject);
 
-        player1.GetComponent<Spawner>().Networkfaction = 1;
-        player1.GetComponent<Spawner>().AI = false;
-        player1.GetComponent<Spawner>().Networkcredits = 2000;
+        aiSpawnerObject.GetComponent<Spawner>().Networkfaction = 1;
+        aiSpawnerObject.GetComponent<Spawner>().AI = false;
+        aiSpawnerObject.GetComponent<Spawner>().Networkcredits = 2000;
         prevToolTipSetting = PlayerPrefs.GetInt("showToolTips");
 
         // The AI fields depend on this spawner, so Update reads AISpawner from the first frame on.
-        AISpawner = player1.GetComponent<Spawner>();
+        AISpawner = aiSpawnerObject.GetComponent<Spawner>();
     }
 
     private void showContinueButton()
@@ -468,58 +468,58 @@ public class Campaign_Level11 : SinglePlayerScenario
             // AI will have soldiers in all slots
             // Currently this will create an entirely closed off fort but the player can create a 
             // slot and inject their hurlers in and it will open up.
-            Spawner ai = (Spawner)AISpawner;
+            Spawner spawner = AISpawner;
             // Index [1] assumes each spawner already owns a second fort by this step. With only
             // one fort this throws.
-            var playerFort = (SnowFort)ai.spawnedSnowForts[1];
-            SnowFortSlot playerSlot = playerFort.slots[3];
-            Soldier playerSoldier = (Soldier)ai.spawnedSoldiers[0];
+            var fort = (SnowFort)spawner.spawnedSnowForts[1];
+            SnowFortSlot fortSlot = fort.slots[3];
+            Soldier soldier = (Soldier)spawner.spawnedSoldiers[0];
 
-            playerSlot = playerFort.slots[2];
-            playerSoldier.transform.position = new Vector3(playerFort.transform.position.x + 1, playerFort.transform.position.y, playerSoldier.currentPosition.z);
+            fortSlot = fort.slots[2];
+            soldier.transform.position = new Vector3(fort.transform.position.x + 1, fort.transform.position.y, soldier.currentPosition.z);
 
-            playerSoldier = (Soldier)ai.spawnedSoldiers[1];
-            playerSlot = playerFort.slots[1];
-            playerSoldier.transform.position = new Vector3(playerFort.transform.position.x + 1, playerFort.transform.position.y, playerSoldier.currentPosition.z);
+            soldier = (Soldier)spawner.spawnedSoldiers[1];
+            fortSlot = fort.slots[1];
+            soldier.transform.position = new Vector3(fort.transform.position.x + 1, fort.transform.position.y, soldier.currentPosition.z);
 
-            playerSoldier = (Soldier)ai.spawnedSoldiers[2];
-            playerSlot = playerFort.slots[0];
-            playerSoldier.transform.position = new Vector3(playerFort.transform.position.x + 1, playerFort.transform.position.y, playerSoldier.currentPosition.z);
+            soldier = (Soldier)spawner.spawnedSoldiers[2];
+            fortSlot = fort.slots[0];
+            soldier.transform.position = new Vector3(fort.transform.position.x + 1, fort.transform.position.y, soldier.currentPosition.z);
 
-            playerSlot = playerFort.slots[3];
+            fortSlot = fort.slots[3];
             // The AI's fort ends with slot 3 closed.
-            playerSlot.Networkclosed = true;
+            fortSlot.Networkclosed = true;
 
-            //We redefine ai so we should refefine and reset player
+            //We redefine spawner so we should refefine and reset player
 
-            ai = (Spawner)playerSpawner;
-            playerFort = (SnowFort)ai.spawnedSnowForts[1];
+            spawner = playerSpawner;
+            fort = (SnowFort)spawner.spawnedSnowForts[1];
 
             
-            playerSoldier = (Soldier)ai.spawnedSoldiers[1];
-            playerSlot = playerFort.slots[2];
+            soldier = (Soldier)spawner.spawnedSoldiers[1];
+            fortSlot = fort.slots[2];
 
           
-            playerSoldier.transform.position = new Vector3(playerFort.transform.position.x - 2, playerFort.transform.position.y, playerSoldier.currentPosition.z);
-            playerSlot.Networkclosed = false;
+            soldier.transform.position = new Vector3(fort.transform.position.x - 2, fort.transform.position.y, soldier.currentPosition.z);
+            fortSlot.Networkclosed = false;
 
-            playerSoldier = (Soldier)ai.spawnedSoldiers[2];
-            playerSlot = playerFort.slots[1];
-            playerSoldier.transform.position = new Vector3(playerFort.transform.position.x - 2, playerFort.transform.position.y, playerSoldier.currentPosition.z);
-            playerSlot.Networkclosed = false;
+            soldier = (Soldier)spawner.spawnedSoldiers[2];
+            fortSlot = fort.slots[1];
+            soldier.transform.position = new Vector3(fort.transform.position.x - 2, fort.transform.position.y, soldier.currentPosition.z);
+            fortSlot.Networkclosed = false;
 
-            playerSoldier = (Soldier)ai.spawnedSoldiers[3];
-            playerSlot = playerFort.slots[0];
-            playerSoldier.transform.position = new Vector3(playerFort.transform.position.x - 2, playerFort.transform.position.y, playerSoldier.currentPosition.z);
-            playerSlot.Networkclosed = false;
+            soldier = (Soldier)spawner.spawnedSoldiers[3];
+            fortSlot = fort.slots[0];
+            soldier.transform.position = new Vector3(fort.transform.position.x - 2, fort.transform.position.y, soldier.currentPosition.z);
+            fortSlot.Networkclosed = false;
 
             //Set slot 3, the catapult, to open
             //Slot 2 will be closed
-            playerSlot = playerFort.slots[3];
-            playerSlot.Networkclosed = false;
+            fortSlot = fort.slots[3];
+            fortSlot.Networkclosed = false;
 
-            playerSlot = playerFort.slots[2];
-            playerSlot.Networkclosed = true;
+            fortSlot = fort.slots[2];
+            fortSlot.Networkclosed = true;
 
 
 
