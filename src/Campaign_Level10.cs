@@ -7,21 +7,21 @@ using Random = UnityEngine.Random;
 
 public class Campaign_Level10 : SinglePlayerScenario
 {
-	private bool showPlayAgainOption, logGameCount, logWin;
+	private bool aiInitialized, logGameCount, logWin;
 	public Spawner AISpawner;
 	public Spawner playerSpawner;
 	public string achievementID=string.Empty;
 
 	void Start()
 	{
-		GameObject playerSpawnerPrefab = (GameObject)GameObject.Instantiate(currentNetworkManager.playerPrefab,new Vector3(0,0,0),new Quaternion(0,0,0,0));
+		GameObject aiSpawnerObject = (GameObject)GameObject.Instantiate(currentNetworkManager.playerPrefab,new Vector3(0,0,0),new Quaternion(0,0,0,0));
 		
-		NetworkServer.Spawn(playerSpawnerPrefab);
-		playerSpawnerPrefab.GetComponent<Spawner>().Networkfaction=(int)Faction.Blue;
-		playerSpawnerPrefab.GetComponent<Spawner>().AI=false;
-		playerSpawnerPrefab.GetComponent<Spawner>().Networkcredits=2000;
+		NetworkServer.Spawn(aiSpawnerObject);
+		aiSpawnerObject.GetComponent<Spawner>().Networkfaction=(int)Faction.Blue;
+		aiSpawnerObject.GetComponent<Spawner>().AI=false;
+		aiSpawnerObject.GetComponent<Spawner>().Networkcredits=2000;
 		prevToolTipSetting = PlayerPrefs.GetInt("showToolTips");
-		AISpawner = playerSpawnerPrefab.GetComponent<Spawner>();
+		AISpawner = aiSpawnerObject.GetComponent<Spawner>();
 	}
 
 	public RectTransform pnl_Tutorial;
@@ -74,8 +74,7 @@ public class Campaign_Level10 : SinglePlayerScenario
 	public bool winnerwinner=false;
 	void Update()
 	{
-		float zCamPos = 0;
-		if(!showPlayAgainOption)
+		if(!aiInitialized)
 		{
 			Spawner[] spawns  = FindObjectsOfType(typeof(Spawner)) as Spawner[];
 			// Runs only while exactly two Spawner objects exist. The Blue one is handed to the AI,
@@ -93,7 +92,7 @@ public class Campaign_Level10 : SinglePlayerScenario
 						// Setting this flag makes the block run once, because the outer check then
 						// fails on every later frame. If there is no Blue spawner it keeps
 						// scanning every frame.
-						showPlayAgainOption = true;
+						aiInitialized = true;
 						thisSpawn.gameObject.GetComponent<EnemySpawnerCrushTheFortAI>().activeAI = false;
 						thisSpawn.GetComponent<EnemySpawnerCrushTheFortAI>().allowCatapults = true;
 					}else{
