@@ -315,25 +315,25 @@ public partial class Spawner : NetworkBehaviour {
 			// the units face the enemy side. Each button must have a child named Image or this
 			// throws.
 			if (faction != 0) {
-				GameObject go = null;
-				go = GameObject.Find("btn_Hurler");
-				GameObject go2 = null;
-				go2 = GameObject.Find("btn_Builder");
-				GameObject go3 = null;
-				go3 = GameObject.Find("btn_Defender");
-				GameObject go4 = null;
-				go4 = GameObject.Find("btn_Catapult");
-				if (go != null) {
-					go.transform.Find("Image").transform.localScale = new Vector3(-1, 1, 1);
+				GameObject hurlerButton = null;
+				hurlerButton = GameObject.Find("btn_Hurler");
+				GameObject builderButton = null;
+				builderButton = GameObject.Find("btn_Builder");
+				GameObject defenderButton = null;
+				defenderButton = GameObject.Find("btn_Defender");
+				GameObject catapultButton = null;
+				catapultButton = GameObject.Find("btn_Catapult");
+				if (hurlerButton != null) {
+					hurlerButton.transform.Find("Image").transform.localScale = new Vector3(-1, 1, 1);
 				}
-				if (go2 != null) {
-					go2.transform.Find("Image").transform.localScale = new Vector3(-1, 1, 1);
+				if (builderButton != null) {
+					builderButton.transform.Find("Image").transform.localScale = new Vector3(-1, 1, 1);
 				}
-				if (go3 != null) {
-					go3.transform.Find("Image").transform.localScale = new Vector3(-1, 1, 1);
+				if (defenderButton != null) {
+					defenderButton.transform.Find("Image").transform.localScale = new Vector3(-1, 1, 1);
 				}
-				if (go4 != null) {
-					go4.transform.Find("Image").transform.localScale = new Vector3(-1, 1, 1);
+				if (catapultButton != null) {
+					catapultButton.transform.Find("Image").transform.localScale = new Vector3(-1, 1, 1);
 				}
 			}
 
@@ -425,25 +425,25 @@ public partial class Spawner : NetworkBehaviour {
 			}
 
 			if (faction != 0) {
-				GameObject go = null;
-				go = GameObject.Find("btn_Hurler");
-				GameObject go2 = null;
-				go2 = GameObject.Find("btn_Builder");
-				GameObject go3 = null;
-				go3 = GameObject.Find("btn_Defender");
-				GameObject go4 = null;
-				go4 = GameObject.Find("btn_Catapult");
-				if (go != null) {
-					go.transform.Find("Image").transform.localScale = new Vector3(-1, 1, 1);
+				GameObject hurlerButton = null;
+				hurlerButton = GameObject.Find("btn_Hurler");
+				GameObject builderButton = null;
+				builderButton = GameObject.Find("btn_Builder");
+				GameObject defenderButton = null;
+				defenderButton = GameObject.Find("btn_Defender");
+				GameObject catapultButton = null;
+				catapultButton = GameObject.Find("btn_Catapult");
+				if (hurlerButton != null) {
+					hurlerButton.transform.Find("Image").transform.localScale = new Vector3(-1, 1, 1);
 				}
-				if (go2 != null) {
-					go2.transform.Find("Image").transform.localScale = new Vector3(-1, 1, 1);
+				if (builderButton != null) {
+					builderButton.transform.Find("Image").transform.localScale = new Vector3(-1, 1, 1);
 				}
-				if (go3 != null) {
-					go3.transform.Find("Image").transform.localScale = new Vector3(-1, 1, 1);
+				if (defenderButton != null) {
+					defenderButton.transform.Find("Image").transform.localScale = new Vector3(-1, 1, 1);
 				}
-				if (go4 != null) {
-					go4.transform.Find("Image").transform.localScale = new Vector3(-1, 1, 1);
+				if (catapultButton != null) {
+					catapultButton.transform.Find("Image").transform.localScale = new Vector3(-1, 1, 1);
 				}
 			}
 
